@@ -1,0 +1,8 @@
+using Zenject;
+
+namespace Briletec
+{
+    public class CheckShowRatingPopupSignal : Signal<CheckShowRatingPopupSignal>
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace GameAnalyticsSDK
+{
+	public enum GAResourceFlowType
+	{
+		/// <summary>
+		/// Source means resources gained, Sink means resources spent.
+		/// </summary>
+		Undefined,
+		Source,
+		Sink
+	}
+}

@@ -1,0 +1,12 @@
+namespace GooglePlayGames.BasicApi {
+	/// <summary>
+	/// Values match Android Gravity constants, so they can be combined as bit flags.
+	/// </summary>
+	public enum Gravity {
+		TOP = 48,
+		BOTTOM = 80,
+		LEFT = 3,
+		RIGHT = 5,
+		CENTER_HORIZONTAL = 1,
+	}
+}

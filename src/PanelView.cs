@@ -1,0 +1,5 @@
+namespace Briletec {
+    // *** Can show just one at a time ***
+    public class PanelView : UIView {
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+
+namespace Briletec {
+    public class TimeUtil {
+        public static string GetServerTimeString( DateTime dateTime ) {
+            // T and Z are written literally. The DateTime is not converted to UTC before
+            // formatting.
+            return dateTime.ToString("yyyy-MM-ddTHH:mm:ssZ");
+        }
+
+        public static DateTime GetServerDateTime( string serverTimeString ) {
+            return DateTime.Parse(serverTimeString);
+        }
+    }
+}
