@@ -8,7 +8,7 @@ namespace Briletec
     /// Calls the delegate only when it is not null, so events with no subscribers can be fired
     /// without a check.
     /// </summary>
-    public static void NullSafeInvoke(Action action)
+    public static void NullSafeInvoke(this Action action)
     {
       if (action != null)
       {
@@ -16,7 +16,7 @@ namespace Briletec
       }
     }
 
-    public static void NullSafeInvoke<TParam>(Action<TParam> action, TParam param)
+    public static void NullSafeInvoke<TParam>(this Action<TParam> action, TParam param)
     {
       if (action != null)
       {
@@ -24,7 +24,7 @@ namespace Briletec
       }
     }
 
-    public static void NullSafeInvoke<TParam1, TParam2>(Action<TParam1, TParam2> action, TParam1 param1, TParam2 param2)
+    public static void NullSafeInvoke<TParam1, TParam2>(this Action<TParam1, TParam2> action, TParam1 param1, TParam2 param2)
     {
       if (action != null)
       {

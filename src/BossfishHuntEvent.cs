@@ -114,7 +114,7 @@ namespace Briletec
         public override void StartEvent()
         {
             // A restored state is kept; only a fresh event becomes Active.
-            if (State == SpecialEventState.Undefined)
+            if (State == SpecialEventState.Inactive)
             {
                 State = SpecialEventState.Active;
             }

@@ -18,7 +18,7 @@ namespace Briletec
             public readonly bool Success;
             public readonly bool RetryCatch;
 
-            public Parameter(FishLevelItem fishLevelItem, bool success, bool retryCatch)
+            public Parameter(FishLevelItem fishLevelItem, bool success, bool retryCatch = false)
             {
                 this.FishLevelItem = fishLevelItem;
                 this.Success = success;

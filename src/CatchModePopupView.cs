@@ -803,7 +803,7 @@ namespace Briletec
                         showOverlayTextSignal.Fire(new ShowOverlayTextSignal.Parameter(fightOverMessage, Color.red));
                     }
                     break;
-                case CatchFightResult.FishStaminaZero:
+                case CatchFightResult.Success:
                     {
                         soundService.PlaySfx(SoundId.GP_CatchSuccess);
                         soundService.PlaySfx(SoundId.GetRarityLongSfx(popupProperties.FishLevelItem.Rarity));

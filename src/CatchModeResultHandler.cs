@@ -14,7 +14,7 @@ namespace Briletec
 
         public void Execute(CatchModeResultSignal.Parameter parameter)
         {
-            if (parameter.CatchFightResult == CatchFightResult.CAUGHT)
+            if (parameter.CatchFightResult == CatchFightResult.Success)
             {
                 openPopupSignal.Fire(new OpenPopupSignal.Parameter(PopupNameEnum.CatchSuccessfulPopup,
                     new CatchSuccessfulPopupProperties(parameter.FishLevelItem)));

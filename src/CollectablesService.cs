@@ -136,7 +136,7 @@ namespace Briletec
                     ProductDefinition productDefinition = productService.GetProductDefinitionById(ProductIds.LOCAL_PACKACGE_VIDEO_BOTTLE);
 
                     // A single roll picks the prize: below 0.33 gives 1 HC, below 0.66 gives 25
-                    // SC, otherwise 3 GC, each at roughly one third.
+                    // SC, otherwise 3 energy, each at roughly one third.
                     float random = UnityEngine.Random.value;
                     if (random < 0.33f)
                     {
@@ -166,7 +166,7 @@ namespace Briletec
                         {
                             Item = new ProductItem()
                             {
-                                ItemType = ItemTypeEnum.CURRENCY, ItemId = (int) CurrencyType.GC,
+                                ItemType = ItemTypeEnum.CURRENCY, ItemId = (int) CurrencyType.ENERGY,
                                 Amount = 3
                             }
                         };

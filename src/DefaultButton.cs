@@ -1,5 +1,4 @@
 using UnityEngine.EventSystems;
-using UI;
 using Zenject;
 
 namespace Briletec

@@ -70,7 +70,7 @@ namespace Briletec
                 case SpecialEventState.Active:
                 case SpecialEventState.RewardPending:
                 case SpecialEventState.EventFailed:
-                    if (specialEvent.PanelPopup != PopupNameEnum.NONE)
+                    if (specialEvent.PanelPopup != PopupNameEnum.None)
                     {
                         soundService.PlaySfx(SoundId.UI_Generic);
                         this.openPopupSignal.Fire(new OpenPopupSignal.Parameter(specialEvent.PanelPopup, new EventPopupProperties(specialEvent)));

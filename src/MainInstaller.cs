@@ -1,5 +1,4 @@
 using Briletec.Definition;
-using Signals;
 using UnityEngine;
 using Zenject;
 

@@ -550,7 +550,7 @@ namespace Briletec
         /// When silent, a server error raises nothing; only a success or a synchronous exception
         /// reports back.
         /// </summary>
-        public void UpdateUserTitleDisplayName(string displayName, bool silent)
+        public void UpdateUserTitleDisplayName(string displayName, bool silent = false)
         {
             if (!IsLoggedIn)
             {

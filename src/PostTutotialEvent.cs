@@ -81,7 +81,7 @@ namespace Briletec
 
         public override void StartEvent()
         {
-            if (State == SpecialEventState.Undefined)
+            if (State == SpecialEventState.Inactive)
             {
                 State = SpecialEventState.Active;
             }

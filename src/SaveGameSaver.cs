@@ -8,12 +8,6 @@ using PlayFab.ClientModels;
 using Newtonsoft.Json;
 
 namespace Briletec {
-    public interface ISaveGameSaver {
-        void StartSaver();
-        void StopSaver();
-        void SaveAll(bool instant);
-    }
-
     public abstract class ASaveGameSaver {
         [Inject] protected SaveGameModel saveGameModel;
 

@@ -59,7 +59,7 @@ namespace Briletec
             }
 
             // Any other spot id falls back to the overall level leaderboard instead of failing.
-            return LeaderboardId.OverallLevel;
+            return LeaderboardId.GlobalRanking;
         }
     }
 }

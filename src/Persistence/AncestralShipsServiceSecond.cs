@@ -9,7 +9,6 @@ using System.Collections.Generic;
 
 using Briletec.Definition;
 using Briletec.Persistence;
-using Briletec.API;
 
 namespace Briletec.Persistence {
     [Serializable]

@@ -1,0 +1,12 @@
+namespace Briletec
+{
+    public class QuestCompletePopupProperties : IPopupProperties
+    {
+        public readonly QuestVO QuestVO;
+
+        public QuestCompletePopupProperties(QuestVO questVO)
+        {
+            QuestVO = questVO;
+        }
+    }
+}

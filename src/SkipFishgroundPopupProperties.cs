@@ -1,0 +1,12 @@
+namespace Briletec
+{
+    public class SkipFishgroundPopupProperties : IPopupProperties
+    {
+        public readonly FishgroundVO FishgroundVO;
+
+        public SkipFishgroundPopupProperties(FishgroundVO fishgroundVO)
+        {
+            FishgroundVO = fishgroundVO;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for Unity's Random (UnityEngine), for running the game without the engine.
+namespace UnityEngine
+{
+    public static class Random
+    {
+        static readonly System.Random rng = new System.Random();
+
+        public static float value => (float)rng.NextDouble();
+        public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
+        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
+    }
+}
