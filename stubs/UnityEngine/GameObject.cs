@@ -10,7 +10,7 @@ namespace UnityEngine
         internal bool activeSelfField = true;
         internal List<string> wiredFields;
         internal List<KeyValuePair<string, string>> setValues;
-        internal List<KeyValuePair<string, string>> fieldValues;
+        internal bool autoFilled;
         internal readonly bool isAsset;
         readonly RectTransform rectTransform;
 

@@ -13,7 +13,8 @@ namespace UnityEngine
 
         // Builds a template from the text format: "path: Type, Type", "#tag X", "#inactive", "#field Name"
         // (the object above is what the serialized fields of that name in its hierarchy refer to),
-        // "#set Name Value" (a serialized number, bool, string or enum field of the object above).
+        // "#set Name Value" (a serialized number, bool, string or enum field of the object above; "null" leaves
+        // a reference field unassigned).
         public static GameObject Parse(string assetName, string[] lines)
         {
             var byPath = new Dictionary<string, GameObject>();
@@ -31,12 +32,6 @@ namespace UnityEngine
                     continue;
                 }
                 if (line.StartsWith("#field ")) { if (last != null) (last.wiredFields ??= new List<string>()).Add(line.Substring(7).Trim()); continue; }
-                if (line.StartsWith("#set "))
-                {
-                    var pair = line.Substring(5).Trim().Split(new[] { ' ' }, 2);
-                    if (last != null && pair.Length == 2) (last.fieldValues ??= new List<KeyValuePair<string, string>>()).Add(new KeyValuePair<string, string>(pair[0], pair[1].Trim()));
-                    continue;
-                }
                 int colon = line.IndexOf(':');
                 if (colon < 0) { Debug.LogWarning("Prefab " + assetName + ": bad line '" + line + "'"); continue; }
                 last = Node(assetName, line.Substring(0, colon).Trim(), byPath);
@@ -121,7 +116,7 @@ namespace UnityEngine
         // A new hierarchy like src; the root stays inactive, so no lifecycle runs while it is built.
         static GameObject Copy(GameObject src, Dictionary<Object, Object> map, bool isRoot)
         {
-            var go = new GameObject(src.name, false, false) { tag = src.tag, layer = src.layer, wiredFields = src.wiredFields, fieldValues = src.fieldValues };
+            var go = new GameObject(src.name, false, false) { tag = src.tag, layer = src.layer, wiredFields = src.wiredFields, setValues = src.setValues };
             map[src] = go;
             var s = (RectTransform)src.transform;
             var d = (RectTransform)go.transform;
@@ -139,11 +134,6 @@ namespace UnityEngine
                 var copy = go.AddRaw(c.GetType());
                 if (c is Behaviour b) ((Behaviour)copy).enabledField = b.enabledField;
                 map[c] = copy;
-                foreach (var value in src.fieldValues ?? new List<KeyValuePair<string, string>>())
-                {
-                    var f = SerializedFields(c.GetType()).Find(x => x.Name == value.Key);
-                    if (f != null) f.SetValue(copy, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value.Value) : Convert.ChangeType(value.Value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
-                }
             }
             foreach (var child in src.transform.children)
             {
@@ -181,8 +171,24 @@ namespace UnityEngine
         {
             foreach (var f in SerializedFields(c.GetType()))
             {
-                if (f.GetValue(c) != null) continue;
                 var t = f.FieldType;
+                var element = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+                if (element != null && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element)))
+                {
+                    var wired = new List<GameObject>();
+                    FindWired(c.gameObject, f.Name, element, wired);
+                    if (wired.Count == 0) FindWired(root, f.Name, element, wired);
+                    if (wired.Count > 0 && (f.GetValue(c) as System.Collections.ICollection)?.Count is null or 0)
+                    {
+                        var items = wired.ConvertAll(w => element == typeof(GameObject) ? (object)w : w.GetComponent(element));
+                        var collection = t.IsArray ? Array.CreateInstance(element, items.Count) : (System.Collections.IList)Activator.CreateInstance(t);
+                        for (int i = 0; i < items.Count; i++)
+                            if (t.IsArray) collection[i] = items[i]; else collection.Add(items[i]);
+                        f.SetValue(c, collection);
+                        continue;
+                    }
+                }
+                if (f.GetValue(c) != null || c.gameObject.setValues?.Exists(x => x.Key == f.Name) == true) continue;
                 object v = null;
                 if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
                 {
@@ -190,7 +196,7 @@ namespace UnityEngine
                     if (named != null) v = t == typeof(GameObject) ? (object)named : named.GetComponent(t);
                     else if (!t.IsAbstract && depth < MaxFillDepth)
                     {
-                        var child = new GameObject(f.Name, false, false);
+                        var child = new GameObject(f.Name, false, false) { autoFilled = true };
                         child.transform.SetParent(c.transform, false);
                         child.activeSelfField = true;
                         v = t == typeof(GameObject) ? (object)child : child.AddComponent(t);
@@ -220,12 +226,15 @@ namespace UnityEngine
                 var f = SerializedFields(c.GetType()).Find(x => x.Name == pair.Key);
                 if (f == null) continue;
                 var t = f.FieldType;
-                f.SetValue(c, t.IsEnum ? Enum.Parse(t, pair.Value) : Convert.ChangeType(pair.Value, t, System.Globalization.CultureInfo.InvariantCulture));
+                f.SetValue(c, pair.Value == "null" && !t.IsValueType ? null : t.IsEnum ? Enum.Parse(t, pair.Value)
+                    : Convert.ChangeType(pair.Value, t, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
 
+        // Objects the filling made are not found by name: each filled field gets its own.
         static GameObject FindNamed(GameObject go, string name, Type type)
         {
+            if (go.autoFilled) return null;
             if ((go.name == name || go.wiredFields != null && go.wiredFields.Contains(name)) && (type == typeof(GameObject) || go.GetComponent(type) != null)) return go;
             foreach (var t in go.transform.children)
             {
@@ -233,6 +242,12 @@ namespace UnityEngine
                 if (found != null) return found;
             }
             return null;
+        }
+
+        static void FindWired(GameObject go, string name, Type type, List<GameObject> found)
+        {
+            if (go.wiredFields != null && go.wiredFields.Contains(name) && (type == typeof(GameObject) || go.GetComponent(type) != null)) found.Add(go);
+            foreach (var t in go.transform.children) FindWired(t.gameObject, name, type, found);
         }
     }
 }
