@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Starts the game as the host does, in a fresh persistentDataPath, and runs its frames; gives
+    /// the tests the running container's services and the game's log.
+    /// </summary>
+    public static class GameRunner
+    {
+        private static StringWriter log;
+
+        /// <summary>
+        /// The persistentDataPath of the running game (save file, PlayerPrefs, PlayFab stand-in).
+        /// </summary>
+        public static string DataPath { get; private set; }
+
+        /// <summary>
+        /// Everything the game logged since the last Start.
+        /// </summary>
+        public static string Log => log.ToString();
+
+        public static DiContainer Container => UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
+
+        public static T Resolve<T>() => Container.Resolve<T>();
+
+        /// <summary>
+        /// A new game in a new, empty data folder; dataPath restarts it on the data a former run
+        /// left there.
+        /// </summary>
+        public static void Start(string dataPath = null)
+        {
+            DataPath = dataPath ?? Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"))).FullName;
+            log = new StringWriter();
+            Console.SetOut(log);
+            Engine.Reset(DataPath);
+            Host.Program.BuildScene();
+        }
+
+        /// <summary>
+        /// Starts the game and runs it until startup has finished with the map open.
+        /// </summary>
+        public static void StartToMap(string dataPath = null)
+        {
+            Start(dataPath);
+            RunUntil(IsMapOpen, 3000, "the map after startup");
+        }
+
+        public static bool IsMapOpen()
+        {
+            var screen = Resolve<Briletec.UIModel>().ActiveScreen;
+            return screen != null && screen.ViewName == "MapScreen" && screen.isActiveAndEnabled
+                && GameObject.FindWithTag("LoadingScreen") == null && Log.Contains("Startup successful");
+        }
+
+        /// <summary>
+        /// Runs frames until the condition holds; fails naming what it waited for, with the log's end.
+        /// </summary>
+        public static void RunUntil(Func<bool> condition, int maxFrames, string waitingFor)
+        {
+            for (var frame = 0; !condition(); frame++)
+            {
+                if (frame == maxFrames)
+                {
+                    var text = Log;
+                    Assert.Fail("No " + waitingFor + " after " + maxFrames + " frames. Log:\n" + text.Substring(Math.Max(0, text.Length - 4000)));
+                }
+                Engine.Frame();
+            }
+        }
+
+        public static void RunFrames(int count)
+        {
+            for (var i = 0; i < count; i++)
+            {
+                Engine.Frame();
+            }
+        }
+
+        /// <summary>
+        /// Runs frames for the given unscaled game time (the game sets its own frame rate).
+        /// </summary>
+        public static void RunSeconds(float seconds)
+        {
+            var end = Time.unscaledTime + seconds;
+            while (Time.unscaledTime < end)
+            {
+                Engine.Frame();
+            }
+        }
+    }
+}
