@@ -12,6 +12,14 @@ namespace UnityEngine
             { "getPackageManager", "android.content.pm.PackageManager" }
         };
 
+        // Test hook: the packages installed on the device (none after Engine.Reset); each has a launch intent.
+        public static readonly HashSet<string> InstalledPackages = new HashSet<string>();
+
+        static AndroidJavaObject()
+        {
+            Engine.Resetting += InstalledPackages.Clear;
+        }
+
         public AndroidJavaObject(string className, params object[] args)
         {
         }
@@ -19,6 +27,10 @@ namespace UnityEngine
         // Any other call gives the default: null for an object (e.g. no launch intent: the package is not installed).
         public T Call<T>(string methodName, params object[] args)
         {
+            if (methodName == "getLaunchIntentForPackage" && InstalledPackages.Contains((string)args[0]))
+            {
+                return (T)(object)new AndroidJavaObject("android.content.Intent");
+            }
             return Answer<T>(methodName);
         }
 

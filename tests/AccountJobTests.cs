@@ -1,0 +1,227 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Briletec;
+using Newtonsoft.Json.Linq;
+using PlayFab;
+using PlayFab.ClientModels;
+using UnityEngine;
+using GooglePlayGames;
+using Xunit;
+using static Game.Tests.ShellHelpers;
+
+namespace Game.Tests
+{
+    public class AccountJobTests
+    {
+        private static CurrencyService Currencies => GameRunner.Resolve<CurrencyService>();
+
+        // J02: a currency change reaches the local file on pause; the next start loads it and
+        // pushes the whole save to the player's PlayFab user data.
+        [Fact]
+        public void AChangeIsSavedLocallyAndToPlayFabAndTheNextStartLoadsIt()
+        {
+            StartReturningPlayer();
+            Currencies.AddCurrency(CurrencyType.SC, 123);
+            Engine.SendApplicationPause(true);
+
+            Assert.Equal(123, (int)SaveFile()["CurrencyServicePO"]["Currency"]["100"]["Amount"]);
+
+            GameRunner.StartToMap(GameRunner.DataPath);
+            GameRunner.RunFrames(2);
+
+            Assert.Equal(123, Currencies.GetCurrency(CurrencyType.SC).Amount);
+            var remote = JObject.Parse(PlayFabServer.Session.Data["CurrencyServicePO"].Value);
+            Assert.Equal(123, (int)remote["Currency"]["100"]["Amount"]);
+        }
+
+        // J02 rule: the local save is kept unless the remote one is newer or belongs to another
+        // PlayFab account or title.
+        [Theory]
+        [InlineData(-1, true, true, 500)]
+        [InlineData(0, true, true, 7)]
+        [InlineData(5, false, true, 500)]
+        [InlineData(5, true, false, 500)]
+        public void TheRemoteSaveWinsWhenNewerOrOfAnotherAccountOrTitle(int localOverRemoteVersion, bool samePlayFabId, bool sameTitle, int expectedSc)
+        {
+            StartReturningPlayer();
+            PlayFabClientAPI.UpdateUserData(new UpdateUserDataRequest
+            {
+                Data = new Dictionary<string, string> { { "CurrencyServicePO", "{\"Currency\":{\"100\":{\"Amount\":500}}}" } }
+            }, null, null);
+            var save = SaveFile();
+            save["CurrencyServicePO"] = JObject.Parse("{\"Currency\":{\"100\":{\"Amount\":7}}}");
+            save["UserDataVersion"] = PlayFabServer.Session.DataVersion + localOverRemoteVersion;
+            save["PlayFabId"] = samePlayFabId ? PlayFabServer.SessionPlayFabId : "0123456789ABCDEF";
+            save["PlayFabTitleId"] = sameTitle ? PlayFabSettings.TitleId : "OTHER_TITLE";
+            File.WriteAllText(Path.Combine(GameRunner.DataPath, SaveFileName), save.ToString());
+
+            GameRunner.StartToMap(GameRunner.DataPath);
+
+            Assert.Equal(expectedSc, Currencies.GetCurrency(CurrencyType.SC).Amount);
+        }
+
+        // J03: the connect button in the settings signs in to Google Play, links the Google
+        // account to the player's PlayFab account and stores auto-connect; pressing again
+        // disconnects.
+        [Fact]
+        public void TheGooglePlayButtonConnectsAndLinksThenDisconnects()
+        {
+            StartReturningPlayer();
+            Click(Open<TopBarView>().SettingsButton);
+            var button = Open<GooglePlayConnectButton>();
+
+            Click(button);
+
+            Assert.True(Social.localUser.authenticated);
+            Assert.Equal("authcode-" + Social.localUser.id, PlayFabServer.Session.Links[PlayFabServer.Google]);
+            Assert.Equal("Player", PlayFabServer.Session.DisplayName);
+            Assert.Equal(1, PlayerPrefs.GetInt("PP_GOOGLE_AUTOCONNECT"));
+
+            Click(button);
+
+            Assert.False(Social.localUser.authenticated);
+            Assert.Equal(0, PlayerPrefs.GetInt("PP_GOOGLE_AUTOCONNECT"));
+        }
+
+        // J03 rule: a Google account that another player's PlayFab account holds is not linked;
+        // the player is asked: yes restarts into that account, no signs out of Google.
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void AGoogleAccountClaimedByAnotherPlayerAsksWhichAccountToUse(bool useOtherAccount)
+        {
+            GameRunner.Start(ReturningPlayerData());
+            AndroidJavaObject.InstalledPackages.Add("com.google.android.play.games");
+            PlayerPrefs.SetInt("PP_GOOGLE_AUTOCONNECT", 0);
+            string other = null;
+            PlayFabClientAPI.LoginWithGoogleAccount(new LoginWithGoogleAccountRequest { ServerAuthCode = "authcode-g42", CreateAccount = true }, r => other = r.PlayFabId, null);
+            PlayGamesPlatform.SetLocalPlayer("g42", "Other", null);
+            GameRunner.RunUntil(GameRunner.IsMapOpen, 3000, "the map");
+            var own = PlayFabServer.SessionPlayFabId;
+            Click(Open<TopBarView>().SettingsButton);
+            Click(Open<GooglePlayConnectButton>());
+            var question = Open<AlertQuestionPopupView>();
+
+            Assert.Equal(L10N.GetTextId("Warning_LinkedAccountAlreadyClaimed_Google"), question.CopyText.text);
+            if (useOtherAccount)
+            {
+                Click(question.YesButton);
+                GameRunner.RunUntil(GameRunner.IsMapOpen, 3000, "the map after the restart");
+                Assert.Equal(other, PlayFabServer.SessionPlayFabId);
+                Assert.Equal(other, GameRunner.Resolve<SaveGameModel>().ActiveSaveGame.PlayFabId);
+            }
+            else
+            {
+                Click(question.NoButton);
+                Assert.False(Social.localUser.authenticated);
+                Assert.Equal(own, PlayFabServer.SessionPlayFabId);
+            }
+        }
+
+        // J04: the ranking tab asks a player with no name to choose one; the name goes to
+        // PlayFab and into the local save.
+        [Fact]
+        public void ANewNameIsSetOnPlayFabAndInTheLocalSave()
+        {
+            StartReturningPlayer();
+            Click(Open<TopBarView>().RankingButton);
+            Click(Open<ChangeNameAskPopupView>().YesButton);
+            var input = Open<ChangeNamePopupView>().PlayerNameInput;
+
+            input.text = "Skipper";
+            input.onSubmit.Invoke(input.text);
+            GameRunner.RunFrames(3);
+
+            Assert.Equal("Skipper", PlayFabServer.Session.DisplayName);
+            Assert.Equal("Skipper", (string)SaveFile()["DisplayName"]);
+            Assert.Null(Open<ChangeNamePopupView>());
+        }
+
+        // J04 rule: a name another player holds is refused with an alert; the name stays unset.
+        [Fact]
+        public void ANameAnotherPlayerHoldsIsRefusedWithAnAlert()
+        {
+            GameRunner.Start(ReturningPlayerData());
+            PlayFabClientAPI.LoginWithCustomID(new LoginWithCustomIDRequest { CustomId = "other-player", CreateAccount = true }, null, null);
+            PlayFabClientAPI.UpdateUserTitleDisplayName(new UpdateUserTitleDisplayNameRequest { DisplayName = "Skipper" }, null, null);
+            GameRunner.RunUntil(GameRunner.IsMapOpen, 3000, "the map");
+            Click(Open<TopBarView>().RankingButton);
+            Click(Open<ChangeNameAskPopupView>().YesButton);
+            var input = Open<ChangeNamePopupView>().PlayerNameInput;
+
+            input.text = "Skipper";
+            input.onSubmit.Invoke(input.text);
+            GameRunner.RunFrames(3);
+
+            Assert.Equal(L10N.GetTextId("Error_UsernameNotAvailable"), Open<AlertPopupView>().CopyText.text);
+            Assert.Null(PlayFabServer.Session.DisplayName);
+            Assert.NotEqual("Skipper", input.text);
+        }
+
+        // J05: an app below the title data's MinVersion shows only the update overlay, whose
+        // buttons open the store page and the support mail.
+        [Fact]
+        public void AnOutdatedAppShowsTheUpdateOverlayInsteadOfTheMap()
+        {
+            GameRunner.Start();
+            PlayFabServer.SetTitleData("AppInfo", "{\"MinVersion\":1000001}");
+            GameRunner.RunUntil(() => GameRunner.Log.Contains("Startup successful"), 3000, "the end of startup");
+            var overlay = Open<UpdateClientOverlayView>();
+
+            Click(overlay.GoToStoreButton);
+            Click(overlay.SupportButton);
+
+            Assert.Null(GameRunner.Resolve<UIModel>().ActiveScreen);
+            Assert.Null(GameObject.FindWithTag("LoadingScreen"));
+            Assert.Contains("OpenURL: https://play.google.com/store/apps/details", GameRunner.Log);
+            Assert.Contains("OpenURL: mailto:contact@studio.example", GameRunner.Log);
+        }
+
+        // J05 rule: a version code listed in InvalidVersions must update too, at or above
+        // MinVersion.
+        [Theory]
+        [InlineData("{\"MinVersion\":1000000,\"InvalidVersions\":[1000000]}", true)]
+        [InlineData("{\"MinVersion\":1000000,\"InvalidVersions\":[999999]}", false)]
+        public void AnAppVersionListedAsInvalidMustUpdate(string appInfo, bool updateRequired)
+        {
+            GameRunner.Start();
+            PlayFabServer.SetTitleData("AppInfo", appInfo);
+            GameRunner.RunUntil(() => GameRunner.Log.Contains("Startup successful"), 3000, "the end of startup");
+
+            Assert.Equal(updateRequired, Open<UpdateClientOverlayView>() != null);
+            Assert.Equal(!updateRequired, GameRunner.IsMapOpen());
+        }
+
+        // J06: the back key on the map asks before quitting; yes quits.
+        [Fact]
+        public void TheBackKeyOnTheMapAsksThenQuits()
+        {
+            StartReturningPlayer();
+            Input.SimulateKeyDown(KeyCode.Escape);
+            GameRunner.RunFrames(3);
+
+            Click(Open<AlertQuestionPopupView>().YesButton);
+
+            Assert.True(Engine.QuitRequested);
+        }
+
+        // J07: a language chosen in the settings is stored, and after the restart the texts
+        // come in that language.
+        [Fact]
+        public void AChosenLanguageIsStoredAndUsedAfterTheRestart()
+        {
+            StartReturningPlayer();
+            Click(Open<TopBarView>().SettingsButton);
+            Click(Open<SettingsPopupView>().LanguageButton);
+            var german = UnityEngine.Object.FindObjectsOfType<LanguageListItemView>().Single(i => i.LanguageText.text == "Deutsch");
+
+            Click(german.SelectButton);
+            Click(Open<AlertQuestionPopupView>().YesButton);
+            GameRunner.RunUntil(GameRunner.IsMapOpen, 3000, "the map after the restart");
+
+            Assert.Equal("German", PlayerPrefs.GetString(L10N.PP_LANGUAGE));
+            Assert.Equal("Ja", L10N.GetTextId("Common_Yes"));
+        }
+    }
+}
