@@ -1,6 +1,11 @@
 using System.Linq;
+using Assets.SimpleAndroidNotifications;
 using Briletec;
+using Fabric.Crashlytics;
+using GameAnalyticsSDK;
+using PlayFab;
 using UnityEngine;
+using UnityEngine.Analytics;
 using UnityEngine.EventSystems;
 using Xunit;
 using static Game.Tests.ShellHelpers;
@@ -89,6 +94,119 @@ namespace Game.Tests
             Assert.False(bar.TimedQuestsButton.gameObject.activeSelf);
             Assert.False(bar.ShipyardButton.gameObject.activeSelf);
             Assert.True(bar.AquariumButton.gameObject.activeSelf);
+        }
+
+        // J57: notifications pending from before are cancelled on start and on resume; the
+        // settings switch turns them off, stored, and nothing is scheduled while off.
+        [Fact]
+        public void NotificationsAreClearedOnStartAndResumeAndTheSettingsSwitchTurnsThemOff()
+        {
+            GameRunner.Start(ReturningPlayerData());
+            NotificationManager.SendCustom(new NotificationParams { Id = 100 });
+            GameRunner.RunUntil(GameRunner.IsMapOpen, 3000, "the map");
+            Assert.Empty(NotificationManager.Scheduled);
+            var notifications = GameRunner.Resolve<ILocalNotificationService>();
+            notifications.ScheduleLocalNotification(101, "Energy", "Full", 600);
+            Engine.SendApplicationPause(true);
+            Engine.SendApplicationPause(false);
+            Assert.Empty(NotificationManager.Scheduled);
+
+            Click(Open<TopBarView>().SettingsButton);
+            var settings = Open<SettingsPopupView>();
+            Click(settings.NotificationsButton);
+            notifications.ScheduleLocalNotification(101, "Energy", "Full", 600);
+
+            Assert.Equal(0, PlayerPrefs.GetInt("PP_LocalNotificationEnabled"));
+            Assert.True(settings.NotificationsOffIcon.activeSelf);
+            Assert.Empty(NotificationManager.Scheduled);
+        }
+
+        // J58: the settings' music and effects buttons mute their mixer groups; the choice is
+        // stored and holds after a restart.
+        [Fact]
+        public void MutedMusicAndEffectsStayMutedAfterARestart()
+        {
+            StartReturningPlayer();
+            Click(Open<TopBarView>().SettingsButton);
+            Click(Open<SettingsPopupView>().MusicButton);
+            Click(Open<SettingsPopupView>().SfxButton);
+            Assert.True(Open<SettingsPopupView>().MusicMutedIcon.activeSelf);
+
+            GameRunner.StartToMap(GameRunner.DataPath);
+
+            var mixer = GameRunner.Resolve<SoundService>().AudioMixer;
+            foreach (var group in new[] { "MusicVolume", "SfxVolume", "AmbientVolume" })
+            {
+                Assert.True(mixer.GetFloat(group, out var volume));
+                Assert.Equal(-80f, volume);
+                Assert.Equal(1, PlayerPrefs.GetInt("PP_Mixer_" + group));
+            }
+        }
+
+        // J59: the credits open from the settings and close.
+        [Fact]
+        public void TheCreditsOpenFromTheSettingsAndClose()
+        {
+            StartReturningPlayer();
+            Click(Open<TopBarView>().SettingsButton);
+            Click(Open<SettingsPopupView>().CreditsButton);
+
+            Click(Open<CreditsPopupView>().CloseButton);
+
+            Assert.Null(Open<CreditsPopupView>());
+            Assert.NotNull(Open<SettingsPopupView>());
+        }
+
+        // J60: finished timers fire TimerFinishedSignal and their owners react: the fishing
+        // fishground has its reward ready, the shop offer makes way for another, the daily quests
+        // are renewed; UpdateEverySecondSignal ticks.
+        [Fact]
+        public void FinishedTimersReachTheirOwnersAndTheSecondTicks()
+        {
+            // An account older than the starter offer, so a finished offer makes way for another.
+            var fishing = "{\"PlayerServicePO\":{\"Created\":" + System.DateTime.Now.AddDays(-10).ToBinary() + "},\"SpotServicePO\":{\"Spots\":{\"100\":{" + Spot + "[{\"FishgroundState\":2,\"ShipId\":500}],\"CaughtFish\":{}}}},"
+                + "\"TimerServicePO\":{\"Timer\":[{\"TimerId\":\"fishground_100_0\",\"EndTimestamp\":" + System.DateTime.Now.AddHours(1).ToBinary() + ",\"OriginalDuration\":3600}]}}";
+            StartReturningPlayer(fishing);
+            var timers = GameRunner.Resolve<TimerService>();
+            var shop = GameRunner.Resolve<ShopService>();
+            var quests = GameRunner.Resolve<TimedQuestService>();
+            var offer = shop.RunningShopOffers.Single();
+            var dailyQuests = quests.TimedQuests[TimedQuestCategoryEnum.DAILY_QUEST];
+            var ticks = 0;
+            GameRunner.Resolve<UpdateEverySecondSignal>().Listen(() => ticks++);
+
+            foreach (var id in new[] { "fishground_100_0", offer.GetTimerId(), dailyQuests.TimerId })
+            {
+                timers.GetTimer(id).EndTimestamp = System.DateTime.Now.AddSeconds(-1);
+            }
+            GameRunner.RunUntil(() => { System.Threading.Thread.Sleep(10); return ticks > 0; }, 200, "a tick");
+
+            Assert.Equal(FishgroundStateEnum.COLLECT_REWARD, GameRunner.Resolve<SpotService>().GetSpot(100).FishgroundList[0].FishgroundState);
+            Assert.NotEqual(offer, shop.RunningShopOffers.Single());
+            Assert.NotSame(dailyQuests, quests.TimedQuests[TimedQuestCategoryEnum.DAILY_QUEST]);
+            Assert.True(timers.GetTimer(dailyQuests.TimerId).GetTimeLeft().TotalSeconds > 0);
+        }
+
+        // J61: what these jobs track reaches Unity Analytics, GameAnalytics, Crashlytics and the
+        // player's events on PlayFab.
+        [Fact]
+        public void TrackedEventsReachTheAnalyticsStandInsAndPlayFab()
+        {
+            StartReturningPlayer();
+            Click(Open<TopBarView>().SettingsButton);
+            Click(Open<SettingsPopupView>().LanguageButton);
+            Engine.SendApplicationPause(true);
+
+            var id = PlayFabServer.SessionPlayFabId;
+            Assert.Contains("CustomEvent AppStart", Analytics.Calls);
+            Assert.Contains("CustomEvent OpenScreen {SreenName=ChangeLanguagePopup}", Analytics.Calls);
+            Assert.Contains("NewDesignEvent AppLoading:Complete", GameAnalytics.Calls);
+            Assert.Contains("SetCustomId " + id, GameAnalytics.Calls);
+            Assert.Contains("SetUserIdentifier " + id, Crashlytics.Calls);
+            var events = PlayFabServer.State.Events.Where(e => e.PlayFabId == id).Select(e => e.EventName).ToList();
+            Assert.Contains("AppStart", events);
+            Assert.Contains("OpenScreen", events);
+            Assert.Contains("AppInBackground", events);
         }
     }
 }

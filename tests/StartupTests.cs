@@ -1,4 +1,8 @@
+using System.Linq;
 using Briletec;
+using GooglePlayGames;
+using PlayFab;
+using PlayFab.ClientModels;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +18,47 @@ namespace Game.Tests
             Assert.Contains("Startup successful", GameRunner.Log);
             Assert.Equal("MapScreen", GameRunner.Resolve<UIModel>().ActiveScreen.ViewName);
             Assert.Null(GameObject.FindWithTag("LoadingScreen"));
+            // The new PlayFab account's save is the active one, the services are filled with
+            // their defaults and the store knows the products.
+            Assert.Equal(PlayFabServer.SessionPlayFabId, GameRunner.Resolve<SaveGameModel>().ActiveSaveGame.PlayFabId);
+            Assert.Equal(5, GameRunner.Resolve<CurrencyService>().GetCurrency(CurrencyType.ENERGY).Amount);
+            Assert.True(GameRunner.Resolve<SpotService>().GetSpot(100).IsUnlocked);
+            Assert.NotNull(GameRunner.Resolve<PaymentService>().GetProductById(ProductIds.REAL_MONEY_PACKAGE_HCPACKAGE_1));
+        }
+
+        // On a device with Play Games the startup signs in to Google and logs in to the PlayFab
+        // account that holds that Google account, creating one or linking it to the saved
+        // custom id's account; the custom id is linked to the account in use, and the
+        // achievements the save holds as done are reported to Google Play.
+        [Theory]
+        [InlineData(false, false)]
+        [InlineData(true, false)]
+        [InlineData(true, true)]
+        public void WithPlayGamesTheStartupLogsInToTheAccountOfTheGoogleAccount(bool savedCustomId, bool googleOfAnotherPlayer)
+        {
+            var path = ShellHelpers.ReturningPlayerData("{\"AchievementServicePO\":{\"AchievementLists\":[{\"Id\":1,\"Status\":2}]}}");
+            string own = null, other = null;
+            if (savedCustomId)
+            {
+                GameRunner.StartToMap(path);
+                own = PlayFabServer.SessionPlayFabId;
+            }
+            GameRunner.Start(path);
+            AndroidJavaObject.InstalledPackages.Add("com.google.android.play.games");
+            PlayGamesPlatform.SetLocalPlayer("g42", "Angler", null);
+            if (googleOfAnotherPlayer)
+            {
+                PlayFabClientAPI.LoginWithGoogleAccount(new LoginWithGoogleAccountRequest { ServerAuthCode = "authcode-g42", CreateAccount = true }, r => other = r.PlayFabId, null);
+            }
+            GameRunner.RunUntil(GameRunner.IsMapOpen, 3000, "the map");
+
+            var account = PlayFabServer.Session;
+            Assert.Equal(other ?? own ?? account.PlayFabId, account.PlayFabId);
+            Assert.Equal("authcode-g42", account.Links[PlayFabServer.Google]);
+            Assert.Equal(PlayerPrefs.GetString("AuthenticatonCustomId_" + PlayFabSettings.TitleId), account.Links[PlayFabServer.CustomId]);
+            Assert.Equal("Angler", account.DisplayName);
+            // The other player's save, used instead of this device's, has no achievement done.
+            Assert.Equal(googleOfAnotherPlayer ? 0 : 1, PlayGamesPlatform.Achievements.Count(a => a.Value == 100));
         }
 
         // The startup's update check asks for an update when the app's version code is below
