@@ -49,6 +49,25 @@ namespace Game.Tests
             Assert.True(timers.HasTimer("CollectablesType_VIDEO_BOTTLE"));
         }
 
+        // J08 rule: a collected seagull comes back only when its timer has run out, and its
+        // timer starts again.
+        [Fact]
+        public void ACollectedSeagullReturnsWhenItsTimerRunsOut()
+        {
+            StartReturningPlayer(MapProgress);
+            var timers = GameRunner.Resolve<TimerService>();
+            Open<SeagulView>().OnTouchTap();
+            GameRunner.RunFrames(3);
+            Assert.Null(Open<SeagulView>());
+            Assert.InRange(GameRunner.Resolve<CurrencyService>().GetCurrency(CurrencyType.SC).Amount, 1, 2);
+
+            timers.GetTimer("CollectablesType_SEAGULL").EndTimestamp = System.DateTime.Now.AddSeconds(-1);
+            GameRunner.RunFrames(3);
+
+            Assert.NotNull(Open<SeagulView>());
+            Assert.True(timers.GetTimer("CollectablesType_SEAGULL").GetTimeLeft().TotalSeconds > 170);
+        }
+
         // J09: each bottom-bar tab opens its screen and back returns to the map; the top bar
         // opens the profile on its tabs, and the settings.
         [Fact]
