@@ -2,11 +2,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Briletec;
+using GooglePlayGames;
 using Newtonsoft.Json.Linq;
 using PlayFab;
 using PlayFab.ClientModels;
 using UnityEngine;
-using GooglePlayGames;
 using Xunit;
 using static Game.Tests.ShellHelpers;
 
@@ -77,6 +77,7 @@ namespace Game.Tests
             Assert.Equal("authcode-" + Social.localUser.id, PlayFabServer.Session.Links[PlayFabServer.Google]);
             Assert.Equal("Player", PlayFabServer.Session.DisplayName);
             Assert.Equal(1, PlayerPrefs.GetInt("PP_GOOGLE_AUTOCONNECT"));
+            Assert.Equal(L10N.GetTextId("GooglePlayButton_Disconnect"), button.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
 
             Click(button);
 
@@ -193,11 +194,17 @@ namespace Game.Tests
             Assert.Equal(!updateRequired, GameRunner.IsMapOpen());
         }
 
-        // J06: the back key on the map asks before quitting; yes quits.
+        // J06: the back key on the map asks before quitting, unless a popup is open; yes quits.
         [Fact]
         public void TheBackKeyOnTheMapAsksThenQuits()
         {
             StartReturningPlayer();
+            Click(Open<TopBarView>().SettingsButton);
+            Input.SimulateKeyDown(KeyCode.Escape);
+            GameRunner.RunFrames(3);
+            Assert.Null(Open<AlertQuestionPopupView>());
+            Click(Open<SettingsPopupView>().CloseButton);
+
             Input.SimulateKeyDown(KeyCode.Escape);
             GameRunner.RunFrames(3);
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Android bridge (UnityEngine), for running the game without the engine: a plain device with no other app installed.
+// Stand-in for Unity's Android bridge (UnityEngine), for running the game without the engine: a plain device with no other app installed unless a test installs one.
 using System.Collections.Generic;
 
 namespace UnityEngine
