@@ -42,8 +42,8 @@ namespace Briletec
         {
             var fishgroundState = (FishgroundStateEnum)po.FishgroundState;
 
-            // A saved FREE state leaves the fishground as the definition set it.
-            if (fishgroundState != FishgroundStateEnum.FREE)
+            // A saved LOCKED state leaves the fishground as the definition set it.
+            if (fishgroundState != FishgroundStateEnum.LOCKED)
             {
                 // Written to the field directly, so loading does not fire ValuesChanged or a save.
                 this.fishgroundState = fishgroundState;

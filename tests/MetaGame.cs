@@ -1,0 +1,126 @@
+using System;
+using System.IO;
+using System.Linq;
+using Briletec;
+using Briletec.Persistence;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// What the meta game tests share: a game started on a save the game would write (lessons
+    /// done), the save as written, clicks, the open views and one catch played as the player does.
+    /// </summary>
+    public static class MetaGame
+    {
+        /// <summary>
+        /// Starts the game on a local save with every lesson done, filled further by the test.
+        /// </summary>
+        public static void StartWithSave(Action<BriletecSaveGame> fill = null)
+        {
+            var dataPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"))).FullName;
+            Engine.Reset(dataPath);
+            var save = new BriletecSaveGame(null)
+            {
+                LessonServicePO = new LessonServicePO { CompletedLessons = Enumerable.Range(1, 11).ToList() }
+            };
+            fill?.Invoke(save);
+            new SaveFileService().SaveGame(save, SavegameConstants.GetLegacySavegameName());
+            GameRunner.StartToMap(dataPath);
+        }
+
+        public static PlayerServicePO Level(int xp) => new PlayerServicePO { Xp = xp, Created = DateTime.Now.ToBinary(), LastLogin = DateTime.Now.ToBinary() };
+
+        /// <summary>
+        /// An unlocked spot with nothing caught yet and the given fishground states.
+        /// </summary>
+        public static SpotPO Spot(params FishgroundStateEnum[] fishgrounds) => new SpotPO
+        {
+            IsUnlocked = true,
+            TriesLeftBeforeBossFishSpawn = 3,
+            CaughtFish = new System.Collections.Generic.Dictionary<int, int>(),
+            CaughtFishRarity = new System.Collections.Generic.Dictionary<RarityEnum, int>(),
+            CaughtFishSize = new System.Collections.Generic.Dictionary<FishSizeCategoryEnum, int>(),
+            CaughtFishIdSize = new System.Collections.Generic.Dictionary<int, FishSizeCategoryEnum>(),
+            Fishgrounds = fishgrounds.Select(state => new FishgroundPO { FishgroundState = (int)state }).ToList()
+        };
+
+        public static CurrencyServicePO Currencies(int sc, int hc)
+        {
+            var po = new CurrencyServicePO();
+            po.Currency[(int)CurrencyType.SC] = new CurrencyPO { Amount = sc };
+            po.Currency[(int)CurrencyType.HC] = new CurrencyPO { Amount = hc };
+            return po;
+        }
+
+        /// <summary>
+        /// The save file as the game writes it when the app is paused.
+        /// </summary>
+        public static BriletecSaveGame Saved()
+        {
+            Engine.SendApplicationPause(true);
+            GameRunner.RunFrames(1);
+            Engine.SendApplicationPause(false);
+            return new SaveFileService().LoadGame<BriletecSaveGame>(SavegameConstants.GetTitleSavegameName());
+        }
+
+        public static void Click(Button button)
+        {
+            button.OnPointerClick(new PointerEventData(null));
+            GameRunner.RunFrames(3);
+        }
+
+        public static void Click(IPointerClickHandler view)
+        {
+            view.OnPointerClick(new PointerEventData(null));
+            GameRunner.RunFrames(3);
+        }
+
+        /// <summary>
+        /// The active view of that type, or null.
+        /// </summary>
+        public static T Shown<T>() where T : Component => UnityEngine.Object.FindObjectOfType<T>();
+
+        public static int Currency(CurrencyType type) => GameRunner.Resolve<CurrencyService>().GetCurrency(type).Amount;
+
+        /// <summary>
+        /// Plays a run on the spot as the player does (start, cast) and catches the first fish of
+        /// the level that matches: the fight is won, the success popup confirmed.
+        /// </summary>
+        public static FishLevelItem CatchFish(int spotId, Func<FishLevelItem, bool> pick = null)
+        {
+            var model = GameRunner.Resolve<GameplayModel>();
+            if (model.ActiveSpotVO == null || model.ActiveSpotVO.Definition.Id != spotId)
+            {
+                GameRunner.Resolve<GoToSpotSignal>().Fire(GameRunner.Resolve<SpotService>().GetSpot(spotId));
+                GameRunner.RunFrames(5);
+            }
+            var before = model.Level;
+            Click(Shown<GameplayStartSpotBottomPanelView>().StartButton);
+            Shown<SpotStartMinigamePopupView>().OnPointerDown(new PointerEventData(null));
+            GameRunner.RunUntil(() => model.Level != before, 300, "the level");
+            GameRunner.RunSeconds(3);
+            var fish = model.Level.FishLevelItems.First(pick ?? (f => true));
+            GameRunner.Resolve<StartCatchModeSignal>().Fire(fish);
+            GameRunner.RunSeconds(2);
+            GameRunner.Resolve<CatchModeResultSignal>().Fire(new CatchModeResultSignal.Parameter(CatchFightResult.Success, fish));
+            GameRunner.RunFrames(5);
+            Click(Shown<CatchSuccessfulPopupView>().OkButton);
+            GameRunner.RunSeconds(1);
+            return fish;
+        }
+
+        /// <summary>
+        /// Gives the run up and confirms the summary, as the level end popup and summary do.
+        /// </summary>
+        public static void EndRun()
+        {
+            GameRunner.Resolve<GiveUpSpotSignal>().Fire(new GiveUpSpotSignal.Parameter(false));
+            GameRunner.RunUntil(() => Shown<LevelSummaryPopupView>() != null, 2000, "the level summary");
+            var summary = Shown<LevelSummaryPopupView>();
+            Click(summary.OkButton.gameObject.activeInHierarchy ? summary.OkButton : summary.OkButtonCenter);
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.Linq;
+using Briletec;
+using Briletec.Persistence;
+using PlayFab;
+using Xunit;
+using static Game.Tests.MetaGame;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Progression: spots, spot quests, fishgrounds, levels, timed quests, achievements and chests.
+    /// </summary>
+    public class ProgressionTests
+    {
+        [Fact]
+        public void CatchingTheBossFishUnlocksTheNextSpotAndTheMapCentresOnIt()
+        {
+            StartWithSave();
+            var spotService = GameRunner.Resolve<SpotService>();
+
+            CatchFish(100, f => f.FishVO.Definition.Id == spotService.GetSpot(100).Definition.BossFishId);
+            Assert.True(spotService.GetSpot(101).IsUnlocked);
+            EndRun();
+            var centred = 0;
+            GameRunner.Resolve<CenterSpotSignal>().Listen(p => centred = p.SpotId);
+            Click(Shown<UnlockSpotPopupView>().CloseButton);
+
+            Assert.Equal(101, centred);
+            Assert.True(GameRunner.IsMapOpen());
+            Assert.True(Saved().SpotServicePO.Spots[101].IsUnlocked);
+        }
+
+        [Fact]
+        public void AReachedSpotQuestIsClaimedFromItsPopupAndUnlocksItsFishground()
+        {
+            var spot = Spot();
+            spot.CaughtFish[1098] = 9;
+            StartWithSave(save => save.SpotServicePO = new SpotServicePO { Spots = { [100] = spot } });
+            var quest = GameRunner.Resolve<QuestService>().GetQuestListForSpot(100).GetQuest(1001);
+
+            CatchFish(100);
+            Assert.Equal(QuestStatusEnum.REWARD_PENDING, quest.QuestStatus);
+            Click(Shown<QuestCompletePopupView>().ClaimButton);
+
+            Assert.Equal(QuestStatusEnum.COMPLETE, quest.QuestStatus);
+            Assert.NotNull(Shown<UnlockFishgroundPopupView>());
+            Assert.Equal(FishgroundStateEnum.FREE, GameRunner.Resolve<SpotService>().GetSpot(100).GetFishground(1).FishgroundState);
+            var saved = Saved();
+            Assert.Equal((int)QuestStatusEnum.COMPLETE, saved.QuestServicePO.SpotQuests[100].Single(q => q.Id == 1001).Status);
+        }
+    
+        // Five fishgrounds are unlocked; the sixth unlocks the second ship (FISHGROUNDS_FOR_SHIP_UNLOCK).
+        [Fact]
+        public void UnlockingTheSixthFishgroundUnlocksTheSecondShipAndStaysUnlocked()
+        {
+            const FishgroundStateEnum free = FishgroundStateEnum.FREE;
+            StartWithSave(save => save.SpotServicePO = new SpotServicePO { Spots =
+            {
+                [100] = Spot(free, free), [101] = Spot(free), [102] = Spot(free), [103] = Spot(free), [104] = Spot()
+            } });
+            var ship = GameRunner.Resolve<ShipService>().GetShip(501);
+            Assert.True(ship.IsLocked());
+
+            GameRunner.Resolve<UnlockFishgroundSignal>().Fire(new UnlockFishgroundSignal.Parameter(104, 0));
+            GameRunner.RunFrames(3);
+
+            Assert.NotNull(Shown<UnlockFishgroundPopupView>());
+            Assert.NotNull(Shown<UnlockShipPopupView>());
+            Assert.Equal(1, ship.Level.CurrentLevel);
+            Saved();
+            GameRunner.StartToMap(GameRunner.DataPath);
+            Assert.Equal(FishgroundStateEnum.FREE, GameRunner.Resolve<SpotService>().GetSpot(104).GetFishground(0).FishgroundState);
+            Assert.False(GameRunner.Resolve<ShipService>().GetShip(501).IsLocked());
+        }
+    }
+}
