@@ -87,7 +87,8 @@ namespace Game.Tests
 
         /// <summary>
         /// Plays a run on the spot as the player does (start, cast) and catches the first fish of
-        /// the level that matches: the fight is won, the success popup confirmed.
+        /// the level that matches (by default one that is not the boss): the fight is won, the
+        /// success popup confirmed.
         /// </summary>
         public static FishLevelItem CatchFish(int spotId, Func<FishLevelItem, bool> pick = null)
         {
@@ -102,7 +103,7 @@ namespace Game.Tests
             Shown<SpotStartMinigamePopupView>().OnPointerDown(new PointerEventData(null));
             GameRunner.RunUntil(() => model.Level != before, 300, "the level");
             GameRunner.RunSeconds(3);
-            var fish = model.Level.FishLevelItems.First(pick ?? (f => true));
+            var fish = model.Level.FishLevelItems.First(pick ?? (f => f.FishVO.Definition.Id != model.ActiveSpotVO.Definition.BossFishId));
             GameRunner.Resolve<StartCatchModeSignal>().Fire(fish);
             GameRunner.RunSeconds(2);
             GameRunner.Resolve<CatchModeResultSignal>().Fire(new CatchModeResultSignal.Parameter(CatchFightResult.Success, fish));

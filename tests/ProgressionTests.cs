@@ -73,5 +73,67 @@ namespace Game.Tests
             Assert.Equal(FishgroundStateEnum.FREE, GameRunner.Resolve<SpotService>().GetSpot(104).GetFishground(0).FishgroundState);
             Assert.False(GameRunner.Resolve<ShipService>().GetShip(501).IsLocked());
         }
+    
+        // Level 8 starts at 1400 XP; the run's XP is granted when the summary is confirmed.
+        [Fact]
+        public void XpPastTheThresholdRaisesTheLevelAndItsRewardOpensTheLevelsBox()
+        {
+            StartWithSave(save => save.PlayerServicePO = Level(1399));
+            var player = GameRunner.Resolve<PlayerService>();
+
+            CatchFish(100);
+            EndRun();
+            var popup = Shown<LevelUpPopupView>();
+            Assert.Equal(8, player.PlayerLevel);
+            Assert.Equal("8", popup.NewLevelText.text);
+            Assert.Equal(player.Xp, PlayFabServer.Session.Statistics["BestFisherman"]);
+
+            var sc = Currency(CurrencyType.SC);
+            Click(popup.GetRewardButton);
+            Assert.NotNull(Shown<OpenBoxPopupView>());
+            Assert.InRange(Currency(CurrencyType.SC) - sc, 50, 100);
+        }
+    
+        // A saved daily quest list, one catch short of its only item; its timer runs 10 hours more.
+        [Fact]
+        public void ACatchCompletesADailyQuestWhoseRewardsAreCollectedAndTheListIsRenewedWhenItsTimerEnds()
+        {
+            StartWithSave(save =>
+            {
+                save.PlayerServicePO = Level(1400);
+                save.TimedQuestServicePO = new TimedQuestServicePO { TimedQuestLists = { new TimedQuestListPO
+                {
+                    Category = (int)TimedQuestCategoryEnum.DAILY_QUEST,
+                    Reward = new ProductItemPO { Type = (int)ItemTypeEnum.GACHA_BOX, Id = 9002 },
+                    QuestList = { new TimedQuestItemPO
+                    {
+                        Type = (int)TimedQuestTypeEnum.FISH_COUNT, CounterTarget = 5, Counter = 4,
+                        Reward = new ProductItemPO { Type = (int)ItemTypeEnum.CURRENCY, Id = (int)CurrencyType.SC, Amount = 50 }
+                    } }
+                } } };
+                save.TimerServicePO = new TimerServicePO { Timer = { new TimerPO { TimerId = "DAILY_QUEST", EndTimestamp = System.DateTime.Now.AddHours(10).ToBinary() } } };
+            });
+            var service = GameRunner.Resolve<TimedQuestService>();
+            var list = service.GetTimedQuestList(TimedQuestCategoryEnum.DAILY_QUEST);
+
+            CatchFish(100);
+            EndRun();
+            Assert.Equal(QuestStatusEnum.REWARD_PENDING, list.QuestStatus);
+            Click(Shown<BottomBarPanelView>().TimedQuestsButton);
+            var listView = Shown<TimedQuestScreenView>().QuestLists.GetComponentsInChildren<TimedQuestListView>()[1];
+            var sc = Currency(CurrencyType.SC);
+            Click(listView.ItemList.GetComponentInChildren<TimedQuestListItemView>().CollectButton);
+            Assert.Equal(sc + 50, Currency(CurrencyType.SC));
+            Click(Shown<TimedQuestScreenView>().QuestLists.GetComponentsInChildren<TimedQuestListView>()[1].CollectButton);
+            Assert.Equal(QuestStatusEnum.COMPLETE, list.QuestStatus);
+            Assert.NotNull(Shown<OpenBoxPopupView>());
+
+            GameRunner.Resolve<TimerService>().GetTimer("DAILY_QUEST").EndTimestamp = System.DateTime.Now;
+            GameRunner.RunFrames(2);
+            var renewed = service.GetTimedQuestList(TimedQuestCategoryEnum.DAILY_QUEST);
+            Assert.NotSame(list, renewed);
+            Assert.Equal(QuestStatusEnum.OPEN, renewed.QuestStatus);
+            Assert.True(GameRunner.Resolve<TimerService>().HasTimer("DAILY_QUEST"));
+        }
     }
 }
