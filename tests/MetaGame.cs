@@ -114,11 +114,12 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Gives the run up and confirms the summary, as the level end popup and summary do.
+        /// Gives the run up and confirms the summary, as the level end popup and summary do: back
+        /// to the map, or with retry to the spot's start panels.
         /// </summary>
-        public static void EndRun()
+        public static void EndRun(bool retry = false)
         {
-            GameRunner.Resolve<GiveUpSpotSignal>().Fire(new GiveUpSpotSignal.Parameter(false));
+            GameRunner.Resolve<GiveUpSpotSignal>().Fire(new GiveUpSpotSignal.Parameter(retry));
             GameRunner.RunUntil(() => Shown<LevelSummaryPopupView>() != null, 2000, "the level summary");
             var summary = Shown<LevelSummaryPopupView>();
             Click(summary.OkButton.gameObject.activeInHierarchy ? summary.OkButton : summary.OkButtonCenter);

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Briletec;
 using Briletec.Persistence;
+using GooglePlayGames;
 using PlayFab;
+using UnityEngine;
 using Xunit;
 using static Game.Tests.MetaGame;
 
@@ -134,6 +136,114 @@ namespace Game.Tests
             Assert.NotSame(list, renewed);
             Assert.Equal(QuestStatusEnum.OPEN, renewed.QuestStatus);
             Assert.True(GameRunner.Resolve<TimerService>().HasTimer("DAILY_QUEST"));
+        }
+    
+        // With the Play Games app installed the game signs in to Google Play at startup.
+        [Fact]
+        public void ACompletedAchievementIsReportedToGooglePlayAndItsRewardCollectedFromTheProfile()
+        {
+            AndroidJavaObject.InstalledPackages.Add("com.google.android.play.games");
+            try
+            {
+                StartWithSave();
+                var achievement = GameRunner.Resolve<AchievementService>().GetAchievementVO(AchievementId.CATCH_BOSSFISH_100);
+
+                CatchFish(100, f => f.FishVO.Definition.Id == 1099);
+                Assert.Equal(AchievementStatusEnum.REWARD_PENDING, achievement.Status);
+                Assert.Equal(100, PlayGamesPlatform.Achievements["CgkIo8yklcoKEAIQBg"]);
+                EndRun();
+                Click(Shown<UnlockSpotPopupView>().CloseButton);
+                Click(Shown<TopBarView>().AchievementsButton);
+                var title = GameRunner.Resolve<StringFactory>().GetAchievementTitle(achievement);
+                var hc = Currency(CurrencyType.HC);
+                Click(Shown<PlayerProfilePopupView>().AchievementList.GetComponentsInChildren<AchievementListItemView>().Single(i => i.TitleText.text == title).CollectButton);
+
+                Assert.Equal(AchievementStatusEnum.COMPLETE, achievement.Status);
+                Assert.Equal(hc + achievement.Reward.Amount, Currency(CurrencyType.HC));
+                Click(Shown<PlayerProfilePopupView>().GooglePlayAchievementButton);
+                Assert.Equal(new[] { "Achievements" }, PlayGamesPlatform.ShownUi);
+
+                GameRunner.Resolve<GooglePlayService>().Disconnect();
+                Click(Shown<PlayerProfilePopupView>().GooglePlayAchievementButton);
+                Assert.True(GameRunner.Resolve<GooglePlayService>().IsAuthenticated);
+                Assert.Equal(new[] { "Achievements", "Achievements" }, PlayGamesPlatform.ShownUi);
+            }
+            finally
+            {
+                AndroidJavaObject.InstalledPackages.Clear();
+            }
+        }
+    
+        // Level 6 (750 XP) opens the activity chest; it is full at ACTIVITY_CHEST_TARGET (15) catches.
+        [Fact]
+        public void TheFifteenthCatchFillsTheActivityChestWhichGivesItsBoxWhenTapped()
+        {
+            StartWithSave(save =>
+            {
+                save.PlayerServicePO = Level(750);
+                save.ActivityChestServicePO = new ActivityChestServicePO { ActivityChestCounter = 14 };
+            });
+            var chest = GameRunner.Resolve<ActivityChestService>();
+
+            CatchFish(100);
+            EndRun(retry: true);
+            Assert.True(chest.ActivityChestIsReadyToCollect());
+            var sc = Currency(CurrencyType.SC);
+            Click(Shown<ActivityChestItemView>());
+
+            Assert.Equal(0, chest.ActivityChestCounter);
+            Assert.NotNull(Shown<OpenBoxPopupView>());
+            Assert.InRange(Currency(CurrencyType.SC) - sc, 50, 100);
+            Assert.Equal(0, Saved().ActivityChestServicePO.ActivityChestCounter);
+        }
+    
+        // Box 9201: 3 to 5 of the bait 3301 and one booster of a rolled type.
+        [Fact]
+        public void AnOpenedGachaBoxShowsItsRollAndGrantsItAndAnUnknownBoxOnlyLogs()
+        {
+            StartWithSave();
+            var bait = GameRunner.Resolve<EquipmentService>().GetEquipment(3301);
+            var boosters = GameRunner.Resolve<BoosterService>().BoosterInventory.Values;
+            var baitBefore = bait.Amount;
+            var boostersBefore = boosters.Sum(b => b.Amount);
+
+            GameRunner.Resolve<OpenGachaBoxSignal>().Fire(new OpenGachaBoxSignal.Parameter(9201));
+            GameRunner.RunFrames(3);
+
+            Assert.Equal(2, Shown<OpenBoxPopupView>().ItemList.GetComponentsInChildren<ShipRewardListItemView>().Length);
+            Assert.InRange(bait.Amount - baitBefore, 3, 5);
+            Assert.Equal(boostersBefore + 1, boosters.Sum(b => b.Amount));
+            Click(Shown<OpenBoxPopupView>().OkButton);
+            GameRunner.Resolve<OpenGachaBoxSignal>().Fire(new OpenGachaBoxSignal.Parameter(1));
+            GameRunner.RunFrames(3);
+            Assert.Null(Shown<OpenBoxPopupView>());
+            Assert.Contains("Invalid GachaBox Id", GameRunner.Log);
+        }
+
+        // Level 7 (1050 XP) opens the timed chest on the map; the first wait is TIMED_CHEST_WAIT_TIMES[1] (60 s).
+        [Fact]
+        public void TheReadyTimedChestGivesItsBoxAndStartsItsTimerAndBeforeThatOnlyTellsTheTimeLeft()
+        {
+            StartWithSave(save => save.PlayerServicePO = Level(1050));
+            var chestView = Shown<TimedChestItemView>();
+            var hc = Currency(CurrencyType.HC);
+
+            Click(chestView);
+            Assert.NotNull(Shown<OpenBoxPopupView>());
+            Assert.Equal(hc + 1, Currency(CurrencyType.HC));
+            var timer = GameRunner.Resolve<TimerService>().GetTimer("TimedChest");
+            Assert.Equal(60, timer.OriginalDuration);
+            Click(Shown<OpenBoxPopupView>().OkButton);
+
+            Click(chestView);
+            Assert.Equal(hc + 1, Currency(CurrencyType.HC));
+            Assert.StartsWith("Available again in", Shown<OverlayTextView>().TextField.text);
+
+            timer.EndTimestamp = System.DateTime.Now;
+            GameRunner.RunFrames(2);
+            Click(chestView);
+            Assert.Equal(hc + 2, Currency(CurrencyType.HC));
+            Assert.Equal(300, GameRunner.Resolve<TimerService>().GetTimer("TimedChest").OriginalDuration);
         }
     }
 }
