@@ -1,0 +1,141 @@
+using System.Linq;
+using Briletec;
+using Briletec.Persistence;
+using Xunit;
+using static Game.Tests.MetaGame;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Collection and equipment: the aquarium, fish and equipment cards, consumables and bait.
+    /// </summary>
+    public class CollectionTests
+    {
+        private static FishServicePO Fish(params FishPO[] fish)
+        {
+            var po = new FishServicePO();
+            po.FishList.AddRange(fish);
+            return po;
+        }
+
+        [Fact]
+        public void TheAquariumShowsTheCaughtAndMissingFishOfEachEnvironmentAndOpensACaughtOne()
+        {
+            StartWithSave(save => save.FishServicePO = Fish(new FishPO { Id = 1098, Level = 1 }, new FishPO { Id = 1110, Level = 1 }));
+            var tropical = GameRunner.Resolve<FishService>().GetFishList(EnvironmentCategoryEnum.TROPICAL).Count;
+
+            Click(Shown<BottomBarPanelView>().AquariumButton);
+            var aquarium = Shown<AquariumScreenView>();
+            Assert.Equal(new[] { "FishCardHave_1098" }, aquarium.HaveList.GetComponentsInChildren<FishCardHaveView>().Select(c => c.name));
+            Assert.Equal(tropical - 1, aquarium.MissingList.GetComponentsInChildren<FishCardMissingView>().Length);
+            Click(aquarium.ForestButton);
+            var forest = aquarium.HaveList.GetComponentsInChildren<FishCardHaveView>();
+            Assert.Equal(new[] { "FishCardHave_1110" }, forest.Select(c => c.name));
+
+            Click(forest[0]);
+            Assert.Equal("FISH_NAME_1110", Shown<FishInfoPopupView>().NameText.text);
+        }
+
+        // Fish 1098 is COMMON: level 2 costs 2 cards and 20 SC, level 3 4 cards and 50 SC.
+        [Fact]
+        public void AFishCardIsResearchedWithEnoughCardsAndScAndWithoutScNothingIsPaid()
+        {
+            StartWithSave(save =>
+            {
+                save.FishServicePO = Fish(new FishPO { Id = 1098, Level = 1, Cards = 6 });
+                save.CurrencyServicePO = Currencies(30, 0);
+            });
+            var card = GameRunner.Resolve<FishService>().GetFish(1098).CollectionCard;
+            Click(Shown<BottomBarPanelView>().AquariumButton);
+            Click(Shown<AquariumScreenView>().HaveList.GetComponentInChildren<FishCardHaveView>());
+
+            Click(Shown<FishInfoPopupView>().UpgradeCostLabelButton);
+            Assert.Equal(2, card.Level.CurrentLevel);
+            Assert.Equal(4, card.CollectedCards);
+            Assert.Equal(10, Currency(CurrencyType.SC));
+
+            GameRunner.RunSeconds(1);
+            Click(Shown<FishInfoPopupView>().UpgradeCostLabelButton);
+            Assert.Equal(2, card.Level.CurrentLevel);
+            Assert.Equal(4, card.CollectedCards);
+            Assert.Equal(10, Currency(CurrencyType.SC));
+            Assert.NotNull(Shown<OutOfCurrencyPopupView>());
+            Assert.Equal(2, Saved().FishServicePO.FishList.Single().Level);
+        }
+    
+        // Rod 3000 is COMMON: level 2 costs 2 cards and 20 SC.
+        [Fact]
+        public void AnEquipmentPartIsUpgradedFromTheTackleBoxWhoseHelpAlsoOpens()
+        {
+            StartWithSave(save =>
+            {
+                save.EquipmentServicePO = new EquipmentServicePO { EquipmentList = { new EquipmentPO { Id = 3000, Level = 1, Cards = 2 } } };
+                save.CurrencyServicePO = Currencies(30, 0);
+            });
+            var card = GameRunner.Resolve<EquipmentService>().GetEquipment(3000).CollectionCard;
+            Click(Shown<BottomBarPanelView>().TackleBoxButton);
+            Click(Shown<TackleBoxScreenView>().RodButton);
+            var part = Shown<EquipmentTypeInfoPopupView>().EquipmentTypeItemView.PartList[0];
+            Assert.Equal(3000, part.EquipmentVO.Definition.Id);
+            Click(part);
+
+            Click(Shown<EquipmentPartInfoPopupView>().UpgradeCostLabelButton);
+            Assert.Equal(2, card.Level.CurrentLevel);
+            Assert.Equal(0, card.CollectedCards);
+            Assert.Equal(10, Currency(CurrencyType.SC));
+            Assert.Equal(2, Saved().EquipmentServicePO.EquipmentList.Single(e => e.Id == 3000).Level);
+
+            Click(Shown<EquipmentPartInfoPopupView>().CloseButton);
+            Click(Shown<EquipmentTypeInfoPopupView>().CloseButton);
+            Click(Shown<TackleBoxScreenView>().HelpButton);
+            Assert.NotEmpty(Shown<EquipmentHelpPopupView>().GetComponentsInChildren<EquipmentHelpListItemView>());
+        }
+    
+        [Fact]
+        public void TheConsumablesPageListsBaitAndBoostersWhichOpenTheirInfoAndBuyPopups()
+        {
+            StartWithSave(save =>
+            {
+                save.EquipmentServicePO = new EquipmentServicePO { EquipmentList = { new EquipmentPO { Id = 3307, Amount = 4 } } };
+                save.BoosterServicePO = new BoosterServicePO { BoosterList = { new BoosterPO { BoosterType = (int)BoosterType.SONAR, Amount = 2 } } };
+            });
+            Click(Shown<BottomBarPanelView>().TackleBoxButton);
+            Click(Shown<TackleBoxScreenView>().ConsumablesButton);
+            var page = Shown<TackleBoxConsumables.TackleBoxConsumablesScreenView>();
+            var baits = page.BaitList.GetComponentsInChildren<ConsumableCardView>();
+            Assert.Equal(GameRunner.Resolve<EquipmentService>().GetEquipmentList(EquipmentTypeEnum.BAIT).Count, baits.Length);
+            Assert.Single(page.BoosterList.GetComponentsInChildren<BoosterCardView>());
+
+            Click(baits[2]);
+            var info = Shown<ConsumablesInfoPopupView>();
+            Assert.Equal(GameRunner.Resolve<StringFactory>().GetEquipmentAmountString(GameRunner.Resolve<EquipmentService>().GetEquipment(3307), true), info.AmountText.text);
+            Assert.NotEmpty(info.ConsumableStatListWidget.StatList.GetComponentsInChildren<ConsumableStatListItemView>());
+            Click(info.CloseButton);
+            Click(page.BoosterList.GetComponentInChildren<BoosterCardView>());
+            Assert.NotNull(Shown<BuyBoosterPopupView>());
+        }
+    
+        // Level 4 (300 XP) shows the bait choice; the default bait 3300 is unlimited.
+        [Fact]
+        public void TheBaitChosenOnTheSpotPanelIsTheOneTheNextRunPays()
+        {
+            StartWithSave(save =>
+            {
+                save.PlayerServicePO = Level(300);
+                save.EquipmentServicePO = new EquipmentServicePO { EquipmentList = { new EquipmentPO { Id = 3301, Amount = 2 } } };
+            });
+            GameRunner.Resolve<GoToSpotSignal>().Fire(GameRunner.Resolve<SpotService>().GetSpot(100));
+            GameRunner.RunFrames(5);
+            var widget = Shown<GameplayStartSpotBottomPanelView>().ConsumableSelectionWidget;
+            Assert.True(widget.isActiveAndEnabled);
+
+            Click(widget.ChangeButton);
+            Assert.Equal(GameRunner.Resolve<StringFactory>().GetItemName(GameRunner.Resolve<EquipmentService>().GetEquipment(3301), true), widget.NameText.text);
+            CatchFish(100);
+
+            Assert.Equal(1, GameRunner.Resolve<EquipmentService>().GetEquipment(3301).Amount);
+            Assert.Contains("BaitId=3301", GameRunner.Log);
+            Assert.Equal(3301, Saved().EquipmentServicePO.EquipmentSetList.Single(s => s.EnvironmentCategory == (int)EnvironmentCategoryEnum.TROPICAL).BaitId);
+        }
+    }
+}
