@@ -93,6 +93,21 @@ namespace Game.Tests
             Assert.Equal(8, player.PlayerLevel);
             Assert.Equal(1, levelUps);
         }
+
+        // The bait choice shows from level 4, the activity chest from level 6 (after a catch).
+        [Theory]
+        [InlineData(150, false, false)]
+        [InlineData(300, true, false)]
+        [InlineData(750, true, true)]
+        public void TheSpotPanelShowsTheBaitChoiceAndTheActivityChestFromTheirLevels(int xp, bool bait, bool chest)
+        {
+            StartWithSave(save => save.PlayerServicePO = Level(xp));
+            CatchFish(100);
+            EndRun(retry: true);
+            Assert.Equal(bait, Shown<GameplayStartSpotBottomPanelView>().ConsumableSelectionWidget.isActiveAndEnabled);
+            Assert.Equal(chest, Shown<ActivityChestItemView>() != null);
+            Assert.Equal(chest ? 1 : 0, GameRunner.Resolve<ActivityChestService>().ActivityChestCounter);
+        }
     
         // COMMON fish cards: level 2 costs 2 cards and 20 SC; RARE ones 40 SC; level 4 is the last.
         [Fact]
@@ -160,11 +175,12 @@ namespace Game.Tests
             Assert.Equal(2, summary.MinRarity[(int)RarityEnum.RARE]);
         }
 
-        // FISHGROUNDS_FOR_SHIP_UNLOCK {1, 6, 11}; ships are shown from the fourth unlocked fishground.
+        // FISHGROUNDS_FOR_SHIP_UNLOCK {1, 6, 11}; the shipyard tab shows from the fourth unlocked
+        // fishground; a ship's second level needs player level 5.
         [Fact]
         public void ShipsUnlockAtOneSixAndElevenFishgroundsAndTheShipyardFromTheFourth()
         {
-            StartWithSave();
+            StartWithSave(save => save.CurrencyServicePO = Currencies(1000, 0));
             var ships = GameRunner.Resolve<ShipService>();
             var unlock = GameRunner.Resolve<UnlockFishgroundSignal>();
             var fishgrounds = new[] { (100, 1) }.Concat(Enumerable.Range(101, 10).Select(spot => (spot, 0))).ToList();
@@ -175,9 +191,14 @@ namespace Game.Tests
                 {
                     unlock.Fire(new UnlockFishgroundSignal.Parameter(fishgrounds[count - 2].Item1, fishgrounds[count - 2].Item2));
                 }
-                unlocked.Add(string.Concat(ships.ShipCollection.Values.Select(s => s.IsLocked() ? "-" : "S")) + (ships.IsShipFeatureEnabled() ? "+" : ""));
+                unlocked.Add(string.Concat(ships.ShipCollection.Values.Select(s => s.IsLocked() ? "-" : "S")) + (Shown<BottomBarPanelView>().ShipyardButton.gameObject.activeSelf ? "+" : ""));
             }
             Assert.Equal(new[] { "S--", "S--", "S--", "S--+", "S--+", "SS-+", "SS-+", "SS-+", "SS-+", "SS-+", "SSS+" }, unlocked);
+
+            Click(Shown<BottomBarPanelView>().ShipyardButton);
+            Click(Shown<ShipyardScreenView>().ShipList.GetComponentInChildren<ShipListItemView>().UpgradeCostLabelButton);
+            Assert.Equal(1, ships.GetShip(500).Level.CurrentLevel);
+            Assert.Equal(1000, Currency(CurrencyType.SC));
         }
     
         // SHIP_SKIP_HC_COST_PER_MINUTE is 100/60 HC, rounded; nothing during the ship lesson.
@@ -236,6 +257,24 @@ namespace Game.Tests
             GameRunner.Resolve<PlayerService>().SetXp(1400);
             GameRunner.Resolve<TimedQuestObserverService>().OnCollectXP(10);
             Assert.Equal(10, xpQuest.Counter);
+        }
+    
+        // Box 9004 holds the forest equipment set (GET_SET_FOREST); PERFECT_RUN_1 needs 10 perfect runs.
+        [Fact]
+        public void SetsAndPerfectRunsMoveTheirAchievements()
+        {
+            StartWithSave();
+            var achievements = GameRunner.Resolve<AchievementService>();
+
+            GameRunner.Resolve<OpenGachaBoxSignal>().Fire(new OpenGachaBoxSignal.Parameter(9004));
+            Assert.Equal(AchievementStatusEnum.REWARD_PENDING, achievements.GetAchievementVO(AchievementId.GET_SET_FOREST).Status);
+            Assert.Equal(AchievementStatusEnum.OPEN, achievements.GetAchievementVO(AchievementId.GET_SET_ARCTIC).Status);
+            var observer = GameRunner.Resolve<AchievementObserverService>();
+            for (var run = 1; run <= 10; run++)
+            {
+                observer.OnPerfectRun();
+                Assert.Equal(run == 10 ? AchievementStatusEnum.REWARD_PENDING : AchievementStatusEnum.OPEN, achievements.GetAchievementVO(AchievementId.PERFECT_RUN_1).Status);
+            }
         }
     }
 }

@@ -52,7 +52,7 @@ namespace Briletec.Persistence
     public class FishgroundPO
     {
         /// <summary>
-        /// Holds FishgroundStateEnum as int; a FREE value is ignored when loading.
+        /// Holds FishgroundStateEnum as int; a LOCKED value is ignored when loading.
         /// </summary>
         public int FishgroundState;
         public int ShipId;
