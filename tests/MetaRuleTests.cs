@@ -240,9 +240,9 @@ namespace Game.Tests
 
         // Lists are renewed at 03:00 local time, a day (a week for the weekly list) on; they count from level 8.
         [Fact]
-        public void TheTimedQuestListsAreMadeAtTheFirstStartAndCountFromLevelEight()
+        public void TheTimedQuestListsAreMadeAtTheFirstStartAndCountXpAndResearchFromLevelEight()
         {
-            StartWithSave();
+            StartWithSave(save => save.CurrencyServicePO = Currencies(100, 0));
             var timers = GameRunner.Resolve<TimerService>();
             foreach (var (category, days) in new[] { ("DAILY_CHALLENGE", 1), ("DAILY_QUEST", 1), ("WEEKLY_QUEST", 7) })
             {
@@ -257,6 +257,9 @@ namespace Game.Tests
             GameRunner.Resolve<PlayerService>().SetXp(1400);
             GameRunner.Resolve<TimedQuestObserverService>().OnCollectXP(10);
             Assert.Equal(10, xpQuest.Counter);
+            GameRunner.Resolve<FishService>().CollectCard(1098, 3);
+            GameRunner.Resolve<UpgradeFishCardSignal>().Fire(GameRunner.Resolve<FishService>().GetFish(1098).CollectionCard);
+            Assert.Equal(1, GameRunner.Resolve<TimedQuestService>().GetTimedQuestList(TimedQuestCategoryEnum.WEEKLY_QUEST).QuestList.Single(q => q.TimedQuestType == TimedQuestTypeEnum.RESEARCH_FISH).Counter);
         }
     
         // Box 9004 holds the forest equipment set (GET_SET_FOREST); PERFECT_RUN_1 needs 10 perfect runs.
