@@ -18,7 +18,7 @@ namespace Game.Tests
         /// <summary>
         /// Starts the game on a local save with every lesson done, filled further by the test.
         /// </summary>
-        public static void StartWithSave(Action<BriletecSaveGame> fill = null)
+        public static void StartWithSave(Action<BriletecSaveGame> fill = null, Action onDevice = null)
         {
             var dataPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"))).FullName;
             Engine.Reset(dataPath);
@@ -28,7 +28,9 @@ namespace Game.Tests
             };
             fill?.Invoke(save);
             new SaveFileService().SaveGame(save, SavegameConstants.GetLegacySavegameName());
-            GameRunner.StartToMap(dataPath);
+            GameRunner.Start(dataPath);
+            onDevice?.Invoke();
+            GameRunner.RunUntil(GameRunner.IsMapOpen, 3000, "the map after startup");
         }
 
         public static PlayerServicePO Level(int xp) => new PlayerServicePO { Xp = xp, Created = DateTime.Now.ToBinary(), LastLogin = DateTime.Now.ToBinary() };

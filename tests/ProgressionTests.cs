@@ -142,36 +142,28 @@ namespace Game.Tests
         [Fact]
         public void ACompletedAchievementIsReportedToGooglePlayAndItsRewardCollectedFromTheProfile()
         {
-            AndroidJavaObject.InstalledPackages.Add("com.google.android.play.games");
-            try
-            {
-                StartWithSave();
-                var achievement = GameRunner.Resolve<AchievementService>().GetAchievementVO(AchievementId.CATCH_BOSSFISH_100);
+            StartWithSave(onDevice: () => AndroidJavaObject.InstalledPackages.Add("com.google.android.play.games"));
+            var achievement = GameRunner.Resolve<AchievementService>().GetAchievementVO(AchievementId.CATCH_BOSSFISH_100);
 
-                CatchFish(100, f => f.FishVO.Definition.Id == 1099);
-                Assert.Equal(AchievementStatusEnum.REWARD_PENDING, achievement.Status);
-                Assert.Equal(100, PlayGamesPlatform.Achievements["CgkIo8yklcoKEAIQBg"]);
-                EndRun();
-                Click(Shown<UnlockSpotPopupView>().CloseButton);
-                Click(Shown<TopBarView>().AchievementsButton);
-                var title = GameRunner.Resolve<StringFactory>().GetAchievementTitle(achievement);
-                var hc = Currency(CurrencyType.HC);
-                Click(Shown<PlayerProfilePopupView>().AchievementList.GetComponentsInChildren<AchievementListItemView>().Single(i => i.TitleText.text == title).CollectButton);
+            CatchFish(100, f => f.FishVO.Definition.Id == 1099);
+            Assert.Equal(AchievementStatusEnum.REWARD_PENDING, achievement.Status);
+            Assert.Equal(100, PlayGamesPlatform.Achievements["CgkIo8yklcoKEAIQBg"]);
+            EndRun();
+            Click(Shown<UnlockSpotPopupView>().CloseButton);
+            Click(Shown<TopBarView>().AchievementsButton);
+            var title = GameRunner.Resolve<StringFactory>().GetAchievementTitle(achievement);
+            var hc = Currency(CurrencyType.HC);
+            Click(Shown<PlayerProfilePopupView>().AchievementList.GetComponentsInChildren<AchievementListItemView>().Single(i => i.TitleText.text == title).CollectButton);
 
-                Assert.Equal(AchievementStatusEnum.COMPLETE, achievement.Status);
-                Assert.Equal(hc + achievement.Reward.Amount, Currency(CurrencyType.HC));
-                Click(Shown<PlayerProfilePopupView>().GooglePlayAchievementButton);
-                Assert.Equal(new[] { "Achievements" }, PlayGamesPlatform.ShownUi);
+            Assert.Equal(AchievementStatusEnum.COMPLETE, achievement.Status);
+            Assert.Equal(hc + achievement.Reward.Amount, Currency(CurrencyType.HC));
+            Click(Shown<PlayerProfilePopupView>().GooglePlayAchievementButton);
+            Assert.Equal(new[] { "Achievements" }, PlayGamesPlatform.ShownUi);
 
-                GameRunner.Resolve<GooglePlayService>().Disconnect();
-                Click(Shown<PlayerProfilePopupView>().GooglePlayAchievementButton);
-                Assert.True(GameRunner.Resolve<GooglePlayService>().IsAuthenticated);
-                Assert.Equal(new[] { "Achievements", "Achievements" }, PlayGamesPlatform.ShownUi);
-            }
-            finally
-            {
-                AndroidJavaObject.InstalledPackages.Clear();
-            }
+            GameRunner.Resolve<GooglePlayService>().Disconnect();
+            Click(Shown<PlayerProfilePopupView>().GooglePlayAchievementButton);
+            Assert.True(GameRunner.Resolve<GooglePlayService>().IsAuthenticated);
+            Assert.Equal(new[] { "Achievements", "Achievements" }, PlayGamesPlatform.ShownUi);
         }
     
         // Level 6 (750 XP) opens the activity chest; it is full at ACTIVITY_CHEST_TARGET (15) catches.

@@ -24,9 +24,6 @@ namespace UnityEngine
         {
         }
 
-        // Test hook: the apps installed on the device (none unless a test installs one); such a package has a launch intent.
-        public static readonly HashSet<string> InstalledPackages = new HashSet<string>();
-
         // Any other call gives the default: null for an object (e.g. no launch intent: the package is not installed).
         public T Call<T>(string methodName, params object[] args)
         {
