@@ -187,6 +187,7 @@ namespace Game.Tests
             }
 
             Assert.Equal(BalancingValues.TURNS_PER_LEVEL - 5 + 2, SpotPlay.Model.TurnsLeft.Value);
+            Assert.Equal("7", SpotPlay.Find<GameplayTopBarView>().TextRemainingTurns.text);
             Assert.Equal((5, 2, 1, 1), (SpotPlay.Currency(CurrencyType.SC) - sc, SpotPlay.Currency(CurrencyType.HC) - hc, SpotPlay.Currency(CurrencyType.ENERGY) - energy, card.CollectionCard.CollectedCards - cards));
             Assert.Equal(5, SpotPlay.Spot(100).ScCollected);
             Assert.DoesNotContain(SpotPlay.Find<GridView>().Items.GetComponentsInChildren<ItemComponent>(), i => i.LevelItem.IsCollectable && i.LevelItem.Type != LevelItemType.Item_Fish);
