@@ -59,15 +59,14 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Presses Start, stops the cast bar at the given value and runs until the level has
-        /// started.
+        /// Presses Start, taps when the cast bar is full and runs until the level has started.
         /// </summary>
-        public static void Cast(float barValue = 1f)
+        public static void Cast()
         {
             Click(Find<GameplayStartSpotBottomPanelView>().StartButton);
             RunUntilOpen("SpotStartMinigamePopup");
             var popup = Find<SpotStartMinigamePopupView>();
-            popup.PowerBar.value = barValue;
+            popup.PowerBar.value = 1f;
             popup.OnPointerDown(new PointerEventData(null));
             RunUntilOpen("GameplayTopBar");
         }
