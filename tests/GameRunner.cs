@@ -94,5 +94,17 @@ namespace Game.Tests
                 Engine.Frame();
             }
         }
+
+        /// <summary>
+        /// Restarts on the running game's own save, changed first to a later state as the game
+        /// would have saved it (finished lessons, a higher level ...).
+        /// </summary>
+        public static void RestartOnSave(Action<Briletec.BriletecSaveGame> change)
+        {
+            var save = Resolve<Briletec.SaveGameModel>().ActiveSaveGame;
+            change(save);
+            Resolve<Briletec.SaveFileService>().SaveGame(save, Briletec.SavegameConstants.GetTitleSavegameName());
+            StartToMap(DataPath);
+        }
     }
 }

@@ -1,23 +1,73 @@
+using System;
+using System.IO;
 using System.Linq;
 using Briletec;
+using Briletec.Persistence;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
-    public class ShopTests
+    /// <summary>
+    /// What the player does on the views, and a game past its tutorial.
+    /// </summary>
+    internal static class Ui
     {
-        private static void Click(Button button)
+        public static void Click(Button button)
         {
             button.OnPointerClick(new PointerEventData(null));
+            GameRunner.RunFrames(2);
         }
 
-        private static T Open<T>() where T : Component
+        public static void Tap(IPointerClickHandler view)
         {
-            return Object.FindObjectsOfType<T>().FirstOrDefault(v => v.gameObject.activeInHierarchy);
+            view.OnPointerClick(new PointerEventData(null));
+            GameRunner.RunFrames(2);
         }
+
+        public static T Open<T>() where T : Component
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(v => v.gameObject.activeInHierarchy);
+        }
+
+        public static T[] Items<T>(GameObject list) where T : Component
+        {
+            return list.GetComponentsInChildren<T>();
+        }
+
+        public static void OpenPopup(PopupNameEnum popup, IPopupProperties properties)
+        {
+            GameRunner.Resolve<OpenPopupSignal>().Fire(new OpenPopupSignal.Parameter(popup, properties));
+            GameRunner.RunFrames(2);
+        }
+
+        /// <summary>
+        /// A game whose lessons are done, at the given XP, restarted on its save.
+        /// </summary>
+        public static void StartAfterTutorial(int xp, Action<BriletecSaveGame> more = null)
+        {
+            GameRunner.StartToMap();
+            GameRunner.RestartOnSave(save =>
+            {
+                save.LessonServicePO = new LessonServicePO();
+                save.LessonServicePO.CompletedLessons.AddRange(Enumerable.Range(1, 11));
+                save.PlayerServicePO = save.PlayerServicePO ?? new PlayerServicePO();
+                save.PlayerServicePO.Xp = xp;
+                more?.Invoke(save);
+            });
+        }
+    }
+
+    public class ShopTests
+    {
+        private static void Click(Button button) => Ui.Click(button);
+
+        private static T Open<T>() where T : Component => Ui.Open<T>();
+
+        private static void OpenPopup(PopupNameEnum popup, IPopupProperties properties) => Ui.OpenPopup(popup, properties);
 
         [Fact]
         public void TheShopTabOpensTheShopPopupWithTheShopsLists()
@@ -35,12 +85,6 @@ namespace Game.Tests
             Assert.Equal(6, shop.HcList.GetComponentsInChildren<ShopListItemView>().Length);
             Assert.Equal(3, shop.ScList.GetComponentsInChildren<ShopListItemView>().Length);
             Assert.Single(shop.OfferList.GetComponentsInChildren<ShopListItemView>());
-        }
-
-        private static void OpenPopup(PopupNameEnum popup, IPopupProperties properties)
-        {
-            GameRunner.Resolve<OpenPopupSignal>().Fire(new OpenPopupSignal.Parameter(popup, properties));
-            GameRunner.RunFrames(2);
         }
 
         [Fact]
@@ -113,6 +157,134 @@ namespace Game.Tests
             Assert.Equal(80, currencies.GetCurrency(CurrencyType.HC).Amount);
             Assert.NotEmpty(Open<OpenBoxPopupView>().ItemList.GetComponentsInChildren<ShipRewardListItemView>());
             Assert.Null(Open<PaymentSuccessPopupView>());
+        }
+    
+        // J43: the store answers unpaid unless the test sets it to pay.
+        [Fact]
+        public void AnHcPackForRealMoneyIsGrantedOnlyWhenTheStorePays()
+        {
+            Ui.StartAfterTutorial(0);
+            var currencies = GameRunner.Resolve<CurrencyService>();
+            var shopService = GameRunner.Resolve<ShopService>();
+            Click(Open<BottomBarPanelView>().ShopButton);
+            GameRunner.RunFrames(2);
+            var shop = Open<ShopPopupView>();
+
+            Click(shop.HcList.GetComponentsInChildren<ShopListItemView>()[0].BuyButton);
+            GameRunner.RunFrames(2);
+            Assert.Contains("PaymentDeclined", Open<AlertPopupView>().CopyText.text);
+            Assert.Equal(0, currencies.GetCurrency(CurrencyType.HC).Amount);
+            Assert.False(shopService.IsPayUser);
+            Click(Open<AlertPopupView>().OkButton);
+
+            StandInStore.PayNextPurchases = true;
+            Click(shop.HcList.GetComponentsInChildren<ShopListItemView>()[0].BuyButton);
+            GameRunner.RunFrames(2);
+            Assert.Equal(80, currencies.GetCurrency(CurrencyType.HC).Amount);
+            Assert.NotNull(Open<PaymentSuccessPopupView>());
+            Assert.Single(StandInStore.ConfirmedTransactions);
+            Assert.True(shopService.IsPayUser);
+
+            var starterPack = shopService.RunningShopOffers.Single();
+            Assert.Equal(ShopOfferId.StarterPackage, starterPack.OfferId);
+            Click(shop.OfferList.GetComponentsInChildren<ShopListItemView>()[0].BuyButton);
+            GameRunner.RunFrames(2);
+            Assert.NotNull(Open<OpenBoxPopupView>());
+            Assert.Equal(2, StandInStore.ConfirmedTransactions.Count);
+            Assert.DoesNotContain(starterPack, shopService.RunningShopOffers);
+            Engine.SendApplicationPause(true);
+            Assert.Contains("\"IsPayUser\":true", File.ReadAllText(Directory.GetFiles(GameRunner.DataPath, "*.sav*", SearchOption.AllDirectories).Single()));
+        }
+    
+        // J44: level 6 shows the offer panel; a new account gets the starter pack for 48 hours.
+        [Fact]
+        public void TheStarterPackIsOfferedOnTheOfferPanelInTheAccountsFirstHours()
+        {
+            Ui.StartAfterTutorial(750);
+            var panel = Open<OfferPanelView>();
+            Assert.True(panel.Container.activeSelf);
+            var timers = GameRunner.Resolve<TimerService>();
+            var timer = timers.GetTimer("ShopOfferTimer_StarterPackage");
+            Assert.InRange(timer.GetTimeLeft().TotalHours, 47.9, 48);
+
+            Ui.Tap(panel);
+            Assert.Equal("ShopScreen", GameRunner.Resolve<UIModel>().ActiveScreen.ViewName);
+            Assert.Single(Ui.Items<ShopListItemView>(Open<ShopPopupView>().OfferList));
+
+            // Ended early, it starts again while the account is young and the pack unbought.
+            timer.EndTimestamp = DateTime.Now.AddSeconds(-1);
+            GameRunner.RunFrames(2);
+            Assert.Equal(ShopOfferId.StarterPackage, GameRunner.Resolve<ShopService>().RunningShopOffers.Single().OfferId);
+        }
+
+        // Past the account's first 48 hours the offers rotate: each from the pool, never the one
+        // that just ended, each on its own timer; below level 6 the panel stays hidden.
+        [Fact]
+        public void OldAccountsGetRotatingOffersNeverTheSameTwiceInARow()
+        {
+            Ui.StartAfterTutorial(500, save => save.PlayerServicePO.Created = DateTime.Now.AddDays(-3).ToBinary());
+            var shop = GameRunner.Resolve<ShopService>();
+            var timers = GameRunner.Resolve<TimerService>();
+            var last = shop.RunningShopOffers.Single();
+            Assert.False(Open<OfferPanelView>().Container.activeSelf);
+            for (var i = 0; i < 6; i++)
+            {
+                timers.GetTimer(last.GetTimerId()).EndTimestamp = DateTime.Now.AddSeconds(-1);
+                GameRunner.RunFrames(2);
+                var next = shop.RunningShopOffers.Single();
+                Assert.NotEqual(last.OfferId, next.OfferId);
+                Assert.NotEqual(ShopOfferId.StarterPackage, next.OfferId);
+                Assert.InRange(timers.GetTimer(next.GetTimerId()).GetTimeLeft().TotalSeconds, next.RuntimeInSeconds - 60, next.RuntimeInSeconds);
+                last = next;
+            }
+        }
+    
+        // J45: the shop's free HC video plays its ad and pays out when the ad finishes.
+        [Fact]
+        public void ARewardedAdForHcPaysOutWhenItFinishes()
+        {
+            GameRunner.StartToMap();
+            Click(Open<BottomBarPanelView>().ShopButton);
+            var video = Ui.Items<ShopListItemView>(Open<ShopPopupView>().FreeList)[2];
+
+            Click(video.BuyButton);
+
+            Assert.Equal(new[] { MyUnityAdsService.VIDEO_HC }, UnityEngine.Advertisements.Advertisement.ShownPlacements);
+            Assert.Equal(2, GameRunner.Resolve<CurrencyService>().GetCurrency(CurrencyType.HC).Amount);
+            Assert.NotNull(Open<PaymentSuccessPopupView>());
+        }
+
+        // J46: the small box after its ad, the big one for free, each then waits on its cooldown
+        // and is offered again when the cooldown ends.
+        [Fact]
+        public void FreeBoxesOpenAndWaitForTheirCooldowns()
+        {
+            GameRunner.StartToMap();
+            var shop = GameRunner.Resolve<ShopService>();
+            var timers = GameRunner.Resolve<TimerService>();
+            Click(Open<BottomBarPanelView>().ShopButton);
+            var free = Ui.Items<ShopListItemView>(Open<ShopPopupView>().FreeList);
+            Assert.Equal(2, shop.FreeOffersAvailable());
+
+            Click(free[0].BuyButton);
+            Assert.Equal(new[] { MyUnityAdsService.VIDEO_FREE_BOX }, UnityEngine.Advertisements.Advertisement.ShownPlacements);
+            Assert.NotNull(Open<OpenBoxPopupView>());
+            Click(Open<OpenBoxPopupView>().OkButton);
+            Click(free[1].BuyButton);
+            Assert.NotNull(Open<OpenBoxPopupView>());
+            Click(Open<OpenBoxPopupView>().OkButton);
+
+            Assert.Equal(0, shop.FreeOffersAvailable());
+            Assert.InRange(timers.GetTimer(ProductIds.LOCAL_PACKAGE_TIMER_BOX_SMALL).GetTimeLeft().TotalHours, 3.9, 4);
+            Assert.InRange(timers.GetTimer(ProductIds.LOCAL_PACKAGE_TIMER_BOX_BIG).GetTimeLeft().TotalHours, 23.9, 24);
+            Assert.False(free[1].BuyButton.interactable);
+            Click(free[1].BuyButton);
+            Assert.Null(Open<OpenBoxPopupView>());
+
+            timers.GetTimer(ProductIds.LOCAL_PACKAGE_TIMER_BOX_BIG).EndTimestamp = DateTime.Now.AddSeconds(-1);
+            GameRunner.RunFrames(2);
+            Assert.Equal(1, shop.FreeOffersAvailable());
+            Assert.True(Ui.Items<ShopListItemView>(Open<ShopPopupView>().FreeList)[1].BuyButton.interactable);
         }
     }
 }
