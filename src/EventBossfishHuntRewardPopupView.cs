@@ -15,7 +15,7 @@ namespace Briletec
 
         private void Awake()
         {
-            viewName = PopupNameEnum.AlertPopup.ToString();
+            viewName = PopupNameEnum.EventBossfishHuntRewardPopup.ToString();
             OkButton.onClick.AddListener(this.OnOkButton);
         }
 

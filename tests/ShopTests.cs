@@ -286,5 +286,63 @@ namespace Game.Tests
             Assert.Equal(1, shop.FreeOffersAvailable());
             Assert.True(Ui.Items<ShopListItemView>(Open<ShopPopupView>().FreeList)[1].BuyButton.interactable);
         }
+    
+        // J47: without energy the start of a run opens the refill popup; 90 HC fill the energy
+        // and the run starts.
+        [Fact]
+        public void OutOfEnergyTheRefillProductFillsItForHcAndTheRunStarts()
+        {
+            Ui.StartAfterTutorial(0);
+            var currencies = GameRunner.Resolve<CurrencyService>();
+            currencies.DepleteCurrency(CurrencyType.ENERGY);
+            currencies.AddCurrency(CurrencyType.HC, 100);
+            GameRunner.Resolve<GoToSpotSignal>().Fire(GameRunner.Resolve<SpotService>().GetSpot(100));
+            GameRunner.RunFrames(2);
+
+            Click(Open<GameplayStartSpotBottomPanelView>().StartButton);
+            Click(Open<RefillEnergyPopupView>().RefillButton);
+
+            Assert.Equal(10, currencies.GetCurrency(CurrencyType.HC).Amount);
+            Assert.Equal(4, currencies.GetCurrency(CurrencyType.ENERGY).Amount);
+            Assert.Null(Open<RefillEnergyPopupView>());
+            Assert.NotNull(Open<SpotStartMinigamePopupView>());
+        }
+
+        // Energy comes back one unit per refill interval, the rest of an interval carries over,
+        // and it never goes past the maximum.
+        [Fact]
+        public void EnergyRegeneratesByWholeIntervalsUpToTheMaximum()
+        {
+            GameRunner.StartToMap();
+            var currencies = GameRunner.Resolve<CurrencyService>();
+            var energy = currencies.GetCurrency(CurrencyType.ENERGY);
+            currencies.RemoveCurrency(CurrencyType.ENERGY, 4);
+            Assert.Equal(1, energy.Amount);
+
+            var start = energy.TimestampLastRefill = DateTime.Now.AddSeconds(-2.5 * energy.RefillRateInSeconds);
+            GameRunner.RunFrames(1);
+            Assert.Equal(3, energy.Amount);
+            Assert.Equal(start.AddSeconds(2 * energy.RefillRateInSeconds), energy.TimestampLastRefill);
+
+            energy.TimestampLastRefill = DateTime.Now.AddSeconds(-10 * energy.RefillRateInSeconds);
+            GameRunner.RunFrames(1);
+            Assert.Equal(BalancingValues.MAX_ENERGY, energy.Amount);
+        }
+    
+        // J48: an unaffordable price opens the out-of-currency popup, whose button opens the shop
+        // over it.
+        [Fact]
+        public void OutOfHcLeadsToTheShop()
+        {
+            GameRunner.StartToMap();
+            OpenPopup(PopupNameEnum.BuyBoosterPopup, new BuyBoosterPopupProperties(BoosterType.DYNAMITE));
+            Click(Ui.Items<BuyBoosterListItemView>(Open<BuyBoosterPopupView>().BuyButtonList)[0].CostLabelButton);
+
+            Click(Open<OutOfCurrencyPopupView>().ShopButton);
+
+            Assert.Null(Open<OutOfCurrencyPopupView>());
+            Assert.True(Open<ShopPopupView>().IsFullscreenPopup);
+            Assert.Contains("OpenShop {Target=OUT_OF_HC}", GameRunner.Log);
+        }
     }
 }

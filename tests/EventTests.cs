@@ -1,0 +1,195 @@
+using System;
+using System.Linq;
+using System.Collections.Generic;
+using Briletec;
+using Newtonsoft.Json;
+using PlayFab;
+using UnityEngine.Purchasing;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class EventTests
+    {
+        // J49: at level 2 the post-tutorial event starts with its popup and panel tile; spot 106
+        // unlocked in time wins its box.
+        [Fact]
+        public void ThePostTutorialEventWinsItsBoxWhenSpot106IsUnlockedInTime()
+        {
+            Ui.StartAfterTutorial(50);
+            var events = GameRunner.Resolve<SpecialEventsService>();
+            var postTutorial = (PostTutotialEvent)events.GetRunningEvent(SpecialEventType.PostTutotialEvent);
+            Assert.InRange(postTutorial.GetTimeLeft().TotalHours, 71.9, 72);
+            Ui.Click(Ui.Open<EventPostTutorialPopupView>().CloseButton);
+            Assert.Equal(SpecialEventState.Active, postTutorial.State);
+
+            GameRunner.Resolve<UnlockSpotSignal>().Fire(new UnlockSpotSignal.Parameter(106));
+            Assert.Equal(SpecialEventState.RewardPending, postTutorial.State);
+            Ui.Tap(Ui.Items<EventPanelItemView>(Ui.Open<EventPanelView>().EventItemContainer).Single());
+            Ui.Click(Ui.Open<EventPostTutorialPopupView>().MainButton);
+
+            Assert.Equal("GachaBox_9715", Ui.Open<OpenBoxPopupView>().BoxImage.sprite.name);
+            Assert.Equal(20, GameRunner.Resolve<CurrencyService>().GetCurrency(CurrencyType.HC).Amount);
+            Assert.Null(events.GetRunningEvent(SpecialEventType.PostTutotialEvent));
+            Assert.Empty(Ui.Items<EventPanelItemView>(Ui.Open<EventPanelView>().EventItemContainer));
+        }
+    
+        // The post-tutorial event starts only at levels 2 and 3.
+        [Theory]
+        [InlineData(0, false)]
+        [InlineData(50, true)]
+        [InlineData(150, true)]
+        [InlineData(300, false)]
+        public void ThePostTutorialEventStartsAtLevelsTwoAndThree(int xp, bool starts)
+        {
+            Ui.StartAfterTutorial(xp);
+            Assert.Equal(starts, GameRunner.Resolve<SpecialEventsService>().GetRunningEvent(SpecialEventType.PostTutotialEvent) != null);
+        }
+
+        // Time up without spot 106 fails the event; acknowledged, it ends and never starts again.
+        [Fact]
+        public void ThePostTutorialEventFailsAtTimeUpAndStartsOnlyOnce()
+        {
+            Ui.StartAfterTutorial(50);
+            var events = GameRunner.Resolve<SpecialEventsService>();
+            var postTutorial = events.GetRunningEvent(SpecialEventType.PostTutotialEvent);
+            Ui.Click(Ui.Open<EventPostTutorialPopupView>().CloseButton);
+
+            postTutorial.LocalEndTime = DateTime.Now;
+            GameRunner.Resolve<TimerService>().GetTimer(postTutorial.GetTimerId()).EndTimestamp = DateTime.Now;
+            GameRunner.RunFrames(2);
+            Assert.Equal(SpecialEventState.EventFailed, postTutorial.State);
+            Ui.Tap(Ui.Items<EventPanelItemView>(Ui.Open<EventPanelView>().EventItemContainer).Single());
+            Ui.Click(Ui.Open<EventPostTutorialPopupView>().MainButton);
+            Assert.Null(events.GetRunningEvent(SpecialEventType.PostTutotialEvent));
+            Assert.Null(Ui.Open<OpenBoxPopupView>());
+
+            GameRunner.RestartOnSave(save => { });
+            Assert.Equal(2, GameRunner.Resolve<PlayerService>().PlayerLevel);
+            Assert.Null(GameRunner.Resolve<SpecialEventsService>().GetRunningEvent(SpecialEventType.PostTutotialEvent));
+        }
+    
+        private static string ServerEvent(SpecialEventType type, DateTime start, DateTime end, string eventInfo)
+        {
+            var info = new TitleDataEventInfo { Id = (int)type, Inst = 1, Start = start.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ"), End = end.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ"), EventInfo = eventInfo };
+            return JsonConvert.SerializeObject(new TitleDataSpecialEvents { Events = new List<TitleDataEventInfo> { info } });
+        }
+
+        // J50: the prime-time event from title data opens its popup at start; "show me" opens the
+        // shop with the bonus HC packs, and a paid one grants the doubled amount.
+        [Fact]
+        public void PrimeTimeShowsItsPopupAndTheShopsBonusHcPacks()
+        {
+            Ui.StartAfterTutorial(150, save => PlayFabServer.SetTitleData("SpecialEvents",
+                ServerEvent(SpecialEventType.PrimeTime, DateTime.Now.AddHours(-1), DateTime.Now.AddHours(5), "{\"Bonus\":100}")));
+
+            Ui.Click(Ui.Open<EventPrimeTimePopupView>().ShowMeButton);
+            Assert.Contains("OpenShop {Target=PRIME_TIME}", GameRunner.Log);
+            var hcPacks = Ui.Items<ShopListItemView>(Ui.Open<ShopPopupView>().HcList);
+            Assert.Equal(6, hcPacks.Length);
+            StandInStore.PayNextPurchases = true;
+            Ui.Click(hcPacks[0].BuyButton);
+
+            Assert.Equal(160, GameRunner.Resolve<CurrencyService>().GetCurrency(CurrencyType.HC).Amount);
+            Assert.Equal(ProductIds.REAL_MONEY_PACKAGE_HCPACKAGE_1_PT_100, StandInStore.IssuedTransactions.Values.Single());
+        }
+    
+        private static void CatchFish(int fishId, bool success)
+        {
+            var fish = new FishLevelItem { FishVO = GameRunner.Resolve<FishService>().GetFish(fishId) };
+            GameRunner.Resolve<CatchFishResultSignal>().Fire(new CatchFishResultSignal.CatchFishResultVO(fish, success, false));
+        }
+
+        // J51: the bossfish hunt from title data counts successful boss catches onto its
+        // leaderboard, shows the ranking in its popup, and at time up gives the box of the rank.
+        [Fact]
+        public void TheBossfishHuntCountsBossCatchesRanksThePlayerAndRewardsByRank()
+        {
+            Ui.StartAfterTutorial(300, save =>
+            {
+                for (var i = 1; i <= 12; i++)
+                {
+                    var other = new PlayFabServer.Account { PlayFabId = "OTHER" + i, DisplayName = "Fisher" + i };
+                    other.Statistics["EventLeaderboard_0"] = 10 * i;
+                    PlayFabServer.State.Accounts.Add(other);
+                }
+                PlayFabServer.SetTitleData("SpecialEvents", ServerEvent(SpecialEventType.BossfishHunt,
+                    DateTime.Now.AddHours(-1), DateTime.Now.AddDays(2), "{\"LeaderboardId\":\"EventLeaderboard_0\"}"));
+            });
+            var hunt = (BossfishHuntEvent)GameRunner.Resolve<SpecialEventsService>().ActiveEvents.Single();
+            var spot = GameRunner.Resolve<SpotService>().GetSpot(100).Definition;
+            CatchFish(spot.BossFishId, false);
+            CatchFish(spot.FishInSpot.IdList.First(id => id != spot.BossFishId), true);
+            CatchFish(spot.BossFishId, true);
+            Assert.Equal(1, hunt.EventProgress.Count);
+            Assert.Equal(1, PlayFabServer.Session.Statistics["EventLeaderboard_0"]);
+
+            Ui.Tap(Ui.Items<EventPanelItemView>(Ui.Open<EventPanelView>().EventItemContainer).Single());
+            var popup = Ui.Open<EventBossfishHuntPopupView>();
+            Assert.Equal("13", popup.RankText.text);
+            var ranking = Ui.Items<RankingListItemView>(popup.LeaderBoardListWidget.RankingList);
+            Assert.Equal(13, ranking.Length);
+            Assert.Equal("Fisher12", ranking[0].NameText.text);
+
+            hunt.LocalEndTime = DateTime.Now;
+            GameRunner.Resolve<TimerService>().GetTimer(hunt.GetTimerId()).EndTimestamp = DateTime.Now;
+            GameRunner.RunFrames(2);
+            Assert.Equal(SpecialEventState.RewardPending, hunt.State);
+            Ui.Click(popup.MainButton);
+            Ui.Click(Ui.Open<EventBossfishHuntRewardPopupView>().OkButton);
+
+            Assert.Equal("GachaBox_9802", Ui.Open<OpenBoxPopupView>().BoxImage.sprite.name);
+            Assert.Empty(GameRunner.Resolve<SpecialEventsService>().ActiveEvents);
+            // The reward popup has its own name: a later alert opens as an alert.
+            Ui.OpenPopup(PopupNameEnum.AlertPopup, new AlertPopupProperties("Title", "Copy"));
+            Assert.Equal("Copy", Ui.Open<AlertPopupView>().CopyText.text);
+        }
+
+        [Theory]
+        [InlineData(1, 9800)]
+        [InlineData(2, 9801)]
+        [InlineData(10, 9801)]
+        [InlineData(11, 9802)]
+        [InlineData(100, 9802)]
+        [InlineData(101, 9803)]
+        [InlineData(500, 9803)]
+        [InlineData(501, 9804)]
+        public void TheBossfishHuntRewardBoxFollowsTheRank(int rank, int box)
+        {
+            Assert.Equal(box, new BossfishHuntEvent().GetRewardBoxId(rank));
+        }
+    
+        // A server event runs from level 3 inside its window from the title data.
+        [Theory]
+        [InlineData(100, -1, 5, false)]
+        [InlineData(150, -1, 5, true)]
+        [InlineData(150, 1, 5, false)]
+        [InlineData(150, -5, -1, false)]
+        public void PrimeTimeRunsFromLevelThreeInsideItsWindow(int xp, int startHours, int endHours, bool runs)
+        {
+            Ui.StartAfterTutorial(xp, save => PlayFabServer.SetTitleData("SpecialEvents",
+                ServerEvent(SpecialEventType.PrimeTime, DateTime.Now.AddHours(startHours), DateTime.Now.AddHours(endHours), "{\"Bonus\":100}")));
+            Assert.Equal(runs, GameRunner.Resolve<SpecialEventsService>().GetRunningEvent(SpecialEventType.PrimeTime) != null);
+            Assert.Equal(runs, Ui.Open<EventPrimeTimePopupView>() != null);
+        }
+
+        // At its end the prime-time event stops and the shop's HC packs are the normal ones again.
+        [Fact]
+        public void PrimeTimeEndsAtItsEndTime()
+        {
+            Ui.StartAfterTutorial(150, save => PlayFabServer.SetTitleData("SpecialEvents",
+                ServerEvent(SpecialEventType.PrimeTime, DateTime.Now.AddHours(-1), DateTime.Now.AddHours(5), "{\"Bonus\":100}")));
+            var shop = GameRunner.Resolve<ShopService>();
+            var primeTime = GameRunner.Resolve<SpecialEventsService>().GetRunningEvent(SpecialEventType.PrimeTime);
+            Assert.Equal(ProductIds.REAL_MONEY_PACKAGE_HCPACKAGE_1_PT_100, shop.GetShopPackageHcList()[0]);
+
+            primeTime.LocalEndTime = DateTime.Now;
+            GameRunner.Resolve<TimerService>().GetTimer(primeTime.GetTimerId()).EndTimestamp = DateTime.Now;
+            GameRunner.RunFrames(2);
+
+            Assert.Null(GameRunner.Resolve<SpecialEventsService>().GetRunningEvent(SpecialEventType.PrimeTime));
+            Assert.Equal(ProductIds.REAL_MONEY_PACKAGE_HCPACKAGE_1, shop.GetShopPackageHcList()[0]);
+        }
+    }
+}
