@@ -344,5 +344,24 @@ namespace Game.Tests
             Assert.True(Open<ShopPopupView>().IsFullscreenPopup);
             Assert.Contains("OpenShop {Target=OUT_OF_HC}", GameRunner.Log);
         }
+    
+        // J63: each sale of a fish card takes one card and pays its price, up to the item's limit.
+        [Fact]
+        public void FishCardsSoldOnTheMarketUpToTheLimit()
+        {
+            GameRunner.StartToMap();
+            var fish = GameRunner.Resolve<FishService>();
+            fish.CollectCard(1098, 5);
+            var item = new MarketItemVO { ItemId = 1098, SellPrice = 40, SellPriceCurrencyType = CurrencyType.SC, SellLimit = 2 };
+            var sell = GameRunner.Resolve<SellMarketItemSignal>();
+
+            sell.Fire(item);
+            sell.Fire(item);
+            sell.Fire(item);
+
+            Assert.Equal(3, fish.GetFish(1098).CollectionCard.CollectedCards);
+            Assert.Equal(80, GameRunner.Resolve<CurrencyService>().GetCurrency(CurrencyType.SC).Amount);
+            Assert.True(item.IsComplete());
+        }
     }
 }
