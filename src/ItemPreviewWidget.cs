@@ -18,6 +18,12 @@ namespace Briletec
                 Destroy(child.gameObject);
             }
 
+            // Reopening a spot brings the bar back before a new level exists.
+            if (level == null)
+            {
+                return;
+            }
+
             List<ILevelItem> teaserItems = level.GetTeaserItems();
             for (int i = 0; i < teaserItems.Count; i++)
             {
