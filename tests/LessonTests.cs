@@ -17,9 +17,10 @@ namespace Game.Tests
     {
         private static LessonService Lessons => GameRunner.Resolve<LessonService>();
 
-        public static void PlayUntil(Func<bool> done, int maxActions = 500)
+        public static void PlayUntil(Func<bool> done)
         {
-            for (var i = 0; i < maxActions && !done(); i++)
+            var lastFrame = Time.frameCount + 20000;
+            while (Time.frameCount < lastFrame && !done())
             {
                 Act();
             }
@@ -53,7 +54,9 @@ namespace Game.Tests
         private static void Act()
         {
             var summary = Ui.Open<LevelSummaryPopupView>();
-            var close = new[] { Ui.Open<CatchSuccessfulPopupView>()?.OkButton, Ui.Open<LevelUpPopupView>()?.GetRewardButton, Ui.Open<OpenBoxPopupView>()?.OkButton, summary?.OkButtonCenter, summary?.OkButton };
+            var close = new[] { Ui.Open<CatchSuccessfulPopupView>()?.OkButton, Ui.Open<LevelUpPopupView>()?.GetRewardButton, Ui.Open<OpenBoxPopupView>()?.OkButton,
+                Ui.Open<CollectShipRewardPopupView>()?.OkButton, Ui.Open<CatchFailedPopupView>()?.ContinueButton, Ui.Open<CatchFailedPopupView>()?.NoRetryButton,
+                summary?.OkButtonCenter, summary?.OkButton };
             var button = close.FirstOrDefault(b => b != null && b.gameObject.activeInHierarchy);
             if (button != null)
             {
@@ -102,9 +105,10 @@ namespace Game.Tests
                 GameRunner.RunSeconds(3);
                 return;
             }
+            var fish = UnityEngine.Object.FindObjectsOfType<ItemComponentFish>().FirstOrDefault(f => f.LevelItem.IsRevealed && !f.LevelItem.IsCollected);
             var closed = UnityEngine.Object.FindObjectsOfType<TileCell>().FirstOrDefault(t => !t.IsOpened && t.IsClickable);
-            closed?.OnTouchTap();
-            GameRunner.RunSeconds(0.5f);
+            ((ITouchableObject)fish ?? closed)?.OnTouchTap();
+            GameRunner.RunSeconds(fish != null ? 2 : 0.5f);
         }
     }
 
@@ -135,6 +139,137 @@ namespace Game.Tests
             Engine.SendApplicationPause(true);
             var save = File.ReadAllText(Path.Combine(GameRunner.DataPath, "Briletec_" + SavegameConstants.GetTitleSavegameName() + ".sav"));
             Assert.Contains("\"CompletedLessons\":[1,3,4,5]", save);
+        }
+    
+        private static void StartWith(params LessonType[] open)
+        {
+            Ui.StartAfterTutorial(150, save => open.ToList().ForEach(lesson => save.LessonServicePO.CompletedLessons.Remove((int)lesson)));
+        }
+
+        private static void Fire<TSignal, TParam>(TParam parameter) where TSignal : Zenject.Signal<TParam, TSignal>
+        {
+            GameRunner.Resolve<TSignal>().Fire(parameter);
+            GameRunner.RunFrames(2);
+        }
+
+        private static void BackToMap()
+        {
+            Ui.Click(Ui.Open<BottomBarPanelView>().ShopButton);
+            Ui.Click(Ui.Open<BottomBarPanelView>().BackButton);
+        }
+
+        private static void StartRun(int spotId)
+        {
+            Fire<GoToSpotSignal, SpotVO>(GameRunner.Resolve<SpotService>().GetSpot(spotId));
+            Ui.Click(Ui.Open<GameplayStartSpotBottomPanelView>().StartButton);
+        }
+
+        private static void Catch(int fishId, int spotId, int times)
+        {
+            var fish = new FishLevelItem { FishVO = GameRunner.Resolve<FishService>().GetFish(fishId), SpotId = spotId };
+            for (var i = 0; i < times; i++)
+            {
+                Fire<CatchFishSignal, CatchFishSignal.Parameter>(new CatchFishSignal.Parameter(fish, true));
+            }
+        }
+
+        private static void PlayLesson(LessonType lesson)
+        {
+            Assert.Equal(lesson, Lessons.ActiveLesson?.LessonType);
+            Player.PlayUntil(() => Lessons.CompletedContextLessons.Contains(lesson));
+        }
+
+        // The ship lesson starts on the map once a fourth fishground is open.
+        [Fact]
+        public void TheShipLessonStartsOnTheMapWithTheFourthFishground()
+        {
+            StartWith(LessonType.SHIP);
+            Fire<UnlockSpotSignal, UnlockSpotSignal.Parameter>(new UnlockSpotSignal.Parameter(101));
+            Fire<UnlockSpotSignal, UnlockSpotSignal.Parameter>(new UnlockSpotSignal.Parameter(102));
+            Catch(1110, 102, 3);
+            Fire<UnlockFishgroundSignal, UnlockFishgroundSignal.Parameter>(new UnlockFishgroundSignal.Parameter(100, 1));
+            Fire<UnlockFishgroundSignal, UnlockFishgroundSignal.Parameter>(new UnlockFishgroundSignal.Parameter(101, 0));
+            BackToMap();
+            Assert.Null(Lessons.ActiveLesson);
+
+            Fire<UnlockFishgroundSignal, UnlockFishgroundSignal.Parameter>(new UnlockFishgroundSignal.Parameter(102, 1));
+            BackToMap();
+            PlayLesson(LessonType.SHIP);
+            Assert.Equal(FishgroundStateEnum.RECOVERING, GameRunner.Resolve<SpotService>().GetSpot(102).GetFishground(1).FishgroundState);
+        }
+
+        // The fish upgrade lesson starts in the aquarium and researches fish 1098.
+        [Fact]
+        public void TheFishUpgradeLessonStartsInTheAquarium()
+        {
+            StartWith(LessonType.UPGRADE_FISH);
+            Catch(1098, 100, 5);
+            BackToMap();
+            Assert.Null(Lessons.ActiveLesson);
+
+            Ui.Click(Ui.Open<BottomBarPanelView>().AquariumButton);
+            PlayLesson(LessonType.UPGRADE_FISH);
+            Assert.Equal(2, GameRunner.Resolve<FishService>().GetFish(1098).CollectionCard.Level.CurrentLevel);
+        }
+
+        // The optional upgrade lesson starts on the map once the current spot is 103 or later
+        // and a part can be upgraded.
+        [Fact]
+        public void TheOptionalUpgradeLessonStartsFromSpot103WithAnUpgradeReady()
+        {
+            StartWith(LessonType.OPTIONAL_UPGRADE);
+            Fire<UnlockSpotSignal, UnlockSpotSignal.Parameter>(new UnlockSpotSignal.Parameter(101));
+            Fire<UnlockSpotSignal, UnlockSpotSignal.Parameter>(new UnlockSpotSignal.Parameter(102));
+            GameRunner.Resolve<EquipmentService>().CollectCard(3100, 5);
+            GameRunner.Resolve<CurrencyService>().AddCurrency(CurrencyType.SC, 500);
+            BackToMap();
+            Assert.Null(Lessons.ActiveLesson);
+
+            Fire<UnlockSpotSignal, UnlockSpotSignal.Parameter>(new UnlockSpotSignal.Parameter(103));
+            BackToMap();
+            PlayLesson(LessonType.OPTIONAL_UPGRADE);
+            Assert.Equal(2, GameRunner.Resolve<EquipmentService>().GetEquipment(3100).CollectionCard.Level.CurrentLevel);
+        }
+
+        // The sonar lesson starts on spot 102's second run with its own level, and grants and
+        // unlocks the sonar.
+        [Fact]
+        public void TheSonarLessonStartsOnSpot102sSecondRun()
+        {
+            StartWith(LessonType.BOOSTER_SONAR);
+            Fire<UnlockSpotSignal, UnlockSpotSignal.Parameter>(new UnlockSpotSignal.Parameter(101));
+            Fire<UnlockSpotSignal, UnlockSpotSignal.Parameter>(new UnlockSpotSignal.Parameter(102));
+            StartRun(102);
+            Assert.Null(Lessons.ActiveLesson);
+            Player.PlayUntil(() => Ui.Open<GameplayStartSpotBottomPanelView>() != null);
+
+            Ui.Click(Ui.Open<GameplayStartSpotBottomPanelView>().StartButton);
+            Assert.IsType<SonarLessonLevelGenerator>(GameRunner.Resolve<ILevelGenerator>());
+            PlayLesson(LessonType.BOOSTER_SONAR);
+            Assert.IsType<LevelGenerator>(GameRunner.Resolve<ILevelGenerator>());
+            Assert.True(GameRunner.Resolve<BoosterService>().GetBooster(BoosterType.SONAR).IsUnocked);
+        }
+
+        // The dynamite lesson starts on spot 103's second run; its level holds an epic fish,
+        // whose fight starts the super-pull lesson. The slow-motion lesson never starts.
+        [Fact]
+        public void TheDynamiteLessonLeadsToTheSuperPullLessonAndSlowMotionNeverStarts()
+        {
+            StartWith(LessonType.BOOSTER_DYNAMITE, LessonType.BOOSTER_SUPERPULL, LessonType.BOOSTER_SLOWMO);
+            foreach (var spot in new[] { 101, 102, 103 })
+            {
+                Fire<UnlockSpotSignal, UnlockSpotSignal.Parameter>(new UnlockSpotSignal.Parameter(spot));
+            }
+            GameRunner.RestartOnSave(save => save.SpotServicePO.Spots[103].PlayCounter = 1);
+            StartRun(103);
+            Assert.IsType<DynamiteLessonLevelGenerator>(GameRunner.Resolve<ILevelGenerator>());
+            PlayLesson(LessonType.BOOSTER_DYNAMITE);
+
+            Player.PlayUntil(() => Lessons.ActiveLesson != null);
+            Assert.Equal(RarityEnum.EPIC, GameRunner.Resolve<GameplayModel>().CatchFightFishVO.Rarity);
+            PlayLesson(LessonType.BOOSTER_SUPERPULL);
+            Assert.Null(Lessons.ActiveLesson);
+            Assert.DoesNotContain(LessonType.BOOSTER_SLOWMO, Lessons.CompletedContextLessons);
         }
     }
 }
