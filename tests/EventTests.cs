@@ -7,32 +7,42 @@ using PlayFab;
 using UnityEngine.Purchasing;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
     public class EventTests
     {
+        private static SpecialEvent Running(SpecialEventType type) => GameRunner.Resolve<SpecialEventsService>().GetRunningEvent(type);
+
+        // Moves the event's end and its timer to now, as if its time had run out.
+        private static void EndNow(SpecialEvent specialEvent)
+        {
+            specialEvent.LocalEndTime = DateTime.Now;
+            GameRunner.Resolve<TimerService>().GetTimer(specialEvent.GetTimerId()).EndTimestamp = DateTime.Now;
+            GameRunner.RunFrames(2);
+        }
+
         // J49: at level 2 the post-tutorial event starts with its popup and panel tile; spot 106
         // unlocked in time wins its box.
         [Fact]
         public void ThePostTutorialEventWinsItsBoxWhenSpot106IsUnlockedInTime()
         {
             Ui.StartAfterTutorial(50);
-            var events = GameRunner.Resolve<SpecialEventsService>();
-            var postTutorial = (PostTutotialEvent)events.GetRunningEvent(SpecialEventType.PostTutotialEvent);
+            var postTutorial = (PostTutotialEvent)Running(SpecialEventType.PostTutotialEvent);
             Assert.InRange(postTutorial.GetTimeLeft().TotalHours, 71.9, 72);
-            Ui.Click(Ui.Open<EventPostTutorialPopupView>().CloseButton);
+            Click(Open<EventPostTutorialPopupView>().CloseButton);
             Assert.Equal(SpecialEventState.Active, postTutorial.State);
 
             GameRunner.Resolve<UnlockSpotSignal>().Fire(new UnlockSpotSignal.Parameter(106));
             Assert.Equal(SpecialEventState.RewardPending, postTutorial.State);
-            Ui.Tap(Ui.Items<EventPanelItemView>(Ui.Open<EventPanelView>().EventItemContainer).Single());
-            Ui.Click(Ui.Open<EventPostTutorialPopupView>().MainButton);
+            Tap(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer).Single());
+            Click(Open<EventPostTutorialPopupView>().MainButton);
 
-            Assert.Equal("GachaBox_9715", Ui.Open<OpenBoxPopupView>().BoxImage.sprite.name);
+            Assert.Equal("GachaBox_9715", Open<OpenBoxPopupView>().BoxImage.sprite.name);
             Assert.Equal(20, GameRunner.Resolve<CurrencyService>().GetCurrency(CurrencyType.HC).Amount);
-            Assert.Null(events.GetRunningEvent(SpecialEventType.PostTutotialEvent));
-            Assert.Empty(Ui.Items<EventPanelItemView>(Ui.Open<EventPanelView>().EventItemContainer));
+            Assert.Null(Running(SpecialEventType.PostTutotialEvent));
+            Assert.Empty(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer));
         }
     
         // The post-tutorial event starts only at levels 2 and 3.
@@ -44,7 +54,7 @@ namespace Game.Tests
         public void ThePostTutorialEventStartsAtLevelsTwoAndThree(int xp, bool starts)
         {
             Ui.StartAfterTutorial(xp);
-            Assert.Equal(starts, GameRunner.Resolve<SpecialEventsService>().GetRunningEvent(SpecialEventType.PostTutotialEvent) != null);
+            Assert.Equal(starts, Running(SpecialEventType.PostTutotialEvent) != null);
         }
 
         // Time up without spot 106 fails the event; acknowledged, it ends and never starts again.
@@ -52,22 +62,19 @@ namespace Game.Tests
         public void ThePostTutorialEventFailsAtTimeUpAndStartsOnlyOnce()
         {
             Ui.StartAfterTutorial(50);
-            var events = GameRunner.Resolve<SpecialEventsService>();
-            var postTutorial = events.GetRunningEvent(SpecialEventType.PostTutotialEvent);
-            Ui.Click(Ui.Open<EventPostTutorialPopupView>().CloseButton);
+            var postTutorial = Running(SpecialEventType.PostTutotialEvent);
+            Click(Open<EventPostTutorialPopupView>().CloseButton);
 
-            postTutorial.LocalEndTime = DateTime.Now;
-            GameRunner.Resolve<TimerService>().GetTimer(postTutorial.GetTimerId()).EndTimestamp = DateTime.Now;
-            GameRunner.RunFrames(2);
+            EndNow(postTutorial);
             Assert.Equal(SpecialEventState.EventFailed, postTutorial.State);
-            Ui.Tap(Ui.Items<EventPanelItemView>(Ui.Open<EventPanelView>().EventItemContainer).Single());
-            Ui.Click(Ui.Open<EventPostTutorialPopupView>().MainButton);
-            Assert.Null(events.GetRunningEvent(SpecialEventType.PostTutotialEvent));
-            Assert.Null(Ui.Open<OpenBoxPopupView>());
+            Tap(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer).Single());
+            Click(Open<EventPostTutorialPopupView>().MainButton);
+            Assert.Null(Running(SpecialEventType.PostTutotialEvent));
+            Assert.Null(Open<OpenBoxPopupView>());
 
             GameRunner.RestartOnSave(save => { });
             Assert.Equal(2, GameRunner.Resolve<PlayerService>().PlayerLevel);
-            Assert.Null(GameRunner.Resolve<SpecialEventsService>().GetRunningEvent(SpecialEventType.PostTutotialEvent));
+            Assert.Null(Running(SpecialEventType.PostTutotialEvent));
         }
     
         private static string ServerEvent(SpecialEventType type, DateTime start, DateTime end, string eventInfo)
@@ -84,12 +91,12 @@ namespace Game.Tests
             Ui.StartAfterTutorial(150, save => PlayFabServer.SetTitleData("SpecialEvents",
                 ServerEvent(SpecialEventType.PrimeTime, DateTime.Now.AddHours(-1), DateTime.Now.AddHours(5), "{\"Bonus\":100}")));
 
-            Ui.Click(Ui.Open<EventPrimeTimePopupView>().ShowMeButton);
+            Click(Open<EventPrimeTimePopupView>().ShowMeButton);
             Assert.Contains("OpenShop {Target=PRIME_TIME}", GameRunner.Log);
-            var hcPacks = Ui.Items<ShopListItemView>(Ui.Open<ShopPopupView>().HcList);
+            var hcPacks = Items<ShopListItemView>(Open<ShopPopupView>().HcList);
             Assert.Equal(6, hcPacks.Length);
             StandInStore.PayNextPurchases = true;
-            Ui.Click(hcPacks[0].BuyButton);
+            Click(hcPacks[0].BuyButton);
 
             Assert.Equal(160, GameRunner.Resolve<CurrencyService>().GetCurrency(CurrencyType.HC).Amount);
             Assert.Equal(ProductIds.REAL_MONEY_PACKAGE_HCPACKAGE_1_PT_100, StandInStore.IssuedTransactions.Values.Single());
@@ -125,25 +132,23 @@ namespace Game.Tests
             Assert.Equal(1, hunt.EventProgress.Count);
             Assert.Equal(1, PlayFabServer.Session.Statistics["EventLeaderboard_0"]);
 
-            Ui.Tap(Ui.Items<EventPanelItemView>(Ui.Open<EventPanelView>().EventItemContainer).Single());
-            var popup = Ui.Open<EventBossfishHuntPopupView>();
+            Tap(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer).Single());
+            var popup = Open<EventBossfishHuntPopupView>();
             Assert.Equal("13", popup.RankText.text);
-            var ranking = Ui.Items<RankingListItemView>(popup.LeaderBoardListWidget.RankingList);
+            var ranking = Items<RankingListItemView>(popup.LeaderBoardListWidget.RankingList);
             Assert.Equal(13, ranking.Length);
             Assert.Equal("Fisher12", ranking[0].NameText.text);
 
-            hunt.LocalEndTime = DateTime.Now;
-            GameRunner.Resolve<TimerService>().GetTimer(hunt.GetTimerId()).EndTimestamp = DateTime.Now;
-            GameRunner.RunFrames(2);
+            EndNow(hunt);
             Assert.Equal(SpecialEventState.RewardPending, hunt.State);
-            Ui.Click(popup.MainButton);
-            Ui.Click(Ui.Open<EventBossfishHuntRewardPopupView>().OkButton);
+            Click(popup.MainButton);
+            Click(Open<EventBossfishHuntRewardPopupView>().OkButton);
 
-            Assert.Equal("GachaBox_9802", Ui.Open<OpenBoxPopupView>().BoxImage.sprite.name);
+            Assert.Equal("GachaBox_9802", Open<OpenBoxPopupView>().BoxImage.sprite.name);
             Assert.Empty(GameRunner.Resolve<SpecialEventsService>().ActiveEvents);
             // The reward popup has its own name: a later alert opens as an alert.
-            Ui.OpenPopup(PopupNameEnum.AlertPopup, new AlertPopupProperties("Title", "Copy"));
-            Assert.Equal("Copy", Ui.Open<AlertPopupView>().CopyText.text);
+            OpenPopup(PopupNameEnum.AlertPopup, new AlertPopupProperties("Title", "Copy"));
+            Assert.Equal("Copy", Open<AlertPopupView>().CopyText.text);
         }
 
         [Theory]
@@ -170,8 +175,8 @@ namespace Game.Tests
         {
             Ui.StartAfterTutorial(xp, save => PlayFabServer.SetTitleData("SpecialEvents",
                 ServerEvent(SpecialEventType.PrimeTime, DateTime.Now.AddHours(startHours), DateTime.Now.AddHours(endHours), "{\"Bonus\":100}")));
-            Assert.Equal(runs, GameRunner.Resolve<SpecialEventsService>().GetRunningEvent(SpecialEventType.PrimeTime) != null);
-            Assert.Equal(runs, Ui.Open<EventPrimeTimePopupView>() != null);
+            Assert.Equal(runs, Running(SpecialEventType.PrimeTime) != null);
+            Assert.Equal(runs, Open<EventPrimeTimePopupView>() != null);
         }
 
         // At its end the prime-time event stops and the shop's HC packs are the normal ones again.
@@ -181,14 +186,12 @@ namespace Game.Tests
             Ui.StartAfterTutorial(150, save => PlayFabServer.SetTitleData("SpecialEvents",
                 ServerEvent(SpecialEventType.PrimeTime, DateTime.Now.AddHours(-1), DateTime.Now.AddHours(5), "{\"Bonus\":100}")));
             var shop = GameRunner.Resolve<ShopService>();
-            var primeTime = GameRunner.Resolve<SpecialEventsService>().GetRunningEvent(SpecialEventType.PrimeTime);
+            var primeTime = Running(SpecialEventType.PrimeTime);
             Assert.Equal(ProductIds.REAL_MONEY_PACKAGE_HCPACKAGE_1_PT_100, shop.GetShopPackageHcList()[0]);
 
-            primeTime.LocalEndTime = DateTime.Now;
-            GameRunner.Resolve<TimerService>().GetTimer(primeTime.GetTimerId()).EndTimestamp = DateTime.Now;
-            GameRunner.RunFrames(2);
+            EndNow(primeTime);
 
-            Assert.Null(GameRunner.Resolve<SpecialEventsService>().GetRunningEvent(SpecialEventType.PrimeTime));
+            Assert.Null(Running(SpecialEventType.PrimeTime));
             Assert.Equal(ProductIds.REAL_MONEY_PACKAGE_HCPACKAGE_1, shop.GetShopPackageHcList()[0]);
         }
     }

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
@@ -53,25 +54,25 @@ namespace Game.Tests
 
         private static void Act()
         {
-            var summary = Ui.Open<LevelSummaryPopupView>();
-            var close = new[] { Ui.Open<CatchSuccessfulPopupView>()?.OkButton, Ui.Open<LevelUpPopupView>()?.GetRewardButton, Ui.Open<OpenBoxPopupView>()?.OkButton,
-                Ui.Open<CollectShipRewardPopupView>()?.OkButton, Ui.Open<CatchFailedPopupView>()?.ContinueButton, Ui.Open<CatchFailedPopupView>()?.NoRetryButton,
+            var summary = Open<LevelSummaryPopupView>();
+            var close = new[] { Open<CatchSuccessfulPopupView>()?.OkButton, Open<LevelUpPopupView>()?.GetRewardButton, Open<OpenBoxPopupView>()?.OkButton,
+                Open<CollectShipRewardPopupView>()?.OkButton, Open<CatchFailedPopupView>()?.ContinueButton, Open<CatchFailedPopupView>()?.NoRetryButton,
                 summary?.OkButtonCenter, summary?.OkButton };
             var button = close.FirstOrDefault(b => b != null && b.gameObject.activeInHierarchy);
             if (button != null)
             {
-                Ui.Click(button);
+                Click(button);
                 GameRunner.RunSeconds(0.5f);
                 return;
             }
-            var overlay = Ui.Open<TutorialCharOverlayView>();
+            var overlay = Open<TutorialCharOverlayView>();
             if (Shows(overlay))
             {
                 var arrow = overlay.TutorialArrowView;
                 Component target = !arrow.gameObject.activeSelf ? null : (Component)arrow.RectTransformToFollow ?? overlay.TutorialArrowFollowObject.TransformToFollow;
                 if (target == null || target.name == "ReelContainer" || overlay.SpeechBubbleBig.gameObject.activeSelf)
                 {
-                    Ui.Tap(overlay);
+                    Tap(overlay);
                 }
                 else
                 {
@@ -80,16 +81,16 @@ namespace Game.Tests
                 }
                 return;
             }
-            var catchMode = Ui.Open<CatchModePopupView>();
+            var catchMode = Open<CatchModePopupView>();
             if (catchMode != null)
             {
                 if (catchMode.StartTextLayer.activeSelf)
                 {
-                    Ui.Tap(catchMode);
+                    Tap(catchMode);
                 }
-                for (var frame = 0; frame < 600 && !Shows(Ui.Open<TutorialCharOverlayView>()) && Ui.Open<CatchModePopupView>() != null; frame++)
+                for (var frame = 0; frame < 600 && !Shows(Open<TutorialCharOverlayView>()) && Open<CatchModePopupView>() != null; frame++)
                 {
-                    var reel = Ui.Open<ReelView>();
+                    var reel = Open<ReelView>();
                     if (reel != null && reel.GetCurrentHitResult() == ReelHitResult.Full)
                     {
                         reel.OnPointerDown(new PointerEventData(null));
@@ -98,7 +99,7 @@ namespace Game.Tests
                 }
                 return;
             }
-            var cast = Ui.Open<SpotStartMinigamePopupView>();
+            var cast = Open<SpotStartMinigamePopupView>();
             if (cast != null && cast.CastButton.activeSelf)
             {
                 cast.OnPointerDown(new PointerEventData(null));
@@ -123,7 +124,7 @@ namespace Game.Tests
         {
             GameRunner.StartToMap();
             Assert.Equal(LessonType.FIRST_SPOT, Lessons.ActiveLesson.LessonType);
-            Assert.Equal(L10N.GetTextId("LessonStep_FIRST_SPOT_INTRODUCTION"), Ui.Open<TutorialCharOverlayView>().SpeechBubbleBigText.text);
+            Assert.Equal(L10N.GetTextId("LessonStep_FIRST_SPOT_INTRODUCTION"), Open<TutorialCharOverlayView>().SpeechBubbleBigText.text);
             Assert.IsType<FirstSpotLessonLevelGenerator>(GameRunner.Resolve<ILevelGenerator>());
 
             Player.PlayUntil(() => Lessons.ActiveLesson?.LessonType == LessonType.SECOND_SPOT);
@@ -135,7 +136,7 @@ namespace Game.Tests
 
             Assert.Equal(new[] { LessonType.FIRST_SPOT, LessonType.SECOND_SPOT, LessonType.TACKLE_BOX, LessonType.THIRD_SPOT }, Lessons.CompletedContextLessons);
             Assert.IsType<LevelGenerator>(GameRunner.Resolve<ILevelGenerator>());
-            Assert.NotNull(Ui.Open<UnlockSpotPopupView>());
+            Assert.NotNull(Open<UnlockSpotPopupView>());
             Engine.SendApplicationPause(true);
             var save = File.ReadAllText(Path.Combine(GameRunner.DataPath, "Briletec_" + SavegameConstants.GetTitleSavegameName() + ".sav"));
             Assert.Contains("\"CompletedLessons\":[1,3,4,5]", save);
@@ -152,16 +153,26 @@ namespace Game.Tests
             GameRunner.RunFrames(2);
         }
 
+        private static void UnlockSpots(params int[] spots)
+        {
+            spots.ToList().ForEach(spot => Fire<UnlockSpotSignal, UnlockSpotSignal.Parameter>(new UnlockSpotSignal.Parameter(spot)));
+        }
+
+        private static void UnlockFishground(int spot, int fishground)
+        {
+            Fire<UnlockFishgroundSignal, UnlockFishgroundSignal.Parameter>(new UnlockFishgroundSignal.Parameter(spot, fishground));
+        }
+
         private static void BackToMap()
         {
-            Ui.Click(Ui.Open<BottomBarPanelView>().ShopButton);
-            Ui.Click(Ui.Open<BottomBarPanelView>().BackButton);
+            Click(Open<BottomBarPanelView>().ShopButton);
+            Click(Open<BottomBarPanelView>().BackButton);
         }
 
         private static void StartRun(int spotId)
         {
             Fire<GoToSpotSignal, SpotVO>(GameRunner.Resolve<SpotService>().GetSpot(spotId));
-            Ui.Click(Ui.Open<GameplayStartSpotBottomPanelView>().StartButton);
+            Click(Open<GameplayStartSpotBottomPanelView>().StartButton);
         }
 
         private static void Catch(int fishId, int spotId, int times)
@@ -184,15 +195,14 @@ namespace Game.Tests
         public void TheShipLessonStartsOnTheMapWithTheFourthFishground()
         {
             StartWith(LessonType.SHIP);
-            Fire<UnlockSpotSignal, UnlockSpotSignal.Parameter>(new UnlockSpotSignal.Parameter(101));
-            Fire<UnlockSpotSignal, UnlockSpotSignal.Parameter>(new UnlockSpotSignal.Parameter(102));
+            UnlockSpots(101, 102);
             Catch(1110, 102, 3);
-            Fire<UnlockFishgroundSignal, UnlockFishgroundSignal.Parameter>(new UnlockFishgroundSignal.Parameter(100, 1));
-            Fire<UnlockFishgroundSignal, UnlockFishgroundSignal.Parameter>(new UnlockFishgroundSignal.Parameter(101, 0));
+            UnlockFishground(100, 1);
+            UnlockFishground(101, 0);
             BackToMap();
             Assert.Null(Lessons.ActiveLesson);
 
-            Fire<UnlockFishgroundSignal, UnlockFishgroundSignal.Parameter>(new UnlockFishgroundSignal.Parameter(102, 1));
+            UnlockFishground(102, 1);
             BackToMap();
             PlayLesson(LessonType.SHIP);
             Assert.Equal(FishgroundStateEnum.RECOVERING, GameRunner.Resolve<SpotService>().GetSpot(102).GetFishground(1).FishgroundState);
@@ -207,7 +217,7 @@ namespace Game.Tests
             BackToMap();
             Assert.Null(Lessons.ActiveLesson);
 
-            Ui.Click(Ui.Open<BottomBarPanelView>().AquariumButton);
+            Click(Open<BottomBarPanelView>().AquariumButton);
             PlayLesson(LessonType.UPGRADE_FISH);
             Assert.Equal(2, GameRunner.Resolve<FishService>().GetFish(1098).CollectionCard.Level.CurrentLevel);
         }
@@ -218,14 +228,13 @@ namespace Game.Tests
         public void TheOptionalUpgradeLessonStartsFromSpot103WithAnUpgradeReady()
         {
             StartWith(LessonType.OPTIONAL_UPGRADE);
-            Fire<UnlockSpotSignal, UnlockSpotSignal.Parameter>(new UnlockSpotSignal.Parameter(101));
-            Fire<UnlockSpotSignal, UnlockSpotSignal.Parameter>(new UnlockSpotSignal.Parameter(102));
+            UnlockSpots(101, 102);
             GameRunner.Resolve<EquipmentService>().CollectCard(3100, 5);
             GameRunner.Resolve<CurrencyService>().AddCurrency(CurrencyType.SC, 500);
             BackToMap();
             Assert.Null(Lessons.ActiveLesson);
 
-            Fire<UnlockSpotSignal, UnlockSpotSignal.Parameter>(new UnlockSpotSignal.Parameter(103));
+            UnlockSpots(103);
             BackToMap();
             PlayLesson(LessonType.OPTIONAL_UPGRADE);
             Assert.Equal(2, GameRunner.Resolve<EquipmentService>().GetEquipment(3100).CollectionCard.Level.CurrentLevel);
@@ -237,13 +246,12 @@ namespace Game.Tests
         public void TheSonarLessonStartsOnSpot102sSecondRun()
         {
             StartWith(LessonType.BOOSTER_SONAR);
-            Fire<UnlockSpotSignal, UnlockSpotSignal.Parameter>(new UnlockSpotSignal.Parameter(101));
-            Fire<UnlockSpotSignal, UnlockSpotSignal.Parameter>(new UnlockSpotSignal.Parameter(102));
+            UnlockSpots(101, 102);
             StartRun(102);
             Assert.Null(Lessons.ActiveLesson);
-            Player.PlayUntil(() => Ui.Open<GameplayStartSpotBottomPanelView>() != null);
+            Player.PlayUntil(() => Open<GameplayStartSpotBottomPanelView>() != null);
 
-            Ui.Click(Ui.Open<GameplayStartSpotBottomPanelView>().StartButton);
+            Click(Open<GameplayStartSpotBottomPanelView>().StartButton);
             Assert.IsType<SonarLessonLevelGenerator>(GameRunner.Resolve<ILevelGenerator>());
             PlayLesson(LessonType.BOOSTER_SONAR);
             Assert.IsType<LevelGenerator>(GameRunner.Resolve<ILevelGenerator>());
@@ -256,10 +264,7 @@ namespace Game.Tests
         public void TheDynamiteLessonLeadsToTheSuperPullLessonAndSlowMotionNeverStarts()
         {
             StartWith(LessonType.BOOSTER_DYNAMITE, LessonType.BOOSTER_SUPERPULL, LessonType.BOOSTER_SLOWMO);
-            foreach (var spot in new[] { 101, 102, 103 })
-            {
-                Fire<UnlockSpotSignal, UnlockSpotSignal.Parameter>(new UnlockSpotSignal.Parameter(spot));
-            }
+            UnlockSpots(101, 102, 103);
             GameRunner.RestartOnSave(save => save.SpotServicePO.Spots[103].PlayCounter = 1);
             StartRun(103);
             Assert.IsType<DynamiteLessonLevelGenerator>(GameRunner.Resolve<ILevelGenerator>());

@@ -8,6 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
@@ -63,12 +64,6 @@ namespace Game.Tests
 
     public class ShopTests
     {
-        private static void Click(Button button) => Ui.Click(button);
-
-        private static T Open<T>() where T : Component => Ui.Open<T>();
-
-        private static void OpenPopup(PopupNameEnum popup, IPopupProperties properties) => Ui.OpenPopup(popup, properties);
-
         [Fact]
         public void TheShopTabOpensTheShopPopupWithTheShopsLists()
         {
@@ -80,11 +75,11 @@ namespace Game.Tests
             Assert.Equal("ShopScreen", GameRunner.Resolve<UIModel>().ActiveScreen.ViewName);
             var shop = Open<ShopPopupView>();
             Assert.NotNull(shop);
-            Assert.Equal(3, shop.FreeList.GetComponentsInChildren<ShopListItemView>().Length);
-            Assert.Equal(6, shop.TackleBoxList.GetComponentsInChildren<ShopListItemView>().Length);
-            Assert.Equal(6, shop.HcList.GetComponentsInChildren<ShopListItemView>().Length);
-            Assert.Equal(3, shop.ScList.GetComponentsInChildren<ShopListItemView>().Length);
-            Assert.Single(shop.OfferList.GetComponentsInChildren<ShopListItemView>());
+            Assert.Equal(3, Items<ShopListItemView>(shop.FreeList).Length);
+            Assert.Equal(6, Items<ShopListItemView>(shop.TackleBoxList).Length);
+            Assert.Equal(6, Items<ShopListItemView>(shop.HcList).Length);
+            Assert.Equal(3, Items<ShopListItemView>(shop.ScList).Length);
+            Assert.Single(Items<ShopListItemView>(shop.OfferList));
         }
 
         [Fact]
@@ -97,10 +92,9 @@ namespace Game.Tests
 
             OpenPopup(PopupNameEnum.BuyBoosterPopup, new BuyBoosterPopupProperties(BoosterType.SONAR));
             var popup = Open<BuyBoosterPopupView>();
-            var items = popup.BuyButtonList.GetComponentsInChildren<BuyBoosterListItemView>();
+            var items = Items<BuyBoosterListItemView>(popup.BuyButtonList);
             Assert.Equal(4, items.Length);
             Click(items[1].CostLabelButton);
-            GameRunner.RunFrames(2);
 
             Assert.Equal(3, boosters.GetBoosterCount(BoosterType.SONAR));
             Assert.Equal(81, currencies.GetCurrency(CurrencyType.HC).Amount);
@@ -116,9 +110,8 @@ namespace Game.Tests
             currencies.AddCurrency(CurrencyType.HC, 199);
 
             OpenPopup(PopupNameEnum.BuyBaitPopup, new BuyBaitPopupProperties(BalancingValues.BAIT_ID_BOSSFISH));
-            var items = Open<BuyBaitPopupView>().BuyButtonList.GetComponentsInChildren<BuyBoosterListItemView>();
+            var items = Items<BuyBoosterListItemView>(Open<BuyBaitPopupView>().BuyButtonList);
             Click(items[0].CostLabelButton);
-            GameRunner.RunFrames(2);
 
             Assert.Equal(0, bait.Amount);
             Assert.Equal(199, currencies.GetCurrency(CurrencyType.HC).Amount);
@@ -126,7 +119,6 @@ namespace Game.Tests
 
             currencies.AddCurrency(CurrencyType.HC, 1);
             Click(items[0].CostLabelButton);
-            GameRunner.RunFrames(2);
             Assert.Equal(10, bait.Amount);
             Assert.Equal(0, currencies.GetCurrency(CurrencyType.HC).Amount);
         }
@@ -138,24 +130,18 @@ namespace Game.Tests
             var currencies = GameRunner.Resolve<CurrencyService>();
             currencies.AddCurrency(CurrencyType.HC, 400);
             Click(Open<BottomBarPanelView>().ShopButton);
-            GameRunner.RunFrames(2);
             var shop = Open<ShopPopupView>();
 
-            Click(shop.ScList.GetComponentsInChildren<ShopListItemView>()[0].BuyButton);
-            GameRunner.RunFrames(2);
+            Click(Items<ShopListItemView>(shop.ScList)[0].BuyButton);
             Click(Open<BuyShopCurrencyPopupView>().BuyCostLabelButton);
-            GameRunner.RunFrames(2);
             Assert.Equal(1000, currencies.GetCurrency(CurrencyType.SC).Amount);
             Assert.Equal(290, currencies.GetCurrency(CurrencyType.HC).Amount);
             Click(Open<PaymentSuccessPopupView>().OkButton);
-            GameRunner.RunFrames(2);
 
-            Click(shop.TackleBoxList.GetComponentsInChildren<ShopListItemView>()[0].BuyButton);
-            GameRunner.RunFrames(2);
+            Click(Items<ShopListItemView>(shop.TackleBoxList)[0].BuyButton);
             Click(Open<BuyShopChestPopupView>().BuyCostLabelButton);
-            GameRunner.RunFrames(2);
             Assert.Equal(80, currencies.GetCurrency(CurrencyType.HC).Amount);
-            Assert.NotEmpty(Open<OpenBoxPopupView>().ItemList.GetComponentsInChildren<ShipRewardListItemView>());
+            Assert.NotEmpty(Items<ShipRewardListItemView>(Open<OpenBoxPopupView>().ItemList));
             Assert.Null(Open<PaymentSuccessPopupView>());
         }
     
@@ -167,19 +153,16 @@ namespace Game.Tests
             var currencies = GameRunner.Resolve<CurrencyService>();
             var shopService = GameRunner.Resolve<ShopService>();
             Click(Open<BottomBarPanelView>().ShopButton);
-            GameRunner.RunFrames(2);
             var shop = Open<ShopPopupView>();
 
-            Click(shop.HcList.GetComponentsInChildren<ShopListItemView>()[0].BuyButton);
-            GameRunner.RunFrames(2);
+            Click(Items<ShopListItemView>(shop.HcList)[0].BuyButton);
             Assert.Contains("PaymentDeclined", Open<AlertPopupView>().CopyText.text);
             Assert.Equal(0, currencies.GetCurrency(CurrencyType.HC).Amount);
             Assert.False(shopService.IsPayUser);
             Click(Open<AlertPopupView>().OkButton);
 
             StandInStore.PayNextPurchases = true;
-            Click(shop.HcList.GetComponentsInChildren<ShopListItemView>()[0].BuyButton);
-            GameRunner.RunFrames(2);
+            Click(Items<ShopListItemView>(shop.HcList)[0].BuyButton);
             Assert.Equal(80, currencies.GetCurrency(CurrencyType.HC).Amount);
             Assert.NotNull(Open<PaymentSuccessPopupView>());
             Assert.Single(StandInStore.ConfirmedTransactions);
@@ -187,8 +170,7 @@ namespace Game.Tests
 
             var starterPack = shopService.RunningShopOffers.Single();
             Assert.Equal(ShopOfferId.StarterPackage, starterPack.OfferId);
-            Click(shop.OfferList.GetComponentsInChildren<ShopListItemView>()[0].BuyButton);
-            GameRunner.RunFrames(2);
+            Click(Items<ShopListItemView>(shop.OfferList)[0].BuyButton);
             Assert.NotNull(Open<OpenBoxPopupView>());
             Assert.Equal(2, StandInStore.ConfirmedTransactions.Count);
             Assert.DoesNotContain(starterPack, shopService.RunningShopOffers);
@@ -207,9 +189,9 @@ namespace Game.Tests
             var timer = timers.GetTimer("ShopOfferTimer_StarterPackage");
             Assert.InRange(timer.GetTimeLeft().TotalHours, 47.9, 48);
 
-            Ui.Tap(panel);
+            Tap(panel);
             Assert.Equal("ShopScreen", GameRunner.Resolve<UIModel>().ActiveScreen.ViewName);
-            Assert.Single(Ui.Items<ShopListItemView>(Open<ShopPopupView>().OfferList));
+            Assert.Single(Items<ShopListItemView>(Open<ShopPopupView>().OfferList));
 
             // Ended early, it starts again while the account is young and the pack unbought.
             timer.EndTimestamp = DateTime.Now.AddSeconds(-1);
@@ -245,7 +227,7 @@ namespace Game.Tests
         {
             GameRunner.StartToMap();
             Click(Open<BottomBarPanelView>().ShopButton);
-            var video = Ui.Items<ShopListItemView>(Open<ShopPopupView>().FreeList)[2];
+            var video = Items<ShopListItemView>(Open<ShopPopupView>().FreeList)[2];
 
             Click(video.BuyButton);
 
@@ -263,7 +245,7 @@ namespace Game.Tests
             var shop = GameRunner.Resolve<ShopService>();
             var timers = GameRunner.Resolve<TimerService>();
             Click(Open<BottomBarPanelView>().ShopButton);
-            var free = Ui.Items<ShopListItemView>(Open<ShopPopupView>().FreeList);
+            var free = Items<ShopListItemView>(Open<ShopPopupView>().FreeList);
             Assert.Equal(2, shop.FreeOffersAvailable());
 
             Click(free[0].BuyButton);
@@ -284,7 +266,7 @@ namespace Game.Tests
             timers.GetTimer(ProductIds.LOCAL_PACKAGE_TIMER_BOX_BIG).EndTimestamp = DateTime.Now.AddSeconds(-1);
             GameRunner.RunFrames(2);
             Assert.Equal(1, shop.FreeOffersAvailable());
-            Assert.True(Ui.Items<ShopListItemView>(Open<ShopPopupView>().FreeList)[1].BuyButton.interactable);
+            Assert.True(Items<ShopListItemView>(Open<ShopPopupView>().FreeList)[1].BuyButton.interactable);
         }
     
         // J47: without energy the start of a run opens the refill popup; 90 HC fill the energy
@@ -336,7 +318,7 @@ namespace Game.Tests
         {
             GameRunner.StartToMap();
             OpenPopup(PopupNameEnum.BuyBoosterPopup, new BuyBoosterPopupProperties(BoosterType.DYNAMITE));
-            Click(Ui.Items<BuyBoosterListItemView>(Open<BuyBoosterPopupView>().BuyButtonList)[0].CostLabelButton);
+            Click(Items<BuyBoosterListItemView>(Open<BuyBoosterPopupView>().BuyButtonList)[0].CostLabelButton);
 
             Click(Open<OutOfCurrencyPopupView>().ShopButton);
 

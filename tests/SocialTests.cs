@@ -6,6 +6,7 @@ using PlayFab;
 using PlayFab.ClientModels;
 using StuckPixel;
 using Xunit;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
@@ -33,8 +34,8 @@ namespace Game.Tests
             Assert.Equal(250, PlayFabServer.Session.Statistics["BestFisherman"]);
             Assert.Contains(PlayGamesPlatform.Scores, s => s.Key == "CgkIo8yklcoKEAIQLQ" && s.Value == 250);
 
-            Ui.Click(Ui.Open<TopBarView>().RankingButton);
-            var ranking = Ui.Items<RankingListItemView>(Ui.Open<PlayerProfilePopupView>().LeaderBoardListWidget.RankingList);
+            Click(Open<TopBarView>().RankingButton);
+            var ranking = Items<RankingListItemView>(Open<PlayerProfilePopupView>().LeaderBoardListWidget.RankingList);
             Assert.Equal(new[] { "1", "2", "3" }, ranking.Take(3).Select(r => r.RankText.text));
             Assert.Equal(23, ranking.Length);
             Assert.Equal("12", ranking[3].RankText.text);
@@ -49,10 +50,10 @@ namespace Game.Tests
             GameRunner.Resolve<PlayerService>().AddXp(250);
             PlayFabServer.Session.Statistics["BestFisherman"] = 100;
 
-            Ui.Click(Ui.Open<TopBarView>().RankingButton);
+            Click(Open<TopBarView>().RankingButton);
 
             Assert.Equal(250, PlayFabServer.Session.Statistics["BestFisherman"]);
-            Assert.Equal("250", Ui.Items<RankingListItemView>(Ui.Open<PlayerProfilePopupView>().LeaderBoardListWidget.RankingList).Single().ScoreText.text);
+            Assert.Equal("250", Items<RankingListItemView>(Open<PlayerProfilePopupView>().LeaderBoardListWidget.RankingList).Single().ScoreText.text);
         }
 
         // J53: from level 2 the catch popup's share button hands the fish's picture to the share
@@ -62,11 +63,11 @@ namespace Game.Tests
         {
             Ui.StartAfterTutorial(50);
             var fish = new FishLevelItem { FishVO = GameRunner.Resolve<FishService>().GetFish(1098), Size = 12.5f };
-            Ui.OpenPopup(PopupNameEnum.CatchSuccessfulPopup, new CatchSuccessfulPopupProperties(fish));
-            var popup = Ui.Open<CatchSuccessfulPopupView>();
+            OpenPopup(PopupNameEnum.CatchSuccessfulPopup, new CatchSuccessfulPopupProperties(fish));
+            var popup = Open<CatchSuccessfulPopupView>();
             Assert.True(popup.ShareContainer.activeSelf);
 
-            Ui.Click(popup.ShareButton);
+            Click(popup.ShareButton);
 
             var shared = SPAndroidShare.Shared.Single();
             Assert.StartsWith("Briletec_Catch_", shared.FileName);
@@ -85,23 +86,23 @@ namespace Game.Tests
             var player = GameRunner.Resolve<PlayerService>();
             check.Fire();
             GameRunner.RunFrames(2);
-            Ui.Click(Ui.Open<RatingPopupView>().LaterButton);
+            Click(Open<RatingPopupView>().LaterButton);
             Assert.Contains("RatingToStore", GameRunner.Log);
             check.Fire();
             GameRunner.RunFrames(2);
-            Assert.Null(Ui.Open<RatingPopupView>());
+            Assert.Null(Open<RatingPopupView>());
 
             GameRunner.RestartOnSave(save => save.PlayerServicePO.Xp = 5250);
             GameRunner.Resolve<CheckShowRatingPopupSignal>().Fire();
             GameRunner.RunFrames(2);
-            Ui.Click(Ui.Open<RatingPopupView>().FeedbackButton);
-            Ui.Click(Ui.Open<FeedbackPopupView>().YesButton);
+            Click(Open<RatingPopupView>().FeedbackButton);
+            Click(Open<FeedbackPopupView>().YesButton);
             Assert.Contains("survey.example", GameRunner.Log);
 
             GameRunner.RestartOnSave(save => save.PlayerServicePO.Xp = 6800);
             GameRunner.Resolve<CheckShowRatingPopupSignal>().Fire();
             GameRunner.RunFrames(2);
-            Ui.Click(Ui.Open<RatingPopupView>().RateButton);
+            Click(Open<RatingPopupView>().RateButton);
             Assert.Contains("play.google.com/store", GameRunner.Log);
             Assert.True(GameRunner.Resolve<PlayerService>().HasRated);
             Assert.Equal(3, GameRunner.Resolve<PlayerService>().RateMeShownCount);
@@ -127,7 +128,7 @@ namespace Game.Tests
             });
             GameRunner.Resolve<CheckShowRatingPopupSignal>().Fire();
             GameRunner.RunFrames(2);
-            Assert.Equal(shows, Ui.Open<RatingPopupView>() != null);
+            Assert.Equal(shows, Open<RatingPopupView>() != null);
         }
     
         // J55: another player's profile comes from the server with that player's public fish
