@@ -37,19 +37,19 @@ namespace Game.Tests
         public void AReachedSpotQuestIsClaimedFromItsPopupAndUnlocksItsFishground()
         {
             var spot = Spot();
-            spot.CaughtFish[1098] = 9;
-            StartWithSave(save => save.SpotServicePO = new SpotServicePO { Spots = { [100] = spot } });
-            var quest = GameRunner.Resolve<QuestService>().GetQuestListForSpot(100).GetQuest(1001);
+            spot.CaughtFish[1010] = 2;
+            StartWithSave(save => save.SpotServicePO = new SpotServicePO { Spots = { [101] = spot } });
+            var quest = GameRunner.Resolve<QuestService>().GetQuestListForSpot(101).GetQuest(1011);
 
-            CatchFish(100);
+            CatchFish(101, f => f.FishVO.Definition.Id == 1010);
             Assert.Equal(QuestStatusEnum.REWARD_PENDING, quest.QuestStatus);
             Click(Shown<QuestCompletePopupView>().ClaimButton);
 
             Assert.Equal(QuestStatusEnum.COMPLETE, quest.QuestStatus);
             Assert.NotNull(Shown<UnlockFishgroundPopupView>());
-            Assert.Equal(FishgroundStateEnum.FREE, GameRunner.Resolve<SpotService>().GetSpot(100).GetFishground(1).FishgroundState);
+            Assert.Equal(FishgroundStateEnum.FREE, GameRunner.Resolve<SpotService>().GetSpot(101).GetFishground(0).FishgroundState);
             var saved = Saved();
-            Assert.Equal((int)QuestStatusEnum.COMPLETE, saved.QuestServicePO.SpotQuests[100].Single(q => q.Id == 1001).Status);
+            Assert.Equal((int)QuestStatusEnum.COMPLETE, saved.QuestServicePO.SpotQuests[101].Single(q => q.Id == 1011).Status);
         }
     
         // Five fishgrounds are unlocked; the sixth unlocks the second ship (FISHGROUNDS_FOR_SHIP_UNLOCK).
