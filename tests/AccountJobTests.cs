@@ -8,7 +8,7 @@ using PlayFab;
 using PlayFab.ClientModels;
 using UnityEngine;
 using Xunit;
-using static Game.Tests.ShellHelpers;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
@@ -21,11 +21,11 @@ namespace Game.Tests
         [Fact]
         public void AChangeIsSavedLocallyAndToPlayFabAndTheNextStartLoadsIt()
         {
-            StartReturningPlayer();
+            GameRunner.StartWithSave(titleName: true);
             Currencies.AddCurrency(CurrencyType.SC, 123);
             Engine.SendApplicationPause(true);
 
-            Assert.Equal(123, (int)SaveFile()["CurrencyServicePO"]["Currency"]["100"]["Amount"]);
+            Assert.Equal(123, (int)GameRunner.SaveFile()["CurrencyServicePO"]["Currency"]["100"]["Amount"]);
 
             GameRunner.StartToMap(GameRunner.DataPath);
             GameRunner.RunFrames(2);
@@ -44,17 +44,17 @@ namespace Game.Tests
         [InlineData(5, true, false, 500)]
         public void TheRemoteSaveWinsWhenNewerOrOfAnotherAccountOrTitle(int localOverRemoteVersion, bool samePlayFabId, bool sameTitle, int expectedSc)
         {
-            StartReturningPlayer();
+            GameRunner.StartWithSave(titleName: true);
             PlayFabClientAPI.UpdateUserData(new UpdateUserDataRequest
             {
                 Data = new Dictionary<string, string> { { "CurrencyServicePO", "{\"Currency\":{\"100\":{\"Amount\":500}}}" } }
             }, null, null);
-            var save = SaveFile();
+            var save = GameRunner.SaveFile();
             save["CurrencyServicePO"] = JObject.Parse("{\"Currency\":{\"100\":{\"Amount\":7}}}");
             save["UserDataVersion"] = PlayFabServer.Session.DataVersion + localOverRemoteVersion;
             save["PlayFabId"] = samePlayFabId ? PlayFabServer.SessionPlayFabId : "0123456789ABCDEF";
             save["PlayFabTitleId"] = sameTitle ? PlayFabSettings.TitleId : "OTHER_TITLE";
-            File.WriteAllText(Path.Combine(GameRunner.DataPath, SaveFileName), save.ToString());
+            File.WriteAllText(Path.Combine(GameRunner.DataPath, GameRunner.SaveFileName), save.ToString());
 
             GameRunner.StartToMap(GameRunner.DataPath);
 
@@ -67,7 +67,7 @@ namespace Game.Tests
         [Fact]
         public void TheGooglePlayButtonConnectsAndLinksThenDisconnects()
         {
-            StartReturningPlayer();
+            GameRunner.StartWithSave(titleName: true);
             Click(Open<TopBarView>().SettingsButton);
             var button = Open<GooglePlayConnectButton>();
 
@@ -92,7 +92,7 @@ namespace Game.Tests
         [InlineData(false)]
         public void AGoogleAccountClaimedByAnotherPlayerAsksWhichAccountToUse(bool useOtherAccount)
         {
-            GameRunner.Start(ReturningPlayerData());
+            GameRunner.Start(GameRunner.SaveData(titleName: true));
             AndroidJavaObject.InstalledPackages.Add("com.google.android.play.games");
             PlayerPrefs.SetInt("PP_GOOGLE_AUTOCONNECT", 0);
             string other = null;
@@ -125,7 +125,7 @@ namespace Game.Tests
         [Fact]
         public void ANewNameIsSetOnPlayFabAndInTheLocalSave()
         {
-            StartReturningPlayer();
+            GameRunner.StartWithSave(titleName: true);
             Click(Open<TopBarView>().RankingButton);
             Click(Open<ChangeNameAskPopupView>().YesButton);
             var input = Open<ChangeNamePopupView>().PlayerNameInput;
@@ -135,7 +135,7 @@ namespace Game.Tests
             GameRunner.RunFrames(3);
 
             Assert.Equal("Skipper", PlayFabServer.Session.DisplayName);
-            Assert.Equal("Skipper", (string)SaveFile()["DisplayName"]);
+            Assert.Equal("Skipper", (string)GameRunner.SaveFile()["DisplayName"]);
             Assert.Null(Open<ChangeNamePopupView>());
         }
 
@@ -143,7 +143,7 @@ namespace Game.Tests
         [Fact]
         public void ANameAnotherPlayerHoldsIsRefusedWithAnAlert()
         {
-            GameRunner.Start(ReturningPlayerData());
+            GameRunner.Start(GameRunner.SaveData(titleName: true));
             PlayFabClientAPI.LoginWithCustomID(new LoginWithCustomIDRequest { CustomId = "other-player", CreateAccount = true }, null, null);
             PlayFabClientAPI.UpdateUserTitleDisplayName(new UpdateUserTitleDisplayNameRequest { DisplayName = "Skipper" }, null, null);
             GameRunner.RunUntil(GameRunner.IsMapOpen, 3000, "the map");
@@ -198,7 +198,7 @@ namespace Game.Tests
         [Fact]
         public void TheBackKeyOnTheMapAsksThenQuits()
         {
-            StartReturningPlayer();
+            GameRunner.StartWithSave(titleName: true);
             Click(Open<TopBarView>().SettingsButton);
             Input.SimulateKeyDown(KeyCode.Escape);
             GameRunner.RunFrames(3);
@@ -218,7 +218,7 @@ namespace Game.Tests
         [Fact]
         public void AChosenLanguageIsStoredAndUsedAfterTheRestart()
         {
-            StartReturningPlayer();
+            GameRunner.StartWithSave(titleName: true);
             Click(Open<TopBarView>().SettingsButton);
             Click(Open<SettingsPopupView>().LanguageButton);
             var german = UnityEngine.Object.FindObjectsOfType<LanguageListItemView>().Single(i => i.LanguageText.text == "Deutsch");

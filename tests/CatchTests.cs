@@ -21,23 +21,23 @@ namespace Game.Tests
             SpotPlay.EnterSpot();
             SpotPlay.Cast();
             SpotPlay.OpenFish();
-            int sc = SpotPlay.Currency(CurrencyType.SC);
+            int sc = Ui.Currency(CurrencyType.SC);
 
             SpotPlay.Fight(true);
             Assert.True(SpotPlay.IsOpen("CatchSuccessfulPopup"));
-            SpotPlay.Click(SpotPlay.Find<CatchSuccessfulPopupView>().OkButton);
+            Ui.Click(Ui.Open<CatchSuccessfulPopupView>().OkButton, 0);
             GameRunner.RunSeconds(1);
 
             Assert.True(fish.WasCatchSuccessfull);
             Assert.Equal((1, fish.Size), (fish.FishVO.CatchCounter, fish.FishVO.RecordSize));
             Assert.Equal(1, SpotPlay.Spot(100).FishCaughtCount(1099));
             int gain = Mathf.FloorToInt(fish.FishVO.GetScValue(fish.FishSizeCategory) * fish.ScBoost);
-            Assert.Equal(gain, SpotPlay.Currency(CurrencyType.SC) - sc);
+            Assert.Equal(gain, Ui.Currency(CurrencyType.SC) - sc);
             Assert.Equal(Mathf.FloorToInt(fish.FishVO.GetXpGain(fish.FishSizeCategory) * fish.XpBoost), SpotPlay.Model.XpCounter);
             Assert.True(SpotPlay.Spot(101).IsUnlocked);
             Assert.Equal(101, SpotPlay.Model.UnlockedSpotThisRun);
             Assert.False(SpotPlay.IsOpen("CatchModePopup"));
-            Assert.NotNull(SpotPlay.Find<GridView>());
+            Assert.NotNull(Ui.Open<GridView>());
             Assert.DoesNotContain(Object.FindObjectsOfType<ItemComponentFish>(), f => f.LevelItem == fish);
         }
     
@@ -66,10 +66,10 @@ namespace Game.Tests
                 SpotPlay.RunUntilOpen("BuyBoosterPopup");
                 Assert.False(fight.IsRunning);
                 float line = fight.CurrentLineLength;
-                SpotPlay.Click(SpotPlay.Find<BuyBoosterListItemView>().CostLabelButton);
+                Ui.Click(Ui.Open<BuyBoosterListItemView>().CostLabelButton, 0);
                 Assert.True(fight.IsRunning);
                 Assert.Equal(line - 60, fight.CurrentLineLength, 3);
-                Assert.Equal((81, 0), (SpotPlay.Currency(CurrencyType.HC), boosters.GetBoosterCount(BoosterType.SUPERPULL)));
+                Assert.Equal((81, 0), (Ui.Currency(CurrencyType.HC), boosters.GetBoosterCount(BoosterType.SUPERPULL)));
             });
 
             Assert.True(SpotPlay.IsOpen("CatchSuccessfulPopup"));
@@ -89,17 +89,17 @@ namespace Game.Tests
             var fight = SpotPlay.OpenFish().GetComponent<CatchFight>();
 
             SpotPlay.Fight(false);
-            var failed = SpotPlay.Find<CatchFailedPopupView>();
+            var failed = Ui.Open<CatchFailedPopupView>();
             Assert.True(SpotPlay.IsOpen("CatchFailedPopup") && failed.RetryCostLabelButton.gameObject.activeSelf);
-            SpotPlay.Click(failed.RetryCostLabelButton);
+            Ui.Click(failed.RetryCostLabelButton, 0);
             GameRunner.RunFrames(2);
-            Assert.Equal(1, SpotPlay.Currency(CurrencyType.HC));
+            Assert.Equal(1, Ui.Currency(CurrencyType.HC));
             Assert.False(SpotPlay.IsOpen("CatchFailedPopup"));
             Assert.Equal((false, 75f), (fight.IsRunning, fight.CurrentFishStamina));
 
             SpotPlay.Fight(false);
             Assert.False(failed.RetryCostLabelButton.gameObject.activeSelf);
-            SpotPlay.Click(failed.ContinueButton);
+            Ui.Click(failed.ContinueButton, 0);
             GameRunner.RunSeconds(1);
             Assert.False(SpotPlay.IsOpen("CatchModePopup") || fish.WasCatchSuccessfull);
             Assert.Equal(0, fish.FishVO.CatchCounter);
@@ -120,12 +120,12 @@ namespace Game.Tests
             SpotPlay.OpenFish();
             SpotPlay.Fight(false);
 
-            SpotPlay.Click(SpotPlay.Find<CatchFailedPopupView>().RetryCostLabelButton);
+            Ui.Click(Ui.Open<CatchFailedPopupView>().RetryCostLabelButton, 0);
             GameRunner.RunFrames(2);
 
             Assert.Equal(!retried, SpotPlay.IsOpen("CatchFailedPopup"));
             Assert.Equal(!retried, SpotPlay.IsOpen("OutOfCurrencyPopup"));
-            Assert.Equal(0, SpotPlay.Currency(CurrencyType.HC));
+            Assert.Equal(0, Ui.Currency(CurrencyType.HC));
         }
     }
 }

@@ -3,6 +3,7 @@ using Briletec;
 using Briletec.Persistence;
 using Xunit;
 using static Game.Tests.MetaGame;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
@@ -21,11 +22,11 @@ namespace Game.Tests
         [Fact]
         public void TheAquariumShowsTheCaughtAndMissingFishOfEachEnvironmentAndOpensACaughtOne()
         {
-            StartWithSave(save => save.FishServicePO = Fish(new FishPO { Id = 1098, Level = 1 }, new FishPO { Id = 1110, Level = 1 }));
+            GameRunner.StartWithSave(save => save.FishServicePO = Fish(new FishPO { Id = 1098, Level = 1 }, new FishPO { Id = 1110, Level = 1 }));
             var tropical = GameRunner.Resolve<FishService>().GetFishList(EnvironmentCategoryEnum.TROPICAL).Count;
 
-            Click(Shown<BottomBarPanelView>().AquariumButton);
-            var aquarium = Shown<AquariumScreenView>();
+            Click(Open<BottomBarPanelView>().AquariumButton);
+            var aquarium = Open<AquariumScreenView>();
             Assert.Equal(new[] { "FishCardHave_1098" }, aquarium.HaveList.GetComponentsInChildren<FishCardHaveView>().Select(c => c.name));
             Assert.Equal(tropical - 1, aquarium.MissingList.GetComponentsInChildren<FishCardMissingView>().Length);
             Click(aquarium.ForestButton);
@@ -33,33 +34,33 @@ namespace Game.Tests
             Assert.Equal(new[] { "FishCardHave_1110" }, forest.Select(c => c.name));
 
             Click(forest[0]);
-            Assert.Equal("FISH_NAME_1110", Shown<FishInfoPopupView>().NameText.text);
+            Assert.Equal("FISH_NAME_1110", Open<FishInfoPopupView>().NameText.text);
         }
 
         // Fish 1098 is COMMON: level 2 costs 2 cards and 20 SC, level 3 4 cards and 50 SC.
         [Fact]
         public void AFishCardIsResearchedWithEnoughCardsAndScAndWithoutScNothingIsPaid()
         {
-            StartWithSave(save =>
+            GameRunner.StartWithSave(save =>
             {
                 save.FishServicePO = Fish(new FishPO { Id = 1098, Level = 1, Cards = 6 });
                 save.CurrencyServicePO = Currencies(30, 0);
             });
             var card = GameRunner.Resolve<FishService>().GetFish(1098).CollectionCard;
-            Click(Shown<BottomBarPanelView>().AquariumButton);
-            Click(Shown<AquariumScreenView>().HaveList.GetComponentInChildren<FishCardHaveView>());
+            Click(Open<BottomBarPanelView>().AquariumButton);
+            Click(Open<AquariumScreenView>().HaveList.GetComponentInChildren<FishCardHaveView>());
 
-            Click(Shown<FishInfoPopupView>().UpgradeCostLabelButton);
+            Click(Open<FishInfoPopupView>().UpgradeCostLabelButton);
             Assert.Equal(2, card.Level.CurrentLevel);
             Assert.Equal(4, card.CollectedCards);
             Assert.Equal(10, Currency(CurrencyType.SC));
 
             GameRunner.RunSeconds(1);
-            Click(Shown<FishInfoPopupView>().UpgradeCostLabelButton);
+            Click(Open<FishInfoPopupView>().UpgradeCostLabelButton);
             Assert.Equal(2, card.Level.CurrentLevel);
             Assert.Equal(4, card.CollectedCards);
             Assert.Equal(10, Currency(CurrencyType.SC));
-            Assert.NotNull(Shown<OutOfCurrencyPopupView>());
+            Assert.NotNull(Open<OutOfCurrencyPopupView>());
             Assert.Equal(2, Saved().FishServicePO.FishList.Single().Level);
         }
     
@@ -67,66 +68,66 @@ namespace Game.Tests
         [Fact]
         public void AnEquipmentPartIsUpgradedFromTheTackleBoxWhoseHelpAlsoOpens()
         {
-            StartWithSave(save =>
+            GameRunner.StartWithSave(save =>
             {
                 save.EquipmentServicePO = new EquipmentServicePO { EquipmentList = { new EquipmentPO { Id = 3000, Level = 1, Cards = 2 } } };
                 save.CurrencyServicePO = Currencies(30, 0);
             });
             var card = GameRunner.Resolve<EquipmentService>().GetEquipment(3000).CollectionCard;
-            Click(Shown<BottomBarPanelView>().TackleBoxButton);
-            Click(Shown<TackleBoxScreenView>().RodButton);
-            var part = Shown<EquipmentTypeInfoPopupView>().EquipmentTypeItemView.PartList[0];
+            Click(Open<BottomBarPanelView>().TackleBoxButton);
+            Click(Open<TackleBoxScreenView>().RodButton);
+            var part = Open<EquipmentTypeInfoPopupView>().EquipmentTypeItemView.PartList[0];
             Assert.Equal(3000, part.EquipmentVO.Definition.Id);
             Click(part);
 
-            Click(Shown<EquipmentPartInfoPopupView>().UpgradeCostLabelButton);
+            Click(Open<EquipmentPartInfoPopupView>().UpgradeCostLabelButton);
             Assert.Equal(2, card.Level.CurrentLevel);
             Assert.Equal(0, card.CollectedCards);
             Assert.Equal(10, Currency(CurrencyType.SC));
             Assert.Equal(2, Saved().EquipmentServicePO.EquipmentList.Single(e => e.Id == 3000).Level);
 
-            Click(Shown<EquipmentPartInfoPopupView>().CloseButton);
-            Click(Shown<EquipmentTypeInfoPopupView>().CloseButton);
-            Click(Shown<TackleBoxScreenView>().HelpButton);
-            Assert.NotEmpty(Shown<EquipmentHelpPopupView>().GetComponentsInChildren<EquipmentHelpListItemView>());
+            Click(Open<EquipmentPartInfoPopupView>().CloseButton);
+            Click(Open<EquipmentTypeInfoPopupView>().CloseButton);
+            Click(Open<TackleBoxScreenView>().HelpButton);
+            Assert.NotEmpty(Open<EquipmentHelpPopupView>().GetComponentsInChildren<EquipmentHelpListItemView>());
         }
     
         [Fact]
         public void TheConsumablesPageListsBaitAndBoostersWhichOpenTheirInfoAndBuyPopups()
         {
-            StartWithSave(save =>
+            GameRunner.StartWithSave(save =>
             {
                 save.EquipmentServicePO = new EquipmentServicePO { EquipmentList = { new EquipmentPO { Id = 3307, Amount = 4 } } };
                 save.BoosterServicePO = new BoosterServicePO { BoosterList = { new BoosterPO { BoosterType = (int)BoosterType.SONAR, Amount = 2 } } };
             });
-            Click(Shown<BottomBarPanelView>().TackleBoxButton);
-            Click(Shown<TackleBoxScreenView>().ConsumablesButton);
-            var page = Shown<TackleBoxConsumables.TackleBoxConsumablesScreenView>();
+            Click(Open<BottomBarPanelView>().TackleBoxButton);
+            Click(Open<TackleBoxScreenView>().ConsumablesButton);
+            var page = Open<TackleBoxConsumables.TackleBoxConsumablesScreenView>();
             var baits = page.BaitList.GetComponentsInChildren<ConsumableCardView>();
             Assert.Equal(GameRunner.Resolve<EquipmentService>().GetEquipmentList(EquipmentTypeEnum.BAIT).Count, baits.Length);
             Assert.Single(page.BoosterList.GetComponentsInChildren<BoosterCardView>());
 
             Click(baits[2]);
-            var info = Shown<ConsumablesInfoPopupView>();
+            var info = Open<ConsumablesInfoPopupView>();
             Assert.Equal(GameRunner.Resolve<StringFactory>().GetEquipmentAmountString(GameRunner.Resolve<EquipmentService>().GetEquipment(3307), true), info.AmountText.text);
             Assert.NotEmpty(info.ConsumableStatListWidget.StatList.GetComponentsInChildren<ConsumableStatListItemView>());
             Click(info.CloseButton);
             Click(page.BoosterList.GetComponentInChildren<BoosterCardView>());
-            Assert.NotNull(Shown<BuyBoosterPopupView>());
+            Assert.NotNull(Open<BuyBoosterPopupView>());
         }
     
         // Level 4 (300 XP) shows the bait choice; the default bait 3300 is unlimited.
         [Fact]
         public void TheBaitChosenOnTheSpotPanelIsTheOneTheNextRunPays()
         {
-            StartWithSave(save =>
+            GameRunner.StartWithSave(save =>
             {
                 save.PlayerServicePO = Level(300);
                 save.EquipmentServicePO = new EquipmentServicePO { EquipmentList = { new EquipmentPO { Id = 3301, Amount = 2 } } };
             });
             GameRunner.Resolve<GoToSpotSignal>().Fire(GameRunner.Resolve<SpotService>().GetSpot(100));
             GameRunner.RunFrames(5);
-            var widget = Shown<GameplayStartSpotBottomPanelView>().ConsumableSelectionWidget;
+            var widget = Open<GameplayStartSpotBottomPanelView>().ConsumableSelectionWidget;
             Assert.True(widget.isActiveAndEnabled);
 
             Click(widget.ChangeButton);

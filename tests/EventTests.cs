@@ -28,16 +28,16 @@ namespace Game.Tests
         [Fact]
         public void ThePostTutorialEventWinsItsBoxWhenSpot106IsUnlockedInTime()
         {
-            Ui.StartAfterTutorial(50);
+            GameRunner.StartAfterTutorial(50);
             var postTutorial = (PostTutotialEvent)Running(SpecialEventType.PostTutotialEvent);
             Assert.InRange(postTutorial.GetTimeLeft().TotalHours, 71.9, 72);
-            Click(Open<EventPostTutorialPopupView>().CloseButton);
+            Click(Open<EventPostTutorialPopupView>().CloseButton, 2);
             Assert.Equal(SpecialEventState.Active, postTutorial.State);
 
             GameRunner.Resolve<UnlockSpotSignal>().Fire(new UnlockSpotSignal.Parameter(106));
             Assert.Equal(SpecialEventState.RewardPending, postTutorial.State);
-            Tap(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer).Single());
-            Click(Open<EventPostTutorialPopupView>().MainButton);
+            Click(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer).Single(), 2);
+            Click(Open<EventPostTutorialPopupView>().MainButton, 2);
 
             Assert.Equal("GachaBox_9715", Open<OpenBoxPopupView>().BoxImage.sprite.name);
             Assert.Equal(20, GameRunner.Resolve<CurrencyService>().GetCurrency(CurrencyType.HC).Amount);
@@ -53,7 +53,7 @@ namespace Game.Tests
         [InlineData(300, false)]
         public void ThePostTutorialEventStartsAtLevelsTwoAndThree(int xp, bool starts)
         {
-            Ui.StartAfterTutorial(xp);
+            GameRunner.StartAfterTutorial(xp);
             Assert.Equal(starts, Running(SpecialEventType.PostTutotialEvent) != null);
         }
 
@@ -61,14 +61,14 @@ namespace Game.Tests
         [Fact]
         public void ThePostTutorialEventFailsAtTimeUpAndStartsOnlyOnce()
         {
-            Ui.StartAfterTutorial(50);
+            GameRunner.StartAfterTutorial(50);
             var postTutorial = Running(SpecialEventType.PostTutotialEvent);
-            Click(Open<EventPostTutorialPopupView>().CloseButton);
+            Click(Open<EventPostTutorialPopupView>().CloseButton, 2);
 
             EndNow(postTutorial);
             Assert.Equal(SpecialEventState.EventFailed, postTutorial.State);
-            Tap(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer).Single());
-            Click(Open<EventPostTutorialPopupView>().MainButton);
+            Click(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer).Single(), 2);
+            Click(Open<EventPostTutorialPopupView>().MainButton, 2);
             Assert.Null(Running(SpecialEventType.PostTutotialEvent));
             Assert.Null(Open<OpenBoxPopupView>());
 
@@ -88,15 +88,15 @@ namespace Game.Tests
         [Fact]
         public void PrimeTimeShowsItsPopupAndTheShopsBonusHcPacks()
         {
-            Ui.StartAfterTutorial(150, save => PlayFabServer.SetTitleData("SpecialEvents",
+            GameRunner.StartAfterTutorial(150, save => PlayFabServer.SetTitleData("SpecialEvents",
                 ServerEvent(SpecialEventType.PrimeTime, DateTime.Now.AddHours(-1), DateTime.Now.AddHours(5), "{\"Bonus\":100}")));
 
-            Click(Open<EventPrimeTimePopupView>().ShowMeButton);
+            Click(Open<EventPrimeTimePopupView>().ShowMeButton, 2);
             Assert.Contains("OpenShop {Target=PRIME_TIME}", GameRunner.Log);
             var hcPacks = Items<ShopListItemView>(Open<ShopPopupView>().HcList);
             Assert.Equal(6, hcPacks.Length);
             StandInStore.PayNextPurchases = true;
-            Click(hcPacks[0].BuyButton);
+            Click(hcPacks[0].BuyButton, 2);
 
             Assert.Equal(160, GameRunner.Resolve<CurrencyService>().GetCurrency(CurrencyType.HC).Amount);
             Assert.Equal(ProductIds.REAL_MONEY_PACKAGE_HCPACKAGE_1_PT_100, StandInStore.IssuedTransactions.Values.Single());
@@ -113,7 +113,7 @@ namespace Game.Tests
         [Fact]
         public void TheBossfishHuntCountsBossCatchesRanksThePlayerAndRewardsByRank()
         {
-            Ui.StartAfterTutorial(300, save =>
+            GameRunner.StartAfterTutorial(300, save =>
             {
                 for (var i = 1; i <= 12; i++)
                 {
@@ -132,7 +132,7 @@ namespace Game.Tests
             Assert.Equal(1, hunt.EventProgress.Count);
             Assert.Equal(1, PlayFabServer.Session.Statistics["EventLeaderboard_0"]);
 
-            Tap(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer).Single());
+            Click(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer).Single(), 2);
             var popup = Open<EventBossfishHuntPopupView>();
             Assert.Equal("13", popup.RankText.text);
             var ranking = Items<RankingListItemView>(popup.LeaderBoardListWidget.RankingList);
@@ -141,8 +141,8 @@ namespace Game.Tests
 
             EndNow(hunt);
             Assert.Equal(SpecialEventState.RewardPending, hunt.State);
-            Click(popup.MainButton);
-            Click(Open<EventBossfishHuntRewardPopupView>().OkButton);
+            Click(popup.MainButton, 2);
+            Click(Open<EventBossfishHuntRewardPopupView>().OkButton, 2);
 
             Assert.Equal("GachaBox_9802", Open<OpenBoxPopupView>().BoxImage.sprite.name);
             Assert.Empty(GameRunner.Resolve<SpecialEventsService>().ActiveEvents);
@@ -173,7 +173,7 @@ namespace Game.Tests
         [InlineData(150, -5, -1, false)]
         public void PrimeTimeRunsFromLevelThreeInsideItsWindow(int xp, int startHours, int endHours, bool runs)
         {
-            Ui.StartAfterTutorial(xp, save => PlayFabServer.SetTitleData("SpecialEvents",
+            GameRunner.StartAfterTutorial(xp, save => PlayFabServer.SetTitleData("SpecialEvents",
                 ServerEvent(SpecialEventType.PrimeTime, DateTime.Now.AddHours(startHours), DateTime.Now.AddHours(endHours), "{\"Bonus\":100}")));
             Assert.Equal(runs, Running(SpecialEventType.PrimeTime) != null);
             Assert.Equal(runs, Open<EventPrimeTimePopupView>() != null);
@@ -183,7 +183,7 @@ namespace Game.Tests
         [Fact]
         public void PrimeTimeEndsAtItsEndTime()
         {
-            Ui.StartAfterTutorial(150, save => PlayFabServer.SetTitleData("SpecialEvents",
+            GameRunner.StartAfterTutorial(150, save => PlayFabServer.SetTitleData("SpecialEvents",
                 ServerEvent(SpecialEventType.PrimeTime, DateTime.Now.AddHours(-1), DateTime.Now.AddHours(5), "{\"Bonus\":100}")));
             var shop = GameRunner.Resolve<ShopService>();
             var primeTime = Running(SpecialEventType.PrimeTime);

@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
+using Briletec;
+using Briletec.Persistence;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -14,6 +18,13 @@ namespace Game.Tests
     /// </summary>
     public static class GameRunner
     {
+        /// <summary>
+        /// The save file of the title the game plays (PlayFabSettings.TitleId), as the game names it.
+        /// </summary>
+        public const string SaveFileName = "Briletec_" + TitleSaveName + ".sav";
+
+        private const string TitleSaveName = "mainstate_YOUR_TITLE_ID";
+
         private static StringWriter log;
 
         /// <summary>
@@ -36,7 +47,7 @@ namespace Game.Tests
         /// </summary>
         public static void Start(string dataPath = null)
         {
-            DataPath = dataPath ?? Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"))).FullName;
+            DataPath = dataPath ?? NewDataPath();
             log = new StringWriter();
             Console.SetOut(log);
             Engine.Reset(DataPath);
@@ -50,6 +61,50 @@ namespace Game.Tests
         {
             Start(dataPath);
             RunUntil(IsMapOpen, 3000, "the map after startup");
+        }
+
+        /// <summary>
+        /// Starts the game on a local save in which every lesson is done, filled further by the
+        /// test, and runs it to the map; onDevice runs once the game is built, before its first frame.
+        /// </summary>
+        public static void StartWithSave(Action<BriletecSaveGame> fill = null, Action onDevice = null, bool titleName = false)
+        {
+            Start(SaveData(fill, titleName));
+            onDevice?.Invoke();
+            RunUntil(IsMapOpen, 3000, "the map after startup");
+        }
+
+        /// <summary>
+        /// A new data folder holding a local save in which every lesson is done, so no lesson holds
+        /// the map or stops the savers, filled further by the test; the save has the name of the
+        /// saves from before they were kept per title (SavegameConstants.GetLegacySavegameName),
+        /// or with titleName the title's own (SaveFileName).
+        /// </summary>
+        public static string SaveData(Action<BriletecSaveGame> fill = null, bool titleName = false)
+        {
+            var dataPath = NewDataPath();
+            Engine.Reset(dataPath);
+            var save = new BriletecSaveGame(null);
+            CompleteLessons(save);
+            fill?.Invoke(save);
+            new SaveFileService().SaveGame(save, titleName ? TitleSaveName : SavegameConstants.GetLegacySavegameName());
+            return dataPath;
+        }
+
+        /// <summary>
+        /// A new game started to the map and restarted on its save, changed to every lesson done,
+        /// the given XP and what more changes.
+        /// </summary>
+        public static void StartAfterTutorial(int xp, Action<BriletecSaveGame> more = null)
+        {
+            StartToMap();
+            RestartOnSave(save =>
+            {
+                CompleteLessons(save);
+                save.PlayerServicePO = save.PlayerServicePO ?? new PlayerServicePO();
+                save.PlayerServicePO.Xp = xp;
+                more?.Invoke(save);
+            });
         }
 
         public static bool IsMapOpen()
@@ -105,6 +160,27 @@ namespace Game.Tests
             change(save);
             Resolve<Briletec.SaveFileService>().SaveGame(save, Briletec.SavegameConstants.GetTitleSavegameName());
             StartToMap(DataPath);
+        }
+
+        /// <summary>
+        /// The running game's save file of the title.
+        /// </summary>
+        public static JObject SaveFile()
+        {
+            return JObject.Parse(File.ReadAllText(Path.Combine(DataPath, SaveFileName)));
+        }
+
+        /// <summary>
+        /// Marks every lesson (LessonType 1 to 11) completed in the save.
+        /// </summary>
+        private static void CompleteLessons(BriletecSaveGame save)
+        {
+            save.LessonServicePO = new LessonServicePO { CompletedLessons = Enumerable.Range(1, 11).ToList() };
+        }
+
+        private static string NewDataPath()
+        {
+            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"))).FullName;
         }
     }
 }

@@ -61,7 +61,7 @@ namespace Game.Tests
             var button = close.FirstOrDefault(b => b != null && b.gameObject.activeInHierarchy);
             if (button != null)
             {
-                Click(button);
+                Click(button, 2);
                 GameRunner.RunSeconds(0.5f);
                 return;
             }
@@ -72,7 +72,7 @@ namespace Game.Tests
                 Component target = !arrow.gameObject.activeSelf ? null : (Component)arrow.RectTransformToFollow ?? overlay.TutorialArrowFollowObject.TransformToFollow;
                 if (target == null || target.name == "ReelContainer" || overlay.SpeechBubbleBig.gameObject.activeSelf)
                 {
-                    Tap(overlay);
+                    Click(overlay, 2);
                 }
                 else
                 {
@@ -86,7 +86,7 @@ namespace Game.Tests
             {
                 if (catchMode.StartTextLayer.activeSelf)
                 {
-                    Tap(catchMode);
+                    Click(catchMode, 2);
                 }
                 for (var frame = 0; frame < 600 && !Shows(Open<TutorialCharOverlayView>()) && Open<CatchModePopupView>() != null; frame++)
                 {
@@ -138,13 +138,13 @@ namespace Game.Tests
             Assert.IsType<LevelGenerator>(GameRunner.Resolve<ILevelGenerator>());
             Assert.NotNull(Open<UnlockSpotPopupView>());
             Engine.SendApplicationPause(true);
-            var save = File.ReadAllText(Path.Combine(GameRunner.DataPath, "Briletec_" + SavegameConstants.GetTitleSavegameName() + ".sav"));
+            var save = File.ReadAllText(Path.Combine(GameRunner.DataPath, GameRunner.SaveFileName));
             Assert.Contains("\"CompletedLessons\":[1,3,4,5]", save);
         }
     
         private static void StartWith(params LessonType[] open)
         {
-            Ui.StartAfterTutorial(150, save => open.ToList().ForEach(lesson => save.LessonServicePO.CompletedLessons.Remove((int)lesson)));
+            GameRunner.StartAfterTutorial(150, save => open.ToList().ForEach(lesson => save.LessonServicePO.CompletedLessons.Remove((int)lesson)));
         }
 
         private static void Fire<TSignal, TParam>(TParam parameter) where TSignal : Zenject.Signal<TParam, TSignal>
@@ -165,14 +165,14 @@ namespace Game.Tests
 
         private static void BackToMap()
         {
-            Click(Open<BottomBarPanelView>().ShopButton);
-            Click(Open<BottomBarPanelView>().BackButton);
+            Click(Open<BottomBarPanelView>().ShopButton, 2);
+            Click(Open<BottomBarPanelView>().BackButton, 2);
         }
 
         private static void StartRun(int spotId)
         {
             Fire<GoToSpotSignal, SpotVO>(GameRunner.Resolve<SpotService>().GetSpot(spotId));
-            Click(Open<GameplayStartSpotBottomPanelView>().StartButton);
+            Click(Open<GameplayStartSpotBottomPanelView>().StartButton, 2);
         }
 
         private static void Catch(int fishId, int spotId, int times)
@@ -217,7 +217,7 @@ namespace Game.Tests
             BackToMap();
             Assert.Null(Lessons.ActiveLesson);
 
-            Click(Open<BottomBarPanelView>().AquariumButton);
+            Click(Open<BottomBarPanelView>().AquariumButton, 2);
             PlayLesson(LessonType.UPGRADE_FISH);
             Assert.Equal(2, GameRunner.Resolve<FishService>().GetFish(1098).CollectionCard.Level.CurrentLevel);
         }
@@ -251,7 +251,7 @@ namespace Game.Tests
             Assert.Null(Lessons.ActiveLesson);
             Player.PlayUntil(() => Open<GameplayStartSpotBottomPanelView>() != null);
 
-            Click(Open<GameplayStartSpotBottomPanelView>().StartButton);
+            Click(Open<GameplayStartSpotBottomPanelView>().StartButton, 2);
             Assert.IsType<SonarLessonLevelGenerator>(GameRunner.Resolve<ILevelGenerator>());
             PlayLesson(LessonType.BOOSTER_SONAR);
             Assert.IsType<LevelGenerator>(GameRunner.Resolve<ILevelGenerator>());

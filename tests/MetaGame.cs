@@ -1,38 +1,19 @@
 using System;
-using System.IO;
 using System.Linq;
 using Briletec;
 using Briletec.Persistence;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// What the meta game tests share: a game started on a save the game would write (lessons
-    /// done), the save as written, clicks, the open views and one catch played as the player does.
+    /// What the meta game tests share: the parts of a save the game would write, the save as
+    /// written and one catch played as the player does.
     /// </summary>
     public static class MetaGame
     {
-        /// <summary>
-        /// Starts the game on a local save with every lesson done, filled further by the test.
-        /// </summary>
-        public static void StartWithSave(Action<BriletecSaveGame> fill = null, Action onDevice = null)
-        {
-            var dataPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"))).FullName;
-            Engine.Reset(dataPath);
-            var save = new BriletecSaveGame(null)
-            {
-                LessonServicePO = new LessonServicePO { CompletedLessons = Enumerable.Range(1, 11).ToList() }
-            };
-            fill?.Invoke(save);
-            new SaveFileService().SaveGame(save, SavegameConstants.GetLegacySavegameName());
-            GameRunner.Start(dataPath);
-            onDevice?.Invoke();
-            GameRunner.RunUntil(GameRunner.IsMapOpen, 3000, "the map after startup");
-        }
-
         public static PlayerServicePO Level(int xp) => new PlayerServicePO { Xp = xp, Created = DateTime.Now.ToBinary(), LastLogin = DateTime.Now.ToBinary() };
 
         /// <summary>
@@ -68,25 +49,6 @@ namespace Game.Tests
             return new SaveFileService().LoadGame<BriletecSaveGame>(SavegameConstants.GetTitleSavegameName());
         }
 
-        public static void Click(Button button)
-        {
-            button.OnPointerClick(new PointerEventData(null));
-            GameRunner.RunFrames(3);
-        }
-
-        public static void Click(IPointerClickHandler view)
-        {
-            view.OnPointerClick(new PointerEventData(null));
-            GameRunner.RunFrames(3);
-        }
-
-        /// <summary>
-        /// The active view of that type, or null.
-        /// </summary>
-        public static T Shown<T>() where T : Component => UnityEngine.Object.FindObjectOfType<T>();
-
-        public static int Currency(CurrencyType type) => GameRunner.Resolve<CurrencyService>().GetCurrency(type).Amount;
-
         /// <summary>
         /// Plays a run on the spot as the player does (start, cast) and catches the first fish of
         /// the level that matches (by default one that is not the boss): the fight is won, the
@@ -101,8 +63,8 @@ namespace Game.Tests
                 GameRunner.RunFrames(5);
             }
             var before = model.Level;
-            Click(Shown<GameplayStartSpotBottomPanelView>().StartButton);
-            Shown<SpotStartMinigamePopupView>().OnPointerDown(new PointerEventData(null));
+            Click(Open<GameplayStartSpotBottomPanelView>().StartButton);
+            Open<SpotStartMinigamePopupView>().OnPointerDown(new PointerEventData(null));
             GameRunner.RunUntil(() => model.Level != before, 300, "the level");
             GameRunner.RunSeconds(3);
             var fish = model.Level.FishLevelItems.First(pick ?? (f => f.FishVO.Definition.Id != model.ActiveSpotVO.Definition.BossFishId));
@@ -110,7 +72,7 @@ namespace Game.Tests
             GameRunner.RunSeconds(2);
             GameRunner.Resolve<CatchModeResultSignal>().Fire(new CatchModeResultSignal.Parameter(CatchFightResult.Success, fish));
             GameRunner.RunFrames(5);
-            Click(Shown<CatchSuccessfulPopupView>().OkButton);
+            Click(Open<CatchSuccessfulPopupView>().OkButton);
             GameRunner.RunSeconds(1);
             return fish;
         }
@@ -122,8 +84,8 @@ namespace Game.Tests
         public static void EndRun(bool retry = false)
         {
             GameRunner.Resolve<GiveUpSpotSignal>().Fire(new GiveUpSpotSignal.Parameter(retry));
-            GameRunner.RunUntil(() => Shown<LevelSummaryPopupView>() != null, 2000, "the level summary");
-            var summary = Shown<LevelSummaryPopupView>();
+            GameRunner.RunUntil(() => Open<LevelSummaryPopupView>() != null, 2000, "the level summary");
+            var summary = Open<LevelSummaryPopupView>();
             Click(summary.OkButton.gameObject.activeInHierarchy ? summary.OkButton : summary.OkButtonCenter);
         }
     }

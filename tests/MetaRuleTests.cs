@@ -6,6 +6,7 @@ using Briletec.Definition;
 using Briletec.Persistence;
 using Xunit;
 using static Game.Tests.MetaGame;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
@@ -20,7 +21,7 @@ namespace Game.Tests
         [Fact]
         public void EachSpotQuestTypeCountsItsOwnSpotCounterUpToItsTarget()
         {
-            StartWithSave();
+            GameRunner.StartWithSave();
             var spots = GameRunner.Resolve<SpotService>();
             bool Pending(int spotId, int questId) => Quest(spotId, questId).QuestStatus == QuestStatusEnum.REWARD_PENDING;
 
@@ -70,7 +71,7 @@ namespace Game.Tests
             claim.Fire(Quest(101, 1012));
             GameRunner.RunFrames(3);
             Assert.Equal(QuestStatusEnum.COMPLETE, Quest(101, 1012).QuestStatus);
-            Assert.NotNull(Shown<OpenBoxPopupView>());
+            Assert.NotNull(Open<OpenBoxPopupView>());
             var hc = Currency(CurrencyType.HC);
             claim.Fire(Quest(101, 1012));
             Assert.Equal(hc, Currency(CurrencyType.HC));
@@ -80,7 +81,7 @@ namespace Game.Tests
         [Fact]
         public void TheLevelIsTheLastWhoseXpThresholdIsReachedAndRisesOnlyWithXp()
         {
-            StartWithSave();
+            GameRunner.StartWithSave();
             var player = GameRunner.Resolve<PlayerService>();
             var levels = new[] { 0, 49, 50, 1399, 1400, 16249, 16250, 99999 }.Select(player.GetLevelForXp);
             Assert.Equal(new[] { 1, 1, 2, 7, 8, 25, 26, 26 }, levels);
@@ -101,11 +102,11 @@ namespace Game.Tests
         [InlineData(750, true, true)]
         public void TheSpotPanelShowsTheBaitChoiceAndTheActivityChestFromTheirLevels(int xp, bool bait, bool chest)
         {
-            StartWithSave(save => save.PlayerServicePO = Level(xp));
+            GameRunner.StartWithSave(save => save.PlayerServicePO = Level(xp));
             CatchFish(100);
             EndRun(retry: true);
-            Assert.Equal(bait, Shown<GameplayStartSpotBottomPanelView>().ConsumableSelectionWidget.isActiveAndEnabled);
-            Assert.Equal(chest, Shown<ActivityChestItemView>() != null);
+            Assert.Equal(bait, Open<GameplayStartSpotBottomPanelView>().ConsumableSelectionWidget.isActiveAndEnabled);
+            Assert.Equal(chest, Open<ActivityChestItemView>() != null);
             Assert.Equal(chest ? 1 : 0, GameRunner.Resolve<ActivityChestService>().ActivityChestCounter);
         }
     
@@ -113,7 +114,7 @@ namespace Game.Tests
         [Fact]
         public void AFishCardCostsItsRarityPriceNeedsItsCardsAndStopsAtItsLastLevel()
         {
-            StartWithSave(save => save.CurrencyServicePO = Currencies(5000, 0));
+            GameRunner.StartWithSave(save => save.CurrencyServicePO = Currencies(5000, 0));
             var fish = GameRunner.Resolve<FishService>();
             var upgrade = GameRunner.Resolve<UpgradeFishCardSignal>();
             fish.CollectCard(1098, 1);
@@ -146,7 +147,7 @@ namespace Game.Tests
         [Fact]
         public void AGachaRollSpawnsItemsByChanceAndPicksAmountBoosterAndFishByTheirDistributions()
         {
-            StartWithSave();
+            GameRunner.StartWithSave();
             var gacha = GameRunner.Resolve<GachaBoxService>();
             gacha.InitDefinitions(new GachaBoxDefinitionList { GachaBoxDefinition = new List<GachaBoxDefinition> { new GachaBoxDefinition
             {
@@ -180,7 +181,7 @@ namespace Game.Tests
         [Fact]
         public void ShipsUnlockAtOneSixAndElevenFishgroundsAndTheShipyardFromTheFourth()
         {
-            StartWithSave(save => save.CurrencyServicePO = Currencies(1000, 0));
+            GameRunner.StartWithSave(save => save.CurrencyServicePO = Currencies(1000, 0));
             var ships = GameRunner.Resolve<ShipService>();
             var unlock = GameRunner.Resolve<UnlockFishgroundSignal>();
             var fishgrounds = new[] { (100, 1) }.Concat(Enumerable.Range(101, 10).Select(spot => (spot, 0))).ToList();
@@ -191,12 +192,12 @@ namespace Game.Tests
                 {
                     unlock.Fire(new UnlockFishgroundSignal.Parameter(fishgrounds[count - 2].Item1, fishgrounds[count - 2].Item2));
                 }
-                unlocked.Add(string.Concat(ships.ShipCollection.Values.Select(s => s.IsLocked() ? "-" : "S")) + (Shown<BottomBarPanelView>().ShipyardButton.gameObject.activeSelf ? "+" : ""));
+                unlocked.Add(string.Concat(ships.ShipCollection.Values.Select(s => s.IsLocked() ? "-" : "S")) + (Open<BottomBarPanelView>().ShipyardButton.gameObject.activeSelf ? "+" : ""));
             }
             Assert.Equal(new[] { "S--", "S--", "S--", "S--+", "S--+", "SS-+", "SS-+", "SS-+", "SS-+", "SS-+", "SSS+" }, unlocked);
 
-            Click(Shown<BottomBarPanelView>().ShipyardButton);
-            Click(Shown<ShipyardScreenView>().ShipList.GetComponentInChildren<ShipListItemView>().UpgradeCostLabelButton);
+            Click(Open<BottomBarPanelView>().ShipyardButton);
+            Click(Open<ShipyardScreenView>().ShipList.GetComponentInChildren<ShipListItemView>().UpgradeCostLabelButton);
             Assert.Equal(1, ships.GetShip(500).Level.CurrentLevel);
             Assert.Equal(1000, Currency(CurrencyType.SC));
         }
@@ -205,12 +206,12 @@ namespace Game.Tests
         [Fact]
         public void TheSkipPriceIsRoundedFromTheMinutesLeftAndFreeDuringTheShipLesson()
         {
-            StartWithSave();
+            GameRunner.StartWithSave();
             var spots = GameRunner.Resolve<SpotService>();
             Assert.Equal(new[] { 0, 2, 5, 200, 400 }, new[] { 0f, 1f, 3f, 119.9f, 240f }.Select(spots.GetSkipHcCostFishground));
 
             const FishgroundStateEnum free = FishgroundStateEnum.FREE;
-            StartWithSave(save =>
+            GameRunner.StartWithSave(save =>
             {
                 save.LessonServicePO.CompletedLessons.Remove((int)LessonType.SHIP);
                 save.SpotServicePO = new SpotServicePO { Spots = { [100] = Spot(free, free), [101] = Spot(free), [102] = Spot(free) } };
@@ -223,7 +224,7 @@ namespace Game.Tests
         [Fact]
         public void AFishgroundMovesOnWhenItsTimerEndsOrIsGoneAtStartup()
         {
-            StartWithSave(save =>
+            GameRunner.StartWithSave(save =>
             {
                 save.SpotServicePO = new SpotServicePO { Spots = { [100] = Spot(FishgroundStateEnum.RECOVERING, FishgroundStateEnum.FISHING) } };
                 save.SpotServicePO.Spots[100].Fishgrounds[1].ShipId = 500;
@@ -242,7 +243,7 @@ namespace Game.Tests
         [Fact]
         public void TheTimedQuestListsAreMadeAtTheFirstStartAndCountXpAndResearchFromLevelEight()
         {
-            StartWithSave(save => save.CurrencyServicePO = Currencies(100, 0));
+            GameRunner.StartWithSave(save => save.CurrencyServicePO = Currencies(100, 0));
             var timers = GameRunner.Resolve<TimerService>();
             foreach (var (category, days) in new[] { ("DAILY_CHALLENGE", 1), ("DAILY_QUEST", 1), ("WEEKLY_QUEST", 7) })
             {
@@ -266,7 +267,7 @@ namespace Game.Tests
         [Fact]
         public void SetsAndPerfectRunsMoveTheirAchievements()
         {
-            StartWithSave();
+            GameRunner.StartWithSave();
             var achievements = GameRunner.Resolve<AchievementService>();
 
             GameRunner.Resolve<OpenGachaBoxSignal>().Fire(new OpenGachaBoxSignal.Parameter(9004));

@@ -7,6 +7,7 @@ using PlayFab;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.MetaGame;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
@@ -18,7 +19,7 @@ namespace Game.Tests
         [Fact]
         public void CatchingTheBossFishUnlocksTheNextSpotAndTheMapCentresOnIt()
         {
-            StartWithSave();
+            GameRunner.StartWithSave();
             var spotService = GameRunner.Resolve<SpotService>();
 
             CatchFish(100, f => f.FishVO.Definition.Id == spotService.GetSpot(100).Definition.BossFishId);
@@ -26,7 +27,7 @@ namespace Game.Tests
             EndRun();
             var centred = 0;
             GameRunner.Resolve<CenterSpotSignal>().Listen(p => centred = p.SpotId);
-            Click(Shown<UnlockSpotPopupView>().CloseButton);
+            Click(Open<UnlockSpotPopupView>().CloseButton);
 
             Assert.Equal(101, centred);
             Assert.True(GameRunner.IsMapOpen());
@@ -38,15 +39,15 @@ namespace Game.Tests
         {
             var spot = Spot();
             spot.CaughtFish[1010] = 2;
-            StartWithSave(save => save.SpotServicePO = new SpotServicePO { Spots = { [101] = spot } });
+            GameRunner.StartWithSave(save => save.SpotServicePO = new SpotServicePO { Spots = { [101] = spot } });
             var quest = GameRunner.Resolve<QuestService>().GetQuestListForSpot(101).GetQuest(1011);
 
             CatchFish(101, f => f.FishVO.Definition.Id == 1010);
             Assert.Equal(QuestStatusEnum.REWARD_PENDING, quest.QuestStatus);
-            Click(Shown<QuestCompletePopupView>().ClaimButton);
+            Click(Open<QuestCompletePopupView>().ClaimButton);
 
             Assert.Equal(QuestStatusEnum.COMPLETE, quest.QuestStatus);
-            Assert.NotNull(Shown<UnlockFishgroundPopupView>());
+            Assert.NotNull(Open<UnlockFishgroundPopupView>());
             Assert.Equal(FishgroundStateEnum.FREE, GameRunner.Resolve<SpotService>().GetSpot(101).GetFishground(0).FishgroundState);
             var saved = Saved();
             Assert.Equal((int)QuestStatusEnum.COMPLETE, saved.QuestServicePO.SpotQuests[101].Single(q => q.Id == 1011).Status);
@@ -57,7 +58,7 @@ namespace Game.Tests
         public void UnlockingTheSixthFishgroundUnlocksTheSecondShipAndStaysUnlocked()
         {
             const FishgroundStateEnum free = FishgroundStateEnum.FREE;
-            StartWithSave(save => save.SpotServicePO = new SpotServicePO { Spots =
+            GameRunner.StartWithSave(save => save.SpotServicePO = new SpotServicePO { Spots =
             {
                 [100] = Spot(free, free), [101] = Spot(free), [102] = Spot(free), [103] = Spot(free), [104] = Spot()
             } });
@@ -67,8 +68,8 @@ namespace Game.Tests
             GameRunner.Resolve<UnlockFishgroundSignal>().Fire(new UnlockFishgroundSignal.Parameter(104, 0));
             GameRunner.RunFrames(3);
 
-            Assert.NotNull(Shown<UnlockFishgroundPopupView>());
-            Assert.NotNull(Shown<UnlockShipPopupView>());
+            Assert.NotNull(Open<UnlockFishgroundPopupView>());
+            Assert.NotNull(Open<UnlockShipPopupView>());
             Assert.Equal(1, ship.Level.CurrentLevel);
             Saved();
             GameRunner.StartToMap(GameRunner.DataPath);
@@ -80,19 +81,19 @@ namespace Game.Tests
         [Fact]
         public void XpPastTheThresholdRaisesTheLevelAndItsRewardOpensTheLevelsBox()
         {
-            StartWithSave(save => save.PlayerServicePO = Level(1399));
+            GameRunner.StartWithSave(save => save.PlayerServicePO = Level(1399));
             var player = GameRunner.Resolve<PlayerService>();
 
             CatchFish(100);
             EndRun();
-            var popup = Shown<LevelUpPopupView>();
+            var popup = Open<LevelUpPopupView>();
             Assert.Equal(8, player.PlayerLevel);
             Assert.Equal("8", popup.NewLevelText.text);
             Assert.Equal(player.Xp, PlayFabServer.Session.Statistics["BestFisherman"]);
 
             var sc = Currency(CurrencyType.SC);
             Click(popup.GetRewardButton);
-            Assert.NotNull(Shown<OpenBoxPopupView>());
+            Assert.NotNull(Open<OpenBoxPopupView>());
             Assert.InRange(Currency(CurrencyType.SC) - sc, 50, 100);
         }
     
@@ -100,7 +101,7 @@ namespace Game.Tests
         [Fact]
         public void ACatchCompletesADailyQuestWhoseRewardsAreCollectedAndTheListIsRenewedWhenItsTimerEnds()
         {
-            StartWithSave(save =>
+            GameRunner.StartWithSave(save =>
             {
                 save.PlayerServicePO = Level(1400);
                 save.TimedQuestServicePO = new TimedQuestServicePO { TimedQuestLists = { new TimedQuestListPO
@@ -121,14 +122,14 @@ namespace Game.Tests
             CatchFish(100);
             EndRun();
             Assert.Equal(QuestStatusEnum.REWARD_PENDING, list.QuestStatus);
-            Click(Shown<BottomBarPanelView>().TimedQuestsButton);
-            var listView = Shown<TimedQuestScreenView>().QuestLists.GetComponentsInChildren<TimedQuestListView>()[1];
+            Click(Open<BottomBarPanelView>().TimedQuestsButton);
+            var listView = Open<TimedQuestScreenView>().QuestLists.GetComponentsInChildren<TimedQuestListView>()[1];
             var sc = Currency(CurrencyType.SC);
             Click(listView.ItemList.GetComponentInChildren<TimedQuestListItemView>().CollectButton);
             Assert.Equal(sc + 50, Currency(CurrencyType.SC));
-            Click(Shown<TimedQuestScreenView>().QuestLists.GetComponentsInChildren<TimedQuestListView>()[1].CollectButton);
+            Click(Open<TimedQuestScreenView>().QuestLists.GetComponentsInChildren<TimedQuestListView>()[1].CollectButton);
             Assert.Equal(QuestStatusEnum.COMPLETE, list.QuestStatus);
-            Assert.NotNull(Shown<OpenBoxPopupView>());
+            Assert.NotNull(Open<OpenBoxPopupView>());
 
             GameRunner.Resolve<TimerService>().GetTimer("DAILY_QUEST").EndTimestamp = System.DateTime.Now;
             GameRunner.RunFrames(2);
@@ -142,26 +143,26 @@ namespace Game.Tests
         [Fact]
         public void ACompletedAchievementIsReportedToGooglePlayAndItsRewardCollectedFromTheProfile()
         {
-            StartWithSave(onDevice: () => AndroidJavaObject.InstalledPackages.Add("com.google.android.play.games"));
+            GameRunner.StartWithSave(onDevice: () => AndroidJavaObject.InstalledPackages.Add("com.google.android.play.games"));
             var achievement = GameRunner.Resolve<AchievementService>().GetAchievementVO(AchievementId.CATCH_BOSSFISH_100);
 
             CatchFish(100, f => f.FishVO.Definition.Id == 1099);
             Assert.Equal(AchievementStatusEnum.REWARD_PENDING, achievement.Status);
             Assert.Equal(100, PlayGamesPlatform.Achievements["CgkIo8yklcoKEAIQBg"]);
             EndRun();
-            Click(Shown<UnlockSpotPopupView>().CloseButton);
-            Click(Shown<TopBarView>().AchievementsButton);
+            Click(Open<UnlockSpotPopupView>().CloseButton);
+            Click(Open<TopBarView>().AchievementsButton);
             var title = GameRunner.Resolve<StringFactory>().GetAchievementTitle(achievement);
             var hc = Currency(CurrencyType.HC);
-            Click(Shown<PlayerProfilePopupView>().AchievementList.GetComponentsInChildren<AchievementListItemView>().Single(i => i.TitleText.text == title).CollectButton);
+            Click(Open<PlayerProfilePopupView>().AchievementList.GetComponentsInChildren<AchievementListItemView>().Single(i => i.TitleText.text == title).CollectButton);
 
             Assert.Equal(AchievementStatusEnum.COMPLETE, achievement.Status);
             Assert.Equal(hc + achievement.Reward.Amount, Currency(CurrencyType.HC));
-            Click(Shown<PlayerProfilePopupView>().GooglePlayAchievementButton);
+            Click(Open<PlayerProfilePopupView>().GooglePlayAchievementButton);
             Assert.Equal(new[] { "Achievements" }, PlayGamesPlatform.ShownUi);
 
             GameRunner.Resolve<GooglePlayService>().Disconnect();
-            Click(Shown<PlayerProfilePopupView>().GooglePlayAchievementButton);
+            Click(Open<PlayerProfilePopupView>().GooglePlayAchievementButton);
             Assert.True(GameRunner.Resolve<GooglePlayService>().IsAuthenticated);
             Assert.Equal(new[] { "Achievements", "Achievements" }, PlayGamesPlatform.ShownUi);
         }
@@ -170,7 +171,7 @@ namespace Game.Tests
         [Fact]
         public void TheFifteenthCatchFillsTheActivityChestWhichGivesItsBoxWhenTapped()
         {
-            StartWithSave(save =>
+            GameRunner.StartWithSave(save =>
             {
                 save.PlayerServicePO = Level(750);
                 save.ActivityChestServicePO = new ActivityChestServicePO { ActivityChestCounter = 14 };
@@ -181,10 +182,10 @@ namespace Game.Tests
             EndRun(retry: true);
             Assert.True(chest.ActivityChestIsReadyToCollect());
             var sc = Currency(CurrencyType.SC);
-            Click(Shown<ActivityChestItemView>());
+            Click(Open<ActivityChestItemView>());
 
             Assert.Equal(0, chest.ActivityChestCounter);
-            Assert.NotNull(Shown<OpenBoxPopupView>());
+            Assert.NotNull(Open<OpenBoxPopupView>());
             Assert.InRange(Currency(CurrencyType.SC) - sc, 50, 100);
             Assert.Equal(0, Saved().ActivityChestServicePO.ActivityChestCounter);
         }
@@ -193,7 +194,7 @@ namespace Game.Tests
         [Fact]
         public void AnOpenedGachaBoxShowsItsRollAndGrantsItAndAnUnknownBoxOnlyLogs()
         {
-            StartWithSave();
+            GameRunner.StartWithSave();
             var bait = GameRunner.Resolve<EquipmentService>().GetEquipment(3301);
             var boosters = GameRunner.Resolve<BoosterService>().BoosterInventory.Values;
             var baitBefore = bait.Amount;
@@ -202,13 +203,13 @@ namespace Game.Tests
             GameRunner.Resolve<OpenGachaBoxSignal>().Fire(new OpenGachaBoxSignal.Parameter(9201));
             GameRunner.RunFrames(3);
 
-            Assert.Equal(2, Shown<OpenBoxPopupView>().ItemList.GetComponentsInChildren<ShipRewardListItemView>().Length);
+            Assert.Equal(2, Open<OpenBoxPopupView>().ItemList.GetComponentsInChildren<ShipRewardListItemView>().Length);
             Assert.InRange(bait.Amount - baitBefore, 3, 5);
             Assert.Equal(boostersBefore + 1, boosters.Sum(b => b.Amount));
-            Click(Shown<OpenBoxPopupView>().OkButton);
+            Click(Open<OpenBoxPopupView>().OkButton);
             GameRunner.Resolve<OpenGachaBoxSignal>().Fire(new OpenGachaBoxSignal.Parameter(1));
             GameRunner.RunFrames(3);
-            Assert.Null(Shown<OpenBoxPopupView>());
+            Assert.Null(Open<OpenBoxPopupView>());
             Assert.Contains("Invalid GachaBox Id", GameRunner.Log);
         }
 
@@ -216,20 +217,20 @@ namespace Game.Tests
         [Fact]
         public void TheReadyTimedChestGivesItsBoxAndStartsItsTimerAndBeforeThatOnlyTellsTheTimeLeft()
         {
-            StartWithSave(save => save.PlayerServicePO = Level(1050));
-            var chestView = Shown<TimedChestItemView>();
+            GameRunner.StartWithSave(save => save.PlayerServicePO = Level(1050));
+            var chestView = Open<TimedChestItemView>();
             var hc = Currency(CurrencyType.HC);
 
             Click(chestView);
-            Assert.NotNull(Shown<OpenBoxPopupView>());
+            Assert.NotNull(Open<OpenBoxPopupView>());
             Assert.Equal(hc + 1, Currency(CurrencyType.HC));
             var timer = GameRunner.Resolve<TimerService>().GetTimer("TimedChest");
             Assert.Equal(60, timer.OriginalDuration);
-            Click(Shown<OpenBoxPopupView>().OkButton);
+            Click(Open<OpenBoxPopupView>().OkButton);
 
             Click(chestView);
             Assert.Equal(hc + 1, Currency(CurrencyType.HC));
-            Assert.StartsWith("Available again in", Shown<OverlayTextView>().TextField.text);
+            Assert.StartsWith("Available again in", Open<OverlayTextView>().TextField.text);
 
             timer.EndTimestamp = System.DateTime.Now;
             GameRunner.RunFrames(2);

@@ -1,14 +1,16 @@
 using System.Linq;
 using Assets.SimpleAndroidNotifications;
 using Briletec;
+using Briletec.Persistence;
 using Fabric.Crashlytics;
 using GameAnalyticsSDK;
+using Newtonsoft.Json;
 using PlayFab;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.EventSystems;
 using Xunit;
-using static Game.Tests.ShellHelpers;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
@@ -34,7 +36,7 @@ namespace Game.Tests
         [Fact]
         public void TheMapShowsEachSpotsStateTheBoxAndTheCollectables()
         {
-            StartReturningPlayer(MapProgress);
+            GameRunner.StartWithSave(save => JsonConvert.PopulateObject(MapProgress, save), titleName: true);
             var islands = UnityEngine.Object.FindObjectsOfType<IslandSpotView>().ToDictionary(i => i.SpotId);
 
             Assert.Equal(BalancingValues.SpotOrder, islands.Keys.OrderBy(id => id));
@@ -54,7 +56,7 @@ namespace Game.Tests
         [Fact]
         public void ACollectedSeagullReturnsWhenItsTimerRunsOut()
         {
-            StartReturningPlayer(MapProgress);
+            GameRunner.StartWithSave(save => JsonConvert.PopulateObject(MapProgress, save), titleName: true);
             var timers = GameRunner.Resolve<TimerService>();
             Open<SeagulView>().OnTouchTap();
             GameRunner.RunFrames(3);
@@ -73,7 +75,7 @@ namespace Game.Tests
         [Fact]
         public void TheBarsOpenEachScreenAndBackReturnsToTheMap()
         {
-            StartReturningPlayer(MapProgress);
+            GameRunner.StartWithSave(save => JsonConvert.PopulateObject(MapProgress, save), titleName: true);
             var ui = GameRunner.Resolve<UIModel>();
             var bar = Open<BottomBarPanelView>();
             var tabs = new[] { bar.TimedQuestsButton, bar.TackleBoxButton, bar.AquariumButton, bar.ShipyardButton, bar.ShopButton };
@@ -107,7 +109,7 @@ namespace Game.Tests
         [Fact]
         public void TheTimedQuestAndShipyardTabsWaitForLevelAndFishgrounds()
         {
-            StartReturningPlayer("{\"PlayerServicePO\":{\"Xp\":1399}}");
+            GameRunner.StartWithSave(save => save.PlayerServicePO = new PlayerServicePO { Xp = 1399 }, titleName: true);
             var bar = Open<BottomBarPanelView>();
 
             Assert.False(bar.TimedQuestsButton.gameObject.activeSelf);
@@ -120,7 +122,7 @@ namespace Game.Tests
         [Fact]
         public void NotificationsAreClearedOnStartAndResumeAndTheSettingsSwitchTurnsThemOff()
         {
-            GameRunner.Start(ReturningPlayerData());
+            GameRunner.Start(GameRunner.SaveData(titleName: true));
             NotificationManager.SendCustom(new NotificationParams { Id = 100 });
             GameRunner.RunUntil(GameRunner.IsMapOpen, 3000, "the map");
             Assert.Empty(NotificationManager.Scheduled);
@@ -145,7 +147,7 @@ namespace Game.Tests
         [Fact]
         public void MutedMusicAndEffectsStayMutedAfterARestart()
         {
-            StartReturningPlayer();
+            GameRunner.StartWithSave(titleName: true);
             Click(Open<TopBarView>().SettingsButton);
             Click(Open<SettingsPopupView>().MusicButton);
             Click(Open<SettingsPopupView>().SfxButton);
@@ -166,7 +168,7 @@ namespace Game.Tests
         [Fact]
         public void TheCreditsOpenFromTheSettingsAndClose()
         {
-            StartReturningPlayer();
+            GameRunner.StartWithSave(titleName: true);
             Click(Open<TopBarView>().SettingsButton);
             Click(Open<SettingsPopupView>().CreditsButton);
 
@@ -185,7 +187,7 @@ namespace Game.Tests
             // An account older than the starter offer, so a finished offer makes way for another.
             var fishing = "{\"PlayerServicePO\":{\"Created\":" + System.DateTime.Now.AddDays(-10).ToBinary() + "},\"SpotServicePO\":{\"Spots\":{\"100\":{" + Spot + "[{\"FishgroundState\":2,\"ShipId\":500}],\"CaughtFish\":{}}}},"
                 + "\"TimerServicePO\":{\"Timer\":[{\"TimerId\":\"fishground_100_0\",\"EndTimestamp\":" + System.DateTime.Now.AddHours(1).ToBinary() + ",\"OriginalDuration\":3600}]}}";
-            StartReturningPlayer(fishing);
+            GameRunner.StartWithSave(save => JsonConvert.PopulateObject(fishing, save), titleName: true);
             var timers = GameRunner.Resolve<TimerService>();
             var shop = GameRunner.Resolve<ShopService>();
             var quests = GameRunner.Resolve<TimedQuestService>();
@@ -211,7 +213,7 @@ namespace Game.Tests
         [Fact]
         public void TrackedEventsReachTheAnalyticsStandInsAndPlayFab()
         {
-            StartReturningPlayer();
+            GameRunner.StartWithSave(titleName: true);
             Click(Open<TopBarView>().SettingsButton);
             Click(Open<SettingsPopupView>().LanguageButton);
             Engine.SendApplicationPause(true);

@@ -4,6 +4,7 @@ using Briletec;
 using Briletec.Persistence;
 using Xunit;
 using static Game.Tests.MetaGame;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
@@ -31,17 +32,17 @@ namespace Game.Tests
         [Fact]
         public void AShipSentToAFishgroundBringsItsCatchWhenCollectedAndTheFishgroundRecovers()
         {
-            StartWithSave(save => CaughtAtSpot100(save));
+            GameRunner.StartWithSave(save => CaughtAtSpot100(save));
             var fishground = GameRunner.Resolve<SpotService>().GetSpot(100).GetFishground(0);
             var timers = GameRunner.Resolve<TimerService>();
 
             Fishground(100, 0).OnTouchTap();
             GameRunner.RunFrames(3);
-            Click(Shown<SelectShipPopupView>().ShipList.GetComponentInChildren<SelectShipListFreeItemView>().SendButton);
+            Click(Open<SelectShipPopupView>().ShipList.GetComponentInChildren<SelectShipListFreeItemView>().SendButton);
             Assert.Equal(FishgroundStateEnum.FISHING, fishground.FishgroundState);
             Assert.Equal(500, fishground.ShipId);
             Assert.Equal(14400, timers.GetTimer("fishground_100_0").OriginalDuration);
-            Assert.Null(Shown<SelectShipPopupView>());
+            Assert.Null(Open<SelectShipPopupView>());
 
             timers.GetTimer("fishground_100_0").EndTimestamp = DateTime.Now;
             GameRunner.RunFrames(2);
@@ -50,7 +51,7 @@ namespace Game.Tests
 
             Assert.Equal(1 + 8, GameRunner.Resolve<FishService>().GetFish(1098).CollectionCard.CollectedCards);
             Assert.Equal(4, GameRunner.Resolve<EquipmentService>().EquipmentCollection.Values.Sum(e => e.CollectionCard.CollectedCards));
-            Assert.NotNull(Shown<CollectShipRewardPopupView>());
+            Assert.NotNull(Open<CollectShipRewardPopupView>());
             Assert.Equal(FishgroundStateEnum.RECOVERING, fishground.FishgroundState);
             Assert.Equal(7200, timers.GetTimer("fishground_100_0").OriginalDuration);
             Assert.Equal(1, Saved().SpotServicePO.Spots[100].ShipCollectCount);
@@ -60,7 +61,7 @@ namespace Game.Tests
         [Fact]
         public void SkippingTheFishingPaysForTheMinutesLeftAndCollectsAndARecoverySkipWithoutHcPaysNothing()
         {
-            StartWithSave(save =>
+            GameRunner.StartWithSave(save =>
             {
                 CaughtAtSpot100(save, new FishgroundPO { FishgroundState = (int)FishgroundStateEnum.FISHING, ShipId = 500, CollectTimeInSeconds = 14400 });
                 save.TimerServicePO = new TimerServicePO { Timer = { new TimerPO { TimerId = "fishground_100_0", EndTimestamp = DateTime.Now.AddHours(4).ToBinary() } } };
@@ -70,17 +71,17 @@ namespace Game.Tests
 
             Fishground(100, 0).OnTouchTap();
             GameRunner.RunFrames(3);
-            Click(Shown<SkipFishgroundPopupView>().SkipButton);
+            Click(Open<SkipFishgroundPopupView>().SkipButton);
             Assert.Equal(100, Currency(CurrencyType.HC));
             Assert.Equal(FishgroundStateEnum.RECOVERING, fishground.FishgroundState);
-            Click(Shown<CollectShipRewardPopupView>().OkButton);
+            Click(Open<CollectShipRewardPopupView>().OkButton);
 
             Fishground(100, 0).OnTouchTap();
             GameRunner.RunFrames(3);
-            Click(Shown<SkipFishgroundPopupView>().SkipButton);
+            Click(Open<SkipFishgroundPopupView>().SkipButton);
             Assert.Equal(100, Currency(CurrencyType.HC));
             Assert.Equal(FishgroundStateEnum.RECOVERING, fishground.FishgroundState);
-            Assert.NotNull(Shown<OutOfCurrencyPopupView>());
+            Assert.NotNull(Open<OutOfCurrencyPopupView>());
         }
 
         // The second ship level costs 500 SC from player level 5 (500 XP); the shipyard tab needs four fishgrounds.
@@ -88,15 +89,15 @@ namespace Game.Tests
         public void AShipIsUpgradedInTheShipyardForItsScPrice()
         {
             const FishgroundStateEnum free = FishgroundStateEnum.FREE;
-            StartWithSave(save =>
+            GameRunner.StartWithSave(save =>
             {
                 save.SpotServicePO = new SpotServicePO { Spots = { [100] = Spot(free, free), [101] = Spot(free), [102] = Spot(free) } };
                 save.PlayerServicePO = Level(500);
                 save.CurrencyServicePO = Currencies(600, 0);
             });
 
-            Click(Shown<BottomBarPanelView>().ShipyardButton);
-            Click(Shown<ShipyardScreenView>().ShipList.GetComponentInChildren<ShipListItemView>().UpgradeCostLabelButton);
+            Click(Open<BottomBarPanelView>().ShipyardButton);
+            Click(Open<ShipyardScreenView>().ShipList.GetComponentInChildren<ShipListItemView>().UpgradeCostLabelButton);
 
             Assert.Equal(2, GameRunner.Resolve<ShipService>().GetShip(500).Level.CurrentLevel);
             Assert.Equal(100, Currency(CurrencyType.SC));

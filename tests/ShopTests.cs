@@ -2,66 +2,13 @@ using System;
 using System.IO;
 using System.Linq;
 using Briletec;
-using Briletec.Persistence;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
-using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
-    /// <summary>
-    /// What the player does on the views, and a game past its tutorial.
-    /// </summary>
-    internal static class Ui
-    {
-        public static void Click(Button button)
-        {
-            button.OnPointerClick(new PointerEventData(null));
-            GameRunner.RunFrames(2);
-        }
-
-        public static void Tap(IPointerClickHandler view)
-        {
-            view.OnPointerClick(new PointerEventData(null));
-            GameRunner.RunFrames(2);
-        }
-
-        public static T Open<T>() where T : Component
-        {
-            return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(v => v.gameObject.activeInHierarchy);
-        }
-
-        public static T[] Items<T>(GameObject list) where T : Component
-        {
-            return list.GetComponentsInChildren<T>();
-        }
-
-        public static void OpenPopup(PopupNameEnum popup, IPopupProperties properties)
-        {
-            GameRunner.Resolve<OpenPopupSignal>().Fire(new OpenPopupSignal.Parameter(popup, properties));
-            GameRunner.RunFrames(2);
-        }
-
-        /// <summary>
-        /// A game whose lessons are done, at the given XP, restarted on its save.
-        /// </summary>
-        public static void StartAfterTutorial(int xp, Action<BriletecSaveGame> more = null)
-        {
-            GameRunner.StartToMap();
-            GameRunner.RestartOnSave(save =>
-            {
-                save.LessonServicePO = new LessonServicePO();
-                save.LessonServicePO.CompletedLessons.AddRange(Enumerable.Range(1, 11));
-                save.PlayerServicePO = save.PlayerServicePO ?? new PlayerServicePO();
-                save.PlayerServicePO.Xp = xp;
-                more?.Invoke(save);
-            });
-        }
-    }
-
     public class ShopTests
     {
         [Fact]
@@ -69,7 +16,7 @@ namespace Game.Tests
         {
             GameRunner.StartToMap();
 
-            Click(Open<BottomBarPanelView>().ShopButton);
+            Click(Open<BottomBarPanelView>().ShopButton, 2);
             GameRunner.RunFrames(5);
 
             Assert.Equal("ShopScreen", GameRunner.Resolve<UIModel>().ActiveScreen.ViewName);
@@ -94,7 +41,7 @@ namespace Game.Tests
             var popup = Open<BuyBoosterPopupView>();
             var items = Items<BuyBoosterListItemView>(popup.BuyButtonList);
             Assert.Equal(4, items.Length);
-            Click(items[1].CostLabelButton);
+            Click(items[1].CostLabelButton, 2);
 
             Assert.Equal(3, boosters.GetBoosterCount(BoosterType.SONAR));
             Assert.Equal(81, currencies.GetCurrency(CurrencyType.HC).Amount);
@@ -111,14 +58,14 @@ namespace Game.Tests
 
             OpenPopup(PopupNameEnum.BuyBaitPopup, new BuyBaitPopupProperties(BalancingValues.BAIT_ID_BOSSFISH));
             var items = Items<BuyBoosterListItemView>(Open<BuyBaitPopupView>().BuyButtonList);
-            Click(items[0].CostLabelButton);
+            Click(items[0].CostLabelButton, 2);
 
             Assert.Equal(0, bait.Amount);
             Assert.Equal(199, currencies.GetCurrency(CurrencyType.HC).Amount);
             Assert.NotNull(Open<OutOfCurrencyPopupView>());
 
             currencies.AddCurrency(CurrencyType.HC, 1);
-            Click(items[0].CostLabelButton);
+            Click(items[0].CostLabelButton, 2);
             Assert.Equal(10, bait.Amount);
             Assert.Equal(0, currencies.GetCurrency(CurrencyType.HC).Amount);
         }
@@ -129,17 +76,17 @@ namespace Game.Tests
             GameRunner.StartToMap();
             var currencies = GameRunner.Resolve<CurrencyService>();
             currencies.AddCurrency(CurrencyType.HC, 400);
-            Click(Open<BottomBarPanelView>().ShopButton);
+            Click(Open<BottomBarPanelView>().ShopButton, 2);
             var shop = Open<ShopPopupView>();
 
-            Click(Items<ShopListItemView>(shop.ScList)[0].BuyButton);
-            Click(Open<BuyShopCurrencyPopupView>().BuyCostLabelButton);
+            Click(Items<ShopListItemView>(shop.ScList)[0].BuyButton, 2);
+            Click(Open<BuyShopCurrencyPopupView>().BuyCostLabelButton, 2);
             Assert.Equal(1000, currencies.GetCurrency(CurrencyType.SC).Amount);
             Assert.Equal(290, currencies.GetCurrency(CurrencyType.HC).Amount);
-            Click(Open<PaymentSuccessPopupView>().OkButton);
+            Click(Open<PaymentSuccessPopupView>().OkButton, 2);
 
-            Click(Items<ShopListItemView>(shop.TackleBoxList)[0].BuyButton);
-            Click(Open<BuyShopChestPopupView>().BuyCostLabelButton);
+            Click(Items<ShopListItemView>(shop.TackleBoxList)[0].BuyButton, 2);
+            Click(Open<BuyShopChestPopupView>().BuyCostLabelButton, 2);
             Assert.Equal(80, currencies.GetCurrency(CurrencyType.HC).Amount);
             Assert.NotEmpty(Items<ShipRewardListItemView>(Open<OpenBoxPopupView>().ItemList));
             Assert.Null(Open<PaymentSuccessPopupView>());
@@ -149,20 +96,20 @@ namespace Game.Tests
         [Fact]
         public void AnHcPackForRealMoneyIsGrantedOnlyWhenTheStorePays()
         {
-            Ui.StartAfterTutorial(0);
+            GameRunner.StartAfterTutorial(0);
             var currencies = GameRunner.Resolve<CurrencyService>();
             var shopService = GameRunner.Resolve<ShopService>();
-            Click(Open<BottomBarPanelView>().ShopButton);
+            Click(Open<BottomBarPanelView>().ShopButton, 2);
             var shop = Open<ShopPopupView>();
 
-            Click(Items<ShopListItemView>(shop.HcList)[0].BuyButton);
+            Click(Items<ShopListItemView>(shop.HcList)[0].BuyButton, 2);
             Assert.Contains("PaymentDeclined", Open<AlertPopupView>().CopyText.text);
             Assert.Equal(0, currencies.GetCurrency(CurrencyType.HC).Amount);
             Assert.False(shopService.IsPayUser);
-            Click(Open<AlertPopupView>().OkButton);
+            Click(Open<AlertPopupView>().OkButton, 2);
 
             StandInStore.PayNextPurchases = true;
-            Click(Items<ShopListItemView>(shop.HcList)[0].BuyButton);
+            Click(Items<ShopListItemView>(shop.HcList)[0].BuyButton, 2);
             Assert.Equal(80, currencies.GetCurrency(CurrencyType.HC).Amount);
             Assert.NotNull(Open<PaymentSuccessPopupView>());
             Assert.Single(StandInStore.ConfirmedTransactions);
@@ -170,7 +117,7 @@ namespace Game.Tests
 
             var starterPack = shopService.RunningShopOffers.Single();
             Assert.Equal(ShopOfferId.StarterPackage, starterPack.OfferId);
-            Click(Items<ShopListItemView>(shop.OfferList)[0].BuyButton);
+            Click(Items<ShopListItemView>(shop.OfferList)[0].BuyButton, 2);
             Assert.NotNull(Open<OpenBoxPopupView>());
             Assert.Equal(2, StandInStore.ConfirmedTransactions.Count);
             Assert.DoesNotContain(starterPack, shopService.RunningShopOffers);
@@ -182,14 +129,14 @@ namespace Game.Tests
         [Fact]
         public void TheStarterPackIsOfferedOnTheOfferPanelInTheAccountsFirstHours()
         {
-            Ui.StartAfterTutorial(750);
+            GameRunner.StartAfterTutorial(750);
             var panel = Open<OfferPanelView>();
             Assert.True(panel.Container.activeSelf);
             var timers = GameRunner.Resolve<TimerService>();
             var timer = timers.GetTimer("ShopOfferTimer_StarterPackage");
             Assert.InRange(timer.GetTimeLeft().TotalHours, 47.9, 48);
 
-            Tap(panel);
+            Click(panel, 2);
             Assert.Equal("ShopScreen", GameRunner.Resolve<UIModel>().ActiveScreen.ViewName);
             Assert.Single(Items<ShopListItemView>(Open<ShopPopupView>().OfferList));
 
@@ -204,7 +151,7 @@ namespace Game.Tests
         [Fact]
         public void OldAccountsGetRotatingOffersNeverTheSameTwiceInARow()
         {
-            Ui.StartAfterTutorial(500, save => save.PlayerServicePO.Created = DateTime.Now.AddDays(-3).ToBinary());
+            GameRunner.StartAfterTutorial(500, save => save.PlayerServicePO.Created = DateTime.Now.AddDays(-3).ToBinary());
             var shop = GameRunner.Resolve<ShopService>();
             var timers = GameRunner.Resolve<TimerService>();
             var last = shop.RunningShopOffers.Single();
@@ -226,10 +173,10 @@ namespace Game.Tests
         public void ARewardedAdForHcPaysOutWhenItFinishes()
         {
             GameRunner.StartToMap();
-            Click(Open<BottomBarPanelView>().ShopButton);
+            Click(Open<BottomBarPanelView>().ShopButton, 2);
             var video = Items<ShopListItemView>(Open<ShopPopupView>().FreeList)[2];
 
-            Click(video.BuyButton);
+            Click(video.BuyButton, 2);
 
             Assert.Equal(new[] { MyUnityAdsService.VIDEO_HC }, UnityEngine.Advertisements.Advertisement.ShownPlacements);
             Assert.Equal(2, GameRunner.Resolve<CurrencyService>().GetCurrency(CurrencyType.HC).Amount);
@@ -244,23 +191,23 @@ namespace Game.Tests
             GameRunner.StartToMap();
             var shop = GameRunner.Resolve<ShopService>();
             var timers = GameRunner.Resolve<TimerService>();
-            Click(Open<BottomBarPanelView>().ShopButton);
+            Click(Open<BottomBarPanelView>().ShopButton, 2);
             var free = Items<ShopListItemView>(Open<ShopPopupView>().FreeList);
             Assert.Equal(2, shop.FreeOffersAvailable());
 
-            Click(free[0].BuyButton);
+            Click(free[0].BuyButton, 2);
             Assert.Equal(new[] { MyUnityAdsService.VIDEO_FREE_BOX }, UnityEngine.Advertisements.Advertisement.ShownPlacements);
             Assert.NotNull(Open<OpenBoxPopupView>());
-            Click(Open<OpenBoxPopupView>().OkButton);
-            Click(free[1].BuyButton);
+            Click(Open<OpenBoxPopupView>().OkButton, 2);
+            Click(free[1].BuyButton, 2);
             Assert.NotNull(Open<OpenBoxPopupView>());
-            Click(Open<OpenBoxPopupView>().OkButton);
+            Click(Open<OpenBoxPopupView>().OkButton, 2);
 
             Assert.Equal(0, shop.FreeOffersAvailable());
             Assert.InRange(timers.GetTimer(ProductIds.LOCAL_PACKAGE_TIMER_BOX_SMALL).GetTimeLeft().TotalHours, 3.9, 4);
             Assert.InRange(timers.GetTimer(ProductIds.LOCAL_PACKAGE_TIMER_BOX_BIG).GetTimeLeft().TotalHours, 23.9, 24);
             Assert.False(free[1].BuyButton.interactable);
-            Click(free[1].BuyButton);
+            Click(free[1].BuyButton, 2);
             Assert.Null(Open<OpenBoxPopupView>());
 
             timers.GetTimer(ProductIds.LOCAL_PACKAGE_TIMER_BOX_BIG).EndTimestamp = DateTime.Now.AddSeconds(-1);
@@ -274,15 +221,15 @@ namespace Game.Tests
         [Fact]
         public void OutOfEnergyTheRefillProductFillsItForHcAndTheRunStarts()
         {
-            Ui.StartAfterTutorial(0);
+            GameRunner.StartAfterTutorial(0);
             var currencies = GameRunner.Resolve<CurrencyService>();
             currencies.DepleteCurrency(CurrencyType.ENERGY);
             currencies.AddCurrency(CurrencyType.HC, 100);
             GameRunner.Resolve<GoToSpotSignal>().Fire(GameRunner.Resolve<SpotService>().GetSpot(100));
             GameRunner.RunFrames(2);
 
-            Click(Open<GameplayStartSpotBottomPanelView>().StartButton);
-            Click(Open<RefillEnergyPopupView>().RefillButton);
+            Click(Open<GameplayStartSpotBottomPanelView>().StartButton, 2);
+            Click(Open<RefillEnergyPopupView>().RefillButton, 2);
 
             Assert.Equal(10, currencies.GetCurrency(CurrencyType.HC).Amount);
             Assert.Equal(4, currencies.GetCurrency(CurrencyType.ENERGY).Amount);
@@ -318,9 +265,9 @@ namespace Game.Tests
         {
             GameRunner.StartToMap();
             OpenPopup(PopupNameEnum.BuyBoosterPopup, new BuyBoosterPopupProperties(BoosterType.DYNAMITE));
-            Click(Items<BuyBoosterListItemView>(Open<BuyBoosterPopupView>().BuyButtonList)[0].CostLabelButton);
+            Click(Items<BuyBoosterListItemView>(Open<BuyBoosterPopupView>().BuyButtonList)[0].CostLabelButton, 2);
 
-            Click(Open<OutOfCurrencyPopupView>().ShopButton);
+            Click(Open<OutOfCurrencyPopupView>().ShopButton, 2);
 
             Assert.Null(Open<OutOfCurrencyPopupView>());
             Assert.True(Open<ShopPopupView>().IsFullscreenPopup);

@@ -17,7 +17,7 @@ namespace Game.Tests
         [Fact]
         public void ScoresAreSubmittedAndTheRankingTabShowsTheTopAndThePlayersAround()
         {
-            Ui.StartAfterTutorial(0, save =>
+            GameRunner.StartAfterTutorial(0, save =>
             {
                 for (var i = 1; i <= 30; i++)
                 {
@@ -34,7 +34,7 @@ namespace Game.Tests
             Assert.Equal(250, PlayFabServer.Session.Statistics["BestFisherman"]);
             Assert.Contains(PlayGamesPlatform.Scores, s => s.Key == "CgkIo8yklcoKEAIQLQ" && s.Value == 250);
 
-            Click(Open<TopBarView>().RankingButton);
+            Click(Open<TopBarView>().RankingButton, 2);
             var ranking = Items<RankingListItemView>(Open<PlayerProfilePopupView>().LeaderBoardListWidget.RankingList);
             Assert.Equal(new[] { "1", "2", "3" }, ranking.Take(3).Select(r => r.RankText.text));
             Assert.Equal(23, ranking.Length);
@@ -46,11 +46,11 @@ namespace Game.Tests
         [Fact]
         public void TheRankingUploadsALocalScoreTheServerLacks()
         {
-            Ui.StartAfterTutorial(0);
+            GameRunner.StartAfterTutorial(0);
             GameRunner.Resolve<PlayerService>().AddXp(250);
             PlayFabServer.Session.Statistics["BestFisherman"] = 100;
 
-            Click(Open<TopBarView>().RankingButton);
+            Click(Open<TopBarView>().RankingButton, 2);
 
             Assert.Equal(250, PlayFabServer.Session.Statistics["BestFisherman"]);
             Assert.Equal("250", Items<RankingListItemView>(Open<PlayerProfilePopupView>().LeaderBoardListWidget.RankingList).Single().ScoreText.text);
@@ -61,13 +61,13 @@ namespace Game.Tests
         [Fact]
         public void ACaughtFishIsSharedAsAPicture()
         {
-            Ui.StartAfterTutorial(50);
+            GameRunner.StartAfterTutorial(50);
             var fish = new FishLevelItem { FishVO = GameRunner.Resolve<FishService>().GetFish(1098), Size = 12.5f };
             OpenPopup(PopupNameEnum.CatchSuccessfulPopup, new CatchSuccessfulPopupProperties(fish));
             var popup = Open<CatchSuccessfulPopupView>();
             Assert.True(popup.ShareContainer.activeSelf);
 
-            Click(popup.ShareButton);
+            Click(popup.ShareButton, 2);
 
             var shared = SPAndroidShare.Shared.Single();
             Assert.StartsWith("Briletec_Catch_", shared.FileName);
@@ -81,12 +81,12 @@ namespace Game.Tests
         [Fact]
         public void TheRatingPromptLeadsToLaterFeedbackOrTheStore()
         {
-            Ui.StartAfterTutorial(2250);
+            GameRunner.StartAfterTutorial(2250);
             var check = GameRunner.Resolve<CheckShowRatingPopupSignal>();
             var player = GameRunner.Resolve<PlayerService>();
             check.Fire();
             GameRunner.RunFrames(2);
-            Click(Open<RatingPopupView>().LaterButton);
+            Click(Open<RatingPopupView>().LaterButton, 2);
             Assert.Contains("RatingToStore", GameRunner.Log);
             check.Fire();
             GameRunner.RunFrames(2);
@@ -95,14 +95,14 @@ namespace Game.Tests
             GameRunner.RestartOnSave(save => save.PlayerServicePO.Xp = 5250);
             GameRunner.Resolve<CheckShowRatingPopupSignal>().Fire();
             GameRunner.RunFrames(2);
-            Click(Open<RatingPopupView>().FeedbackButton);
-            Click(Open<FeedbackPopupView>().YesButton);
+            Click(Open<RatingPopupView>().FeedbackButton, 2);
+            Click(Open<FeedbackPopupView>().YesButton, 2);
             Assert.Contains("survey.example", GameRunner.Log);
 
             GameRunner.RestartOnSave(save => save.PlayerServicePO.Xp = 6800);
             GameRunner.Resolve<CheckShowRatingPopupSignal>().Fire();
             GameRunner.RunFrames(2);
-            Click(Open<RatingPopupView>().RateButton);
+            Click(Open<RatingPopupView>().RateButton, 2);
             Assert.Contains("play.google.com/store", GameRunner.Log);
             Assert.True(GameRunner.Resolve<PlayerService>().HasRated);
             Assert.Equal(3, GameRunner.Resolve<PlayerService>().RateMeShownCount);
@@ -121,7 +121,7 @@ namespace Game.Tests
         [InlineData(0, 9500, true, false)]
         public void TheRatingPromptShowsAtItsLevelsOnly(int shownCount, int xp, bool rated, bool shows)
         {
-            Ui.StartAfterTutorial(xp, save =>
+            GameRunner.StartAfterTutorial(xp, save =>
             {
                 save.PlayerServicePO.RateCount = shownCount;
                 save.PlayerServicePO.Rated = rated;

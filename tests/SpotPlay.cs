@@ -1,14 +1,11 @@
 using System;
-using System.IO;
 using System.Linq;
 using Briletec;
 using Briletec.Persistence;
-using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
-using Xunit;
 using Object = UnityEngine.Object;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
@@ -23,25 +20,16 @@ namespace Game.Tests
         /// </summary>
         public static void StartPlayer(int xp)
         {
-            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"))).FullName;
-            var save = new BriletecSaveGame("YOUR_TITLE_ID")
+            GameRunner.StartWithSave(save =>
             {
-                LessonServicePO = new LessonServicePO { CompletedLessons = Enum.GetValues(typeof(LessonType)).Cast<int>().ToList() },
-                PlayerServicePO = new PlayerServicePO { Xp = xp }
-            };
-            File.WriteAllText(Path.Combine(folder, "Briletec_mainstate_YOUR_TITLE_ID.sav"), JsonConvert.SerializeObject(save));
-            GameRunner.StartToMap(folder);
+                save.PlayFabTitleId = "YOUR_TITLE_ID";
+                save.PlayerServicePO = new PlayerServicePO { Xp = xp };
+            }, titleName: true);
         }
 
         public static SpotVO Spot(int id) => GameRunner.Resolve<SpotService>().GetSpot(id);
 
-        public static int Currency(CurrencyType type) => GameRunner.Resolve<CurrencyService>().GetCurrency(type).Amount;
-
         public static GameplayModel Model => GameRunner.Resolve<GameplayModel>();
-
-        public static T Find<T>() where T : Component => Object.FindObjectsOfType<T>().FirstOrDefault(t => t.gameObject.activeInHierarchy);
-
-        public static void Click(Button button) => button.OnPointerClick(new PointerEventData(null));
 
         public static bool IsOpen(string viewName) => Object.FindObjectsOfType<UIView>().Any(v => v.ViewName == viewName && v.isActiveAndEnabled);
 
@@ -63,9 +51,9 @@ namespace Game.Tests
         /// </summary>
         public static void Cast()
         {
-            Click(Find<GameplayStartSpotBottomPanelView>().StartButton);
+            Click(Open<GameplayStartSpotBottomPanelView>().StartButton, 0);
             RunUntilOpen("SpotStartMinigamePopup");
-            var popup = Find<SpotStartMinigamePopupView>();
+            var popup = Open<SpotStartMinigamePopupView>();
             popup.PowerBar.value = 1f;
             popup.OnPointerDown(new PointerEventData(null));
             RunUntilOpen("GameplayTopBar");
@@ -130,7 +118,7 @@ namespace Game.Tests
             }, 20, "a revealed fish");
             fish.OnTouchTap();
             RunUntilOpen("CatchModePopup");
-            return Find<CatchModePopupView>();
+            return Open<CatchModePopupView>();
         }
 
         /// <summary>
@@ -139,9 +127,9 @@ namespace Game.Tests
         /// </summary>
         public static void Fight(bool win, Action<CatchFight> duringFight = null)
         {
-            var popup = Find<CatchModePopupView>();
+            var popup = Open<CatchModePopupView>();
             var fight = popup.GetComponent<CatchFight>();
-            popup.OnPointerClick(new PointerEventData(null));
+            Click(popup, 0);
             GameRunner.RunUntil(() => fight.IsRunning, 60, "the fight to start");
             duringFight?.Invoke(fight);
             GameRunner.RunUntil(() =>

@@ -18,14 +18,14 @@ namespace Game.Tests
         {
             SpotPlay.StartPlayer(2000);
 
-            SpotPlay.Find<SpotBoxView>().OnTouchTap();
+            Ui.Open<SpotBoxView>().OnTouchTap();
             SpotPlay.RunUntilOpen("OpenBoxPopup");
             Engine.SendApplicationPause(true);
             GameRunner.RunFrames(2);
 
             Assert.True(SpotPlay.Spot(100).UnlockBoxCollected);
-            Assert.Contains("\"UnlockBoxCollected\":true", File.ReadAllText(Path.Combine(GameRunner.DataPath, "Briletec_mainstate_YOUR_TITLE_ID.sav")));
-            var lockedBox = SpotPlay.Find<SpotBoxView>();
+            Assert.Contains("\"UnlockBoxCollected\":true", File.ReadAllText(Path.Combine(GameRunner.DataPath, GameRunner.SaveFileName)));
+            var lockedBox = Ui.Open<SpotBoxView>();
             Assert.Equal(101, lockedBox.GetComponentInParent<SpotBoxSlot>().SpotId);
             lockedBox.OnTouchTap();
             Assert.Equal(L10N.GetTextId("OverlayText_CatchBossfishToOpen"), SpotPlay.OverlayText);
@@ -42,19 +42,19 @@ namespace Game.Tests
             islands.First(i => i.SpotId == 101).OnTouchTap();
             Assert.Equal(L10N.GetTextId("OverlayText_SpotIsLocked"), SpotPlay.OverlayText);
 
-            SpotPlay.Find<SpotBoxView>().OnTouchTap();
+            Ui.Open<SpotBoxView>().OnTouchTap();
             GameRunner.RunFrames(5);
             islands.First(i => i.SpotId == 100).OnTouchTap();
             SpotPlay.RunUntilOpen("SpotDetailsPopup");
-            var popup = SpotPlay.Find<SpotDetailsPopupView>();
+            var popup = Ui.Open<SpotDetailsPopupView>();
             Assert.Equal(GameRunner.Resolve<QuestService>().GetQuestListForSpot(SpotPlay.Spot(100)).QuestList.Count, popup.SpotQuestListView.QuestList.transform.childCount);
-            SpotPlay.Click(popup.FishListButton);
+            Ui.Click(popup.FishListButton, 0);
             Assert.Equal(3, popup.SpotFishListView.FishList.transform.childCount);
             Assert.False(popup.SpotQuestListView.gameObject.activeSelf);
-            SpotPlay.Click(popup.RankingButton);
+            Ui.Click(popup.RankingButton, 0);
             Assert.True(popup.SpotRankingLayerView.gameObject.activeSelf);
 
-            SpotPlay.Click(popup.GoFishingButton);
+            Ui.Click(popup.GoFishingButton, 0);
             SpotPlay.RunUntilOpen("GameplayScreen");
             Assert.Same(SpotPlay.Spot(100), SpotPlay.Model.ActiveSpotVO);
         }
@@ -64,16 +64,16 @@ namespace Game.Tests
         public void TheSeagullGivesSoftCurrencyAndTheBottleAPrizeAfterAnAd()
         {
             SpotPlay.StartPlayer(2000);
-            int sc = SpotPlay.Currency(CurrencyType.SC), hc = SpotPlay.Currency(CurrencyType.HC), energy = SpotPlay.Currency(CurrencyType.ENERGY);
+            int sc = Ui.Currency(CurrencyType.SC), hc = Ui.Currency(CurrencyType.HC), energy = Ui.Currency(CurrencyType.ENERGY);
 
-            SpotPlay.Find<SeagulView>().OnTouchTap();
-            Assert.InRange(SpotPlay.Currency(CurrencyType.SC) - sc, 1, 2);
+            Ui.Open<SeagulView>().OnTouchTap();
+            Assert.InRange(Ui.Currency(CurrencyType.SC) - sc, 1, 2);
 
-            sc = SpotPlay.Currency(CurrencyType.SC);
-            SpotPlay.Find<VideoBottleView>().OnTouchTap();
+            sc = Ui.Currency(CurrencyType.SC);
+            Ui.Open<VideoBottleView>().OnTouchTap();
             GameRunner.RunFrames(10);
             Assert.Equal(new[] { MyUnityAdsService.VIDEO_BOTTLE }, Advertisement.ShownPlacements);
-            var prize = (SpotPlay.Currency(CurrencyType.HC) - hc, SpotPlay.Currency(CurrencyType.SC) - sc, SpotPlay.Currency(CurrencyType.ENERGY) - energy);
+            var prize = (Ui.Currency(CurrencyType.HC) - hc, Ui.Currency(CurrencyType.SC) - sc, Ui.Currency(CurrencyType.ENERGY) - energy);
             Assert.Contains(prize, new[] { (1, 0, 0), (0, 25, 0), (0, 0, 3) });
         }
 
@@ -87,7 +87,7 @@ namespace Game.Tests
             SpotPlay.EnterSpot(100);
 
             Assert.Equal("GameplayScreen", GameRunner.Resolve<UIModel>().ActiveScreen.ViewName);
-            var grid = SpotPlay.Find<GridView>();
+            var grid = Ui.Open<GridView>();
             Assert.Equal(30, grid.Tiles.GetComponentsInChildren<TileCell>().Length);
             Assert.StartsWith("Theme_TROPICAL", grid.ThemeLayer.transform.GetChild(0).name);
             Assert.False(Object.FindObjectsOfType<CatchModeView>(true).Single().gameObject.activeSelf);
@@ -99,7 +99,7 @@ namespace Game.Tests
             Assert.True(GameRunner.IsMapOpen());
             Assert.Equal(100, centredSpot);
             Assert.Null(SpotPlay.Model.ActiveSpotVO);
-            Assert.Null(SpotPlay.Find<GridView>());
+            Assert.Null(Ui.Open<GridView>());
         }
     
         // J14: Start pays one energy and one of the chosen bait and counts the play; the cast bar
@@ -113,19 +113,19 @@ namespace Game.Tests
             var bait = GameRunner.Resolve<EquipmentService>().GetEquipment(BalancingValues.START_BAIT);
             GameRunner.Resolve<EquipmentService>().ChangeEquipmentAmount(bait.Definition.Id, 2);
             SpotPlay.EnterSpot();
-            var panel = SpotPlay.Find<GameplayStartSpotBottomPanelView>();
-            SpotPlay.Click(panel.ConsumableSelectionWidget.ChangeButton);
+            var panel = Ui.Open<GameplayStartSpotBottomPanelView>();
+            Ui.Click(panel.ConsumableSelectionWidget.ChangeButton, 0);
 
             currencies.RemoveCurrency(CurrencyType.ENERGY, 5);
-            SpotPlay.Click(panel.StartButton);
+            Ui.Click(panel.StartButton, 0);
             SpotPlay.RunUntilOpen("RefillEnergyPopup");
-            Assert.Equal((0, 2, 0), (SpotPlay.Currency(CurrencyType.ENERGY), bait.Amount, SpotPlay.Spot(100).PlayCounter));
+            Assert.Equal((0, 2, 0), (Ui.Currency(CurrencyType.ENERGY), bait.Amount, SpotPlay.Spot(100).PlayCounter));
 
             currencies.AddCurrency(CurrencyType.ENERGY, 2);
-            SpotPlay.Click(panel.StartButton);
+            Ui.Click(panel.StartButton, 0);
             SpotPlay.RunUntilOpen("SpotStartMinigamePopup");
-            Assert.Equal((1, 1, 1, 1), (SpotPlay.Currency(CurrencyType.ENERGY), bait.Amount, SpotPlay.Spot(100).PlayCounter, GameRunner.Resolve<PlayerService>().TotalRuns));
-            var popup = SpotPlay.Find<SpotStartMinigamePopupView>();
+            Assert.Equal((1, 1, 1, 1), (Ui.Currency(CurrencyType.ENERGY), bait.Amount, SpotPlay.Spot(100).PlayCounter, GameRunner.Resolve<PlayerService>().TotalRuns));
+            var popup = Ui.Open<SpotStartMinigamePopupView>();
             GameRunner.RunSeconds(0.5f);
             Assert.InRange(popup.PowerBar.value, 0.01f, 0.99f);
             popup.PowerBar.value = 0.5f;
@@ -140,9 +140,9 @@ namespace Game.Tests
         {
             SpotPlay.StartPlayer(2000);
             SpotPlay.EnterSpot();
-            SpotPlay.Click(SpotPlay.Find<GameplayStartSpotBottomPanelView>().StartButton);
+            Ui.Click(Ui.Open<GameplayStartSpotBottomPanelView>().StartButton, 0);
             SpotPlay.RunUntilOpen("SpotStartMinigamePopup");
-            var popup = SpotPlay.Find<SpotStartMinigamePopupView>();
+            var popup = Ui.Open<SpotStartMinigamePopupView>();
             popup.PowerBar.value = 1f;
             popup.OnPointerDown(null);
             GameRunner.RunUntil(() => popup.LayerCastResult.activeSelf, 100, "the level preview");
@@ -157,7 +157,7 @@ namespace Game.Tests
             SpotPlay.RunUntilOpen("GameplayTopBar");
             GameRunner.RunFrames(1);
             Assert.False(SpotPlay.IsOpen("SpotStartMinigamePopup"));
-            Assert.Equal(level.Items.Count, SpotPlay.Find<GridView>().Items.GetComponentsInChildren<ItemComponent>().Length);
+            Assert.Equal(level.Items.Count, Ui.Open<GridView>().Items.GetComponentsInChildren<ItemComponent>().Length);
             Assert.True(SpotPlay.Tile(level.StartPosition.x, level.StartPosition.y).IsOpened);
             Assert.Equal(BalancingValues.TURNS_PER_LEVEL, SpotPlay.Model.TurnsLeft.Value);
         }
@@ -178,7 +178,7 @@ namespace Game.Tests
             }).ToArray());
             SpotPlay.EnterSpot();
             SpotPlay.Cast();
-            int sc = SpotPlay.Currency(CurrencyType.SC), hc = SpotPlay.Currency(CurrencyType.HC), energy = SpotPlay.Currency(CurrencyType.ENERGY);
+            int sc = Ui.Currency(CurrencyType.SC), hc = Ui.Currency(CurrencyType.HC), energy = Ui.Currency(CurrencyType.ENERGY);
 
             foreach (var (x, y) in new[] { (1, 0), (2, 0), (3, 0), (4, 0), (4, 1) })
             {
@@ -187,10 +187,10 @@ namespace Game.Tests
             }
 
             Assert.Equal(BalancingValues.TURNS_PER_LEVEL - 5 + 2, SpotPlay.Model.TurnsLeft.Value);
-            Assert.Equal("7", SpotPlay.Find<GameplayTopBarView>().TextRemainingTurns.text);
-            Assert.Equal((5, 2, 1, 1), (SpotPlay.Currency(CurrencyType.SC) - sc, SpotPlay.Currency(CurrencyType.HC) - hc, SpotPlay.Currency(CurrencyType.ENERGY) - energy, card.CollectionCard.CollectedCards - cards));
+            Assert.Equal("7", Ui.Open<GameplayTopBarView>().TextRemainingTurns.text);
+            Assert.Equal((5, 2, 1, 1), (Ui.Currency(CurrencyType.SC) - sc, Ui.Currency(CurrencyType.HC) - hc, Ui.Currency(CurrencyType.ENERGY) - energy, card.CollectionCard.CollectedCards - cards));
             Assert.Equal(5, SpotPlay.Spot(100).ScCollected);
-            Assert.DoesNotContain(SpotPlay.Find<GridView>().Items.GetComponentsInChildren<ItemComponent>(), i => i.LevelItem.IsCollectable && i.LevelItem.Type != LevelItemType.Item_Fish);
+            Assert.DoesNotContain(Ui.Open<GridView>().Items.GetComponentsInChildren<ItemComponent>(), i => i.LevelItem.IsCollectable && i.LevelItem.Type != LevelItemType.Item_Fish);
 
             SpotPlay.OpenFish();
             Assert.True(Object.FindObjectsOfType<CatchModeView>().Single().gameObject.activeInHierarchy);
@@ -209,22 +209,22 @@ namespace Game.Tests
             SpotPlay.Cast();
             SpotPlay.TapEmptyTiles(10);
             SpotPlay.RunUntilOpen("LevelEndPopup");
-            var popup = SpotPlay.Find<LevelEndPopupView>();
+            var popup = Ui.Open<LevelEndPopupView>();
 
-            SpotPlay.Click(popup.BuyMoreMovesCostLabelButton);
+            Ui.Click(popup.BuyMoreMovesCostLabelButton, 0);
             SpotPlay.RunUntilOpen("OutOfCurrencyPopup");
             Assert.Equal(0, SpotPlay.Model.TurnsLeft.Value);
 
             GameRunner.Resolve<CurrencyService>().AddCurrency(CurrencyType.HC, 10);
-            SpotPlay.Click(popup.BuyMoreMovesCostLabelButton);
+            Ui.Click(popup.BuyMoreMovesCostLabelButton, 0);
             GameRunner.RunFrames(2);
-            Assert.Equal((5, 1), (SpotPlay.Model.TurnsLeft.Value, SpotPlay.Currency(CurrencyType.HC)));
+            Assert.Equal((5, 1), (SpotPlay.Model.TurnsLeft.Value, Ui.Currency(CurrencyType.HC)));
             Assert.False(SpotPlay.IsOpen("LevelEndPopup"));
             Assert.Contains(Object.FindObjectsOfType<TileCell>(), t => t.IsClickable);
 
             SpotPlay.TapEmptyTiles(5);
             SpotPlay.RunUntilOpen("LevelEndPopup");
-            SpotPlay.Click(popup.GiveUpRunButton);
+            Ui.Click(popup.GiveUpRunButton, 0);
             SpotPlay.RunUntilOpen("LevelSummaryPopup");
             Assert.True(coin.IsRevealed && !coin.IsCollected);
         }
@@ -298,21 +298,21 @@ namespace Game.Tests
             SpotPlay.Tile(1, 0).OnTouchTap();
             SpotPlay.OpenFish();
             SpotPlay.Fight(true);
-            SpotPlay.Click(SpotPlay.Find<CatchSuccessfulPopupView>().OkButton);
+            Ui.Click(Ui.Open<CatchSuccessfulPopupView>().OkButton, 0);
             SpotPlay.RunUntilOpen("LevelSummaryPopup");
             var model = SpotPlay.Model;
-            int sc = SpotPlay.Currency(CurrencyType.SC), runSc = model.ScCounter, xp = GameRunner.Resolve<PlayerService>().Xp, runXp = model.XpCounter;
+            int sc = Ui.Currency(CurrencyType.SC), runSc = model.ScCounter, xp = GameRunner.Resolve<PlayerService>().Xp, runXp = model.XpCounter;
             var bait = GameRunner.Resolve<EquipmentService>().GetEquipment(model.BonusEquipmentId);
             int baits = bait.Amount, bonus = model.BonusEquipmentCount;
-            var popup = SpotPlay.Find<LevelSummaryPopupView>();
+            var popup = Ui.Open<LevelSummaryPopupView>();
             Assert.Single(popup.ResultList.GetComponentsInChildren<LevelSummaryItemView>());
             Assert.Equal((L10N.FormatNumber(runXp), L10N.FormatNumber(runSc)), (popup.AmountXP.text, popup.AmountSC.text));
 
-            SpotPlay.Click(popup.DoubleRewardButton);
+            Ui.Click(popup.DoubleRewardButton, 0);
             SpotPlay.RunUntilOpen("RatingPopup");
 
             Assert.Equal(new[] { MyUnityAdsService.VIDEO_DOUBLE_FISH_REWARD }, Advertisement.ShownPlacements);
-            Assert.Equal(sc + runSc, SpotPlay.Currency(CurrencyType.SC));
+            Assert.Equal(sc + runSc, Ui.Currency(CurrencyType.SC));
             Assert.Equal(baits + 2 * bonus, bait.Amount);
             Assert.Equal(xp + runXp, GameRunner.Resolve<PlayerService>().Xp);
             var stats = PlayFabServer.State.Accounts.Single(a => a.PlayFabId == PlayFabServer.SessionPlayFabId).Statistics;
@@ -335,7 +335,7 @@ namespace Game.Tests
             SpotPlay.UseLevel(SpotPlay.PennedFish(fish[0]).Concat(new (float, float, ILevelItem)[] { (4, 5, fish[1]), (2, 3, SpotPlay.Item(LevelItemType.Item_SC, 5)) }).ToArray());
             SpotPlay.EnterSpot();
             SpotPlay.Cast();
-            var bar = SpotPlay.Find<GameplayBottomBarView>();
+            var bar = Ui.Open<GameplayBottomBarView>();
 
             bar.SonarBoosterView.OnPointerClick(null);
             Assert.Equal(0, boosters.GetBoosterCount(BoosterType.SONAR));
@@ -345,7 +345,7 @@ namespace Game.Tests
 
             bar.DynamiteBoosterView.OnPointerClick(null);
             SpotPlay.RunUntilOpen("BuyBoosterPopup");
-            SpotPlay.Click(SpotPlay.Find<BuyBoosterListItemView>().CostLabelButton);
+            Ui.Click(Ui.Open<BuyBoosterListItemView>().CostLabelButton, 0);
             GameRunner.RunFrames(2);
             Assert.False(SpotPlay.IsOpen("BuyBoosterPopup"));
             bar.DynamiteBoosterView.OnPointerClick(null);

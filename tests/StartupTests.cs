@@ -1,5 +1,6 @@
 using System.Linq;
 using Briletec;
+using Briletec.Persistence;
 using GooglePlayGames;
 using PlayFab;
 using PlayFab.ClientModels;
@@ -36,7 +37,7 @@ namespace Game.Tests
         [InlineData(true, true)]
         public void WithPlayGamesTheStartupLogsInToTheAccountOfTheGoogleAccount(bool savedCustomId, bool googleOfAnotherPlayer)
         {
-            var path = ShellHelpers.ReturningPlayerData("{\"AchievementServicePO\":{\"AchievementLists\":[{\"Id\":1,\"Status\":2}]}}");
+            var path = GameRunner.SaveData(save => save.AchievementServicePO = new AchievementServicePO { AchievementLists = { new AchievementPO { Id = 1, Status = 2 } } }, titleName: true);
             string own = null, other = null;
             if (savedCustomId)
             {
