@@ -30,7 +30,7 @@ namespace Host
             while (!Engine.QuitRequested)
             {
                 Engine.Frame();
-                nextFrame += 1.0 / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
+                nextFrame += Time.unscaledDeltaTime;
                 var wait = nextFrame - clock.Elapsed.TotalSeconds;
                 if (wait > 0)
                 {
