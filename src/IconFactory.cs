@@ -29,6 +29,15 @@ namespace Briletec
         }
 
         /// <summary>
+        /// The product's own icon where its metadata names one, else the icon of its payout item.
+        /// </summary>
+        public Sprite CreateProductIcon(ProductDefinition productDefinition)
+        {
+            ProductMetaData metaData = productDefinition.MetaData;
+            return metaData != null && !string.IsNullOrEmpty(metaData.ProductIcon) ? CreateGenericIcon(metaData.ProductIcon) : CreateItemIcon(productDefinition.Payout.Item);
+        }
+
+        /// <summary>
         /// The id means what it means for the item type: a currency or booster type, a fish,
         /// equipment or gacha box id, or an environment for an equipment set.
         /// </summary>

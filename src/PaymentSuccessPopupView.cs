@@ -27,8 +27,7 @@ namespace Briletec
 
 			if (productDefinition != null)
 			{
-				ProductMetaData metaData = productDefinition.MetaData;
-				ItemImage.sprite = metaData != null && !string.IsNullOrEmpty(metaData.ProductIcon) ? iconFactory.CreateGenericIcon(metaData.ProductIcon) : iconFactory.CreateItemIcon(productItem);
+				ItemImage.sprite = iconFactory.CreateProductIcon(productDefinition);
 				NameText.text = stringFactory.GetProductName(productDefinition.ProductId);
 			}
 			else

@@ -36,8 +36,7 @@ namespace Briletec
 			this.productDefinition = productDefinition;
 			this.onBuy = onBuy;
 
-			ProductMetaData metaData = productDefinition.MetaData;
-			IconImage.sprite = metaData != null && !string.IsNullOrEmpty(metaData.ProductIcon) ? iconFactory.CreateGenericIcon(metaData.ProductIcon) : iconFactory.CreateItemIcon(productDefinition.Payout.Item);
+			IconImage.sprite = iconFactory.CreateProductIcon(productDefinition);
 			NameText.text = stringFactory.GetProductName(productDefinition.ProductId);
 			// Only currency packs show an amount; boxes and offers are told by their name.
 			AmountText.text = productDefinition.Payout.Item.ItemType == ItemTypeEnum.CURRENCY ? L10N.FormatNumber(productDefinition.Payout.Item.Amount) : null;
