@@ -31,7 +31,7 @@ namespace Briletec
                 ConsumableStatListItemView itemView = AddItem(statEnum, statValue, itemPrefabName, fullText);
                 if (showChanges)
                 {
-                    float change = GetStatValueAtLevel(equipmentVO, statEnum, level.NextLevel) - statValue;
+                    float change = equipmentVO.GetEquipmentStatValue(statEnum, level.NextLevel) - statValue;
                     if (change > 0)
                     {
                         itemView.StatText.text += " " + stringFactory.GetEquipmentStatChangeShortText(statEnum, change);
@@ -52,19 +52,6 @@ namespace Briletec
                     AddItem(statEnum, statValue, itemPrefabName, fullText);
                 }
             }
-        }
-
-        /// <summary>
-        /// The part's stats follow its card level, so the level is set for the reading and put back.
-        /// </summary>
-        private static float GetStatValueAtLevel(EquipmentVO equipmentVO, EquipmentStatEnum statEnum, int level)
-        {
-            LevelVO levelVO = equipmentVO.CollectionCard.Level;
-            int currentLevel = levelVO.CurrentLevel;
-            levelVO.CurrentLevel = level;
-            float value = equipmentVO.GetEquipmentStatValue(statEnum);
-            levelVO.CurrentLevel = currentLevel;
-            return value;
         }
 
         private ConsumableStatListItemView AddItem(EquipmentStatEnum statEnum, float statValue, string itemPrefabName, bool fullText)

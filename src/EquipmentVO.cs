@@ -34,12 +34,17 @@ namespace Briletec
         /// </summary>
         public float GetEquipmentStatValue(EquipmentStatEnum equipmentStat)
         {
+            return GetEquipmentStatValue(equipmentStat, CollectionCard.Level.CurrentLevel);
+        }
+
+        public float GetEquipmentStatValue(EquipmentStatEnum equipmentStat, int cardLevel)
+        {
             float value = GetDefinitionValue(equipmentStat);
             if (!Definition.IsUpgradeable)
             {
                 return value;
             }
-            return value * upgradeDefinitions[CollectionCard.Level.CurrentLevel].StatFactor;
+            return value * upgradeDefinitions[cardLevel].StatFactor;
         }
 
         private float GetDefinitionValue(EquipmentStatEnum equipmentStat)
