@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Briletec.Definition;
 
@@ -54,22 +55,21 @@ namespace Briletec
         /// </summary>
         public float GetAvarageScValue(int cardLevel)
         {
-            float sum = 0;
-            int maxSize = (int)GetMaxSizeCategory(cardLevel);
-            for (int size = 0; size <= maxSize; size++)
-            {
-                sum += GetScValue((FishSizeCategoryEnum)size, cardLevel);
-            }
-            return sum / (maxSize + 1);
+            return GetAverage(cardLevel, GetScValue);
         }
 
         public float GetAvarageXpGain(int cardLevel)
+        {
+            return GetAverage(cardLevel, GetXpGain);
+        }
+
+        private float GetAverage(int cardLevel, Func<FishSizeCategoryEnum, int, float> getValue)
         {
             float sum = 0;
             int maxSize = (int)GetMaxSizeCategory(cardLevel);
             for (int size = 0; size <= maxSize; size++)
             {
-                sum += GetXpGain((FishSizeCategoryEnum)size, cardLevel);
+                sum += getValue((FishSizeCategoryEnum)size, cardLevel);
             }
             return sum / (maxSize + 1);
         }
