@@ -124,11 +124,11 @@ namespace Briletec
                 return;
             }
 
+            List<FishVO> raised = spotFish.FindAll(f => f.Rarity >= minRarity);
             for (int i = 0; fishIds.Count < fishCount; i++)
             {
                 var rarity = (RarityEnum) RandomHelper.WeightedRandom(rand, rarityWeights);
                 List<FishVO> candidates = spotFish.FindAll(f => f.Rarity == rarity);
-                List<FishVO> raised = spotFish.FindAll(f => f.Rarity >= minRarity);
                 if (i == 0 && rarity < minRarity && raised.Count > 0)
                 {
                     candidates = raised;
