@@ -42,17 +42,9 @@ namespace UnityEngine
         public TextAsset(string text)
         {
             this.text = text;
-            bytes = System.Text.Encoding.UTF8.GetBytes(text);
-        }
-
-        internal TextAsset(string text, byte[] bytes)
-        {
-            this.text = text;
-            this.bytes = bytes;
         }
 
         public string text { get; }
-        public byte[] bytes { get; }
     }
 
     public class Sprite : Object { }
@@ -97,7 +89,7 @@ namespace UnityEngine
             if (type == typeof(TextAsset))
             {
                 foreach (var file in new[] { path + ".xml", path + ".txt", path })
-                    if (File.Exists(file)) return new TextAsset(File.ReadAllText(file), File.ReadAllBytes(file)) { name = name };
+                    if (File.Exists(file)) return new TextAsset(File.ReadAllText(file)) { name = name };
                 return null;
             }
             if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) return null;
