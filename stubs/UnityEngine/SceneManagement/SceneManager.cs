@@ -16,12 +16,9 @@ namespace UnityEngine.SceneManagement
         {
             protected override void OnCompleted()
             {
-                foreach (var transform in Object.FindObjectsOfType<Transform>(true))
+                foreach (var root in Engine.roots.ToArray())
                 {
-                    if (transform.parent == null)
-                    {
-                        Object.DestroyImmediate(transform.gameObject);
-                    }
+                    Object.DestroyImmediate(root);
                 }
 
                 foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
