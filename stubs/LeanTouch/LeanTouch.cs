@@ -11,10 +11,8 @@ namespace Lean.Touch
         public Vector2 LastScreenPosition;
         public Vector2 ScreenPosition;
         public bool Tap;
-        public int TapCount;
 
         // No UI hit test runs here: a simulated finger is never over the GUI.
-        public bool StartedOverGui;
         public bool IsOverGui;
 
         public Vector2 SwipeScreenDelta => ScreenPosition - StartScreenPosition;
@@ -48,10 +46,10 @@ namespace Lean.Touch
             };
         }
 
-        // The touching fingers (not those that began over the GUI if asked); none unless exactly requiredFingerCount touch.
+        // The touching fingers (none began over the GUI, so ignoreGuiFingers leaves them all); none unless exactly requiredFingerCount touch.
         public static List<LeanFinger> GetFingers(bool ignoreGuiFingers, int requiredFingerCount = 0)
         {
-            var fingers = Fingers.FindAll(f => !ignoreGuiFingers || !f.StartedOverGui);
+            var fingers = new List<LeanFinger>(Fingers);
             if (requiredFingerCount > 0 && fingers.Count != requiredFingerCount)
             {
                 fingers.Clear();
@@ -65,7 +63,6 @@ namespace Lean.Touch
         {
             var finger = Touch(screenPosition);
             finger.Tap = true;
-            finger.TapCount = 1;
             Lift(finger, OnFingerTap);
         }
 
