@@ -20,8 +20,6 @@ namespace UnityEngine
         public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
 
         public Object LoadAsset(string name, Type type) => AssetFiles.Load(folder, name, type);
-
-        public void Unload(bool unloadAllLoadedObjects) { }
     }
 
     public static class Resources

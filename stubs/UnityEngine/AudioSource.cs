@@ -1,4 +1,4 @@
-// Stand-in for Unity's AudioSource (UnityEngine), for running the game without the engine: it keeps its state, plays no sound.
+// Stand-in for Unity's AudioSource (UnityEngine), for running the game without the engine: it keeps its settings, plays no sound.
 using UnityEngine.Audio;
 
 namespace UnityEngine
@@ -15,21 +15,16 @@ namespace UnityEngine
 
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
         }
 
         public void PlayDelayed(float delay)
         {
-            isPlaying = true;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public override string name { get => go?.name; set { if (go != null) go.name = value; } }
 
-        public bool CompareTag(string tag) => go.CompareTag(tag);
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();

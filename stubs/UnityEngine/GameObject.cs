@@ -43,8 +43,6 @@ namespace UnityEngine
         public bool activeInHierarchy
             => activeSelfField && (rectTransform.parentT == null || rectTransform.parentT.gameObject.activeInHierarchy);
 
-        public bool CompareTag(string tag) => this.tag == tag;
-
         public void SetActive(bool value)
         {
             if (activeSelfField == value) return;
@@ -62,8 +60,7 @@ namespace UnityEngine
         {
             if (typeof(Transform).IsAssignableFrom(type)) return rectTransform;
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (req != null && !req.IsAbstract && GetComponent(req) == null) AddComponent(req);
+                if (r.m_Type0 != null && !r.m_Type0.IsAbstract && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             return AddRaw(type);
         }
 

@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public virtual string name { get => objName; set => objName = value; }
 
-        public int GetInstanceID() => id;
-
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         public override bool Equals(object other) => other is Object o ? this == o : other == null && !this;

@@ -25,7 +25,6 @@ namespace UnityEngine
 
         internal static void Reload() => values = null;
 
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is long l ? (int)l : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f)
             => Values.TryGetValue(key, out var v) && (v is double || v is long) ? System.Convert.ToSingle(v) : defaultValue;
@@ -38,12 +37,6 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             Values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
             Save();
         }
 

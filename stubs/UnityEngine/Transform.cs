@@ -33,7 +33,6 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
@@ -83,7 +82,6 @@ namespace UnityEngine
 
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public int GetSiblingIndex() => Siblings().IndexOf(Self);
 
         public void SetSiblingIndex(int index)
         {
@@ -129,17 +127,6 @@ namespace UnityEngine
                 var change = value - offsetMin;
                 sizeDelta -= change;
                 anchoredPosition += Vector2.Scale(change, Vector2.one - pivot);
-            }
-        }
-
-        public Vector2 offsetMax
-        {
-            get => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot);
-            set
-            {
-                var change = value - offsetMax;
-                sizeDelta += change;
-                anchoredPosition += Vector2.Scale(change, pivot);
             }
         }
 
