@@ -14,17 +14,15 @@ namespace UnityEngine.Purchasing.Security
 
     public class GooglePlayReceipt : IPurchaseReceipt
     {
-        public GooglePlayReceipt(string productID, string transactionID, string packageName, DateTime purchaseDate)
+        public GooglePlayReceipt(string productID, string transactionID, DateTime purchaseDate)
         {
             this.productID = productID;
             this.transactionID = transactionID;
-            this.packageName = packageName;
             this.purchaseDate = purchaseDate;
         }
 
         public string productID { get; }
         public string transactionID { get; }
-        public string packageName { get; }
         public DateTime purchaseDate { get; }
     }
 
@@ -87,7 +85,7 @@ namespace UnityEngine.Purchasing.Security
             {
                 throw new IAPSecurityException("Receipt for another app: " + packageName);
             }
-            return new IPurchaseReceipt[] { new GooglePlayReceipt(productId, transactionId, packageName, purchaseDate) };
+            return new IPurchaseReceipt[] { new GooglePlayReceipt(productId, transactionId, purchaseDate) };
         }
     }
 }
