@@ -237,7 +237,6 @@ namespace PlayFab.ClientModels
 
     public class WriteEventResponse
     {
-        public string EventId;
     }
 
     public class ValidateGooglePlayPurchaseRequest

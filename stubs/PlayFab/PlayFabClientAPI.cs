@@ -172,7 +172,7 @@ namespace PlayFab
                 Timestamp = DateTime.UtcNow
             });
             PlayFabServer.Save();
-            resultCallback?.Invoke(new WriteEventResponse { EventId = Guid.NewGuid().ToString("N") });
+            resultCallback?.Invoke(new WriteEventResponse());
         }
 
         // Billing answers unpaid: no receipt is ever valid.
