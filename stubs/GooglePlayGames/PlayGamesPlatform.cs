@@ -12,23 +12,20 @@ namespace GooglePlayGames.BasicApi
     {
         public static readonly PlayGamesClientConfiguration DefaultConfiguration = new Builder().Build();
 
-        public readonly List<string> Scopes;
         public readonly bool IsRequestingAuthCode;
 
-        private PlayGamesClientConfiguration(List<string> scopes, bool isRequestingAuthCode)
+        private PlayGamesClientConfiguration(bool isRequestingAuthCode)
         {
-            Scopes = scopes;
             IsRequestingAuthCode = isRequestingAuthCode;
         }
 
+        // Scopes only matter to Google's real sign-in, so the stand-in does not keep them.
         public class Builder
         {
-            private readonly List<string> scopes = new List<string>();
             private bool requestAuthCode;
 
             public Builder AddOauthScope(string scope)
             {
-                scopes.Add(scope);
                 return this;
             }
 
@@ -40,7 +37,7 @@ namespace GooglePlayGames.BasicApi
 
             public PlayGamesClientConfiguration Build()
             {
-                return new PlayGamesClientConfiguration(scopes, requestAuthCode);
+                return new PlayGamesClientConfiguration(requestAuthCode);
             }
         }
     }
