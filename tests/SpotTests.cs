@@ -44,7 +44,11 @@ namespace Game.Tests
 
             Ui.Open<SpotBoxView>().OnTouchTap();
             GameRunner.RunFrames(5);
-            islands.First(i => i.SpotId == 100).OnTouchTap();
+            // The prefabs hold no positions: the island is put before the others, in the middle
+            // of the screen, and tapped there through the TouchHandler's raycast.
+            Camera.main.transform.position = new Vector3(0, 0, -10);
+            islands.First(i => i.SpotId == 100).transform.position = new Vector3(0, 0, -5);
+            Lean.Touch.LeanTouch.SimulateTap(new Vector2(Screen.width / 2f, Screen.height / 2f));
             SpotPlay.RunUntilOpen("SpotDetailsPopup");
             var popup = Ui.Open<SpotDetailsPopupView>();
             Assert.Equal(GameRunner.Resolve<QuestService>().GetQuestListForSpot(SpotPlay.Spot(100)).QuestList.Count, popup.SpotQuestListView.QuestList.transform.childCount);

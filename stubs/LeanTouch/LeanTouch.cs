@@ -66,14 +66,6 @@ namespace Lean.Touch
             Lift(finger, OnFingerTap);
         }
 
-        // A finger touches from and lifts at to: down, up, then swipe.
-        public static void SimulateSwipe(Vector2 from, Vector2 to)
-        {
-            var finger = Touch(from);
-            finger.LastScreenPosition = finger.ScreenPosition = to;
-            Lift(finger, OnFingerSwipe);
-        }
-
         private static LeanFinger Touch(Vector2 screenPosition)
         {
             var finger = new LeanFinger { StartScreenPosition = screenPosition, LastScreenPosition = screenPosition, ScreenPosition = screenPosition };
