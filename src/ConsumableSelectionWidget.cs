@@ -31,6 +31,7 @@ namespace Briletec
             this.equipmentSetVO = equipmentSetVO;
             this.equipmentType = equipmentType;
 
+            equipmentService.CheckBait(equipmentSetVO);
             RefreshView();
         }
 
@@ -43,14 +44,13 @@ namespace Briletec
         }
 
         /// <summary>
-        /// Takes the next consumable of the type that is unlimited or still owned; the set is saved
-        /// with the next change of the equipment service.
+        /// Takes the next consumable of the type that is unlimited or still owned.
         /// </summary>
         private void OnChangeButton()
         {
             List<EquipmentVO> choices = equipmentService.GetEquipmentList(equipmentType).FindAll(e => e.Definition.IsUnlimited || e.Amount > 0);
             int index = choices.IndexOf(equipmentSetVO.GetConsumableVO(equipmentType));
-            equipmentSetVO.Consumables[equipmentType] = choices[(index + 1) % choices.Count];
+            equipmentService.ChooseConsumable(equipmentSetVO, choices[(index + 1) % choices.Count]);
 
             soundService.PlaySfx(SoundId.UI_Generic);
             RefreshView();

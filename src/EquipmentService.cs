@@ -81,13 +81,29 @@ namespace Briletec
                 UnlockEquipmentSet(environmentCategory);
             }
 
+            CheckBait(equipmentSetVO);
+        }
+
+        /// <summary>
+        /// A chosen bait that has run out falls back to the default bait.
+        /// </summary>
+        public void CheckBait(EquipmentSetVO equipmentSetVO)
+        {
             var baitVO = equipmentSetVO.GetConsumableVO(EquipmentTypeEnum.BAIT);
             if (!baitVO.Definition.IsUnlimited && baitVO.Amount <= 0)
             {
-                equipmentSetVO.Consumables[EquipmentTypeEnum.BAIT] = GetEquipment(BalancingValues.DEFAULT_BAIT);
-                PersistModel();
-                equipmentSetUpdatedSignal.Fire(equipmentSetVO);
+                ChooseConsumable(equipmentSetVO, GetEquipment(BalancingValues.DEFAULT_BAIT));
             }
+        }
+
+        /// <summary>
+        /// The consumable the set's next run uses up; saved at once.
+        /// </summary>
+        public void ChooseConsumable(EquipmentSetVO equipmentSetVO, EquipmentVO consumableVO)
+        {
+            equipmentSetVO.Consumables[consumableVO.Definition.EquipmentType] = consumableVO;
+            PersistModel();
+            equipmentSetUpdatedSignal.Fire(equipmentSetVO);
         }
 
         /// <summary>

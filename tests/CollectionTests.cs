@@ -116,27 +116,40 @@ namespace Game.Tests
             Assert.NotNull(Open<BuyBoosterPopupView>());
         }
     
-        // Level 4 (300 XP) shows the bait choice; the default bait 3300 is unlimited.
+        // J36: level 4 (300 XP) shows the bait choice, saved at once; once the chosen bait has run
+        // out the panel shows the default bait 3300 (unlimited), which the next run takes.
         [Fact]
         public void TheBaitChosenOnTheSpotPanelIsTheOneTheNextRunPays()
         {
             GameRunner.StartWithSave(save =>
             {
                 save.PlayerServicePO = Level(300);
-                save.EquipmentServicePO = new EquipmentServicePO { EquipmentList = { new EquipmentPO { Id = 3301, Amount = 2 } } };
+                save.EquipmentServicePO = new EquipmentServicePO
+                {
+                    EquipmentList = { new EquipmentPO { Id = 3301, Amount = 1 } },
+                    EquipmentSetList = { new EquipmentSetPO { EnvironmentCategory = (int)EnvironmentCategoryEnum.TROPICAL, BaitId = BalancingValues.DEFAULT_BAIT } }
+                };
             });
+            GameRunner.Resolve<GoToSpotSignal>().Fire(GameRunner.Resolve<SpotService>().GetSpot(100));
+            GameRunner.RunFrames(5);
+            Click(Open<GameplayStartSpotBottomPanelView>().ConsumableSelectionWidget.ChangeButton);
+
+            GameRunner.RestartOnSave(save => { });
+            var equipment = GameRunner.Resolve<EquipmentService>();
             GameRunner.Resolve<GoToSpotSignal>().Fire(GameRunner.Resolve<SpotService>().GetSpot(100));
             GameRunner.RunFrames(5);
             var widget = Open<GameplayStartSpotBottomPanelView>().ConsumableSelectionWidget;
             Assert.True(widget.isActiveAndEnabled);
-
-            Click(widget.ChangeButton);
-            Assert.Equal(GameRunner.Resolve<StringFactory>().GetItemName(GameRunner.Resolve<EquipmentService>().GetEquipment(3301), true), widget.NameText.text);
+            Assert.Equal(GameRunner.Resolve<StringFactory>().GetItemName(equipment.GetEquipment(3301), true), widget.NameText.text);
             CatchFish(100);
-
-            Assert.Equal(1, GameRunner.Resolve<EquipmentService>().GetEquipment(3301).Amount);
+            Assert.Equal(0, equipment.GetEquipment(3301).Amount);
             Assert.Contains("BaitId=3301", GameRunner.Log);
-            Assert.Equal(3301, Saved().EquipmentServicePO.EquipmentSetList.Single(s => s.EnvironmentCategory == (int)EnvironmentCategoryEnum.TROPICAL).BaitId);
+
+            EndRun(retry: true);
+            GameRunner.RunFrames(5);
+            widget = Open<GameplayStartSpotBottomPanelView>().ConsumableSelectionWidget;
+            Assert.Equal(GameRunner.Resolve<StringFactory>().GetItemName(equipment.GetEquipment(BalancingValues.DEFAULT_BAIT), true), widget.NameText.text);
+            Assert.Equal(BalancingValues.DEFAULT_BAIT, Saved().EquipmentServicePO.EquipmentSetList.Single(s => s.EnvironmentCategory == (int)EnvironmentCategoryEnum.TROPICAL).BaitId);
         }
     }
 }
