@@ -147,7 +147,7 @@ namespace Game.Tests
         }
 
         // Past the account's first 48 hours the offers rotate: each from the pool, never the one
-        // that just ended, each on its own timer; below level 6 the panel stays hidden.
+        // that just ended, each on its own timer; below level 6 the panel and its countdown stay hidden.
         [Fact]
         public void OldAccountsGetRotatingOffersNeverTheSameTwiceInARow()
         {
@@ -155,7 +155,8 @@ namespace Game.Tests
             var shop = GameRunner.Resolve<ShopService>();
             var timers = GameRunner.Resolve<TimerService>();
             var last = shop.RunningShopOffers.Single();
-            Assert.False(Open<OfferPanelView>().Container.activeSelf);
+            var panel = Open<OfferPanelView>();
+            Assert.Equal((false, false), (panel.Container.activeSelf, panel.TimerText.gameObject.activeInHierarchy));
             for (var i = 0; i < 6; i++)
             {
                 timers.GetTimer(last.GetTimerId()).EndTimestamp = DateTime.Now.AddSeconds(-1);
