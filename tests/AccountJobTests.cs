@@ -120,8 +120,8 @@ namespace Game.Tests
             }
         }
 
-        // J04: the ranking tab asks a player with no name to choose one; the name goes to
-        // PlayFab and into the local save.
+        // J04: the ranking tab asks a player with no name to choose one; a name of 3 to 25
+        // characters goes to PlayFab and into the local save, a shorter one gets an alert.
         [Fact]
         public void ANewNameIsSetOnPlayFabAndInTheLocalSave()
         {
@@ -129,6 +129,13 @@ namespace Game.Tests
             Click(Open<TopBarView>().RankingButton);
             Click(Open<ChangeNameAskPopupView>().YesButton);
             var input = Open<ChangeNamePopupView>().PlayerNameInput;
+
+            input.text = "Al";
+            input.onSubmit.Invoke(input.text);
+            GameRunner.RunFrames(3);
+            Assert.Equal("InvalidParams", Open<AlertPopupView>().CopyText.text);
+            Assert.Null(PlayFabServer.Session.DisplayName);
+            Click(Open<AlertPopupView>().OkButton);
 
             input.text = "Skipper";
             input.onSubmit.Invoke(input.text);

@@ -84,6 +84,11 @@ namespace PlayFab
             {
                 return;
             }
+            if (request.DisplayName == null || request.DisplayName.Length < 3 || request.DisplayName.Length > 25)
+            {
+                Fail(errorCallback, PlayFabErrorCode.InvalidParams, "A display name has 3 to 25 characters");
+                return;
+            }
             if (PlayFabServer.State.Accounts.Any(a => a != me && string.Equals(a.DisplayName, request.DisplayName, StringComparison.OrdinalIgnoreCase)))
             {
                 Fail(errorCallback, PlayFabErrorCode.NameNotAvailable, "Name not available: " + request.DisplayName);
