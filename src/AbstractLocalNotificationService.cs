@@ -38,11 +38,15 @@ namespace Briletec {
 		protected virtual void CheckAppWasStartedByNotification() { }
 
 		protected void OnApplicationPaused(ApplicationPauseStatusChangedSignal.Parameter parameter) {
-			// On resume, notifications still shown are cleared.
+			// On pause, the reminders are scheduled; on resume, notifications still shown are cleared.
 			if(!parameter.IsPause) {
 				ClearAllLocalnotifications();
+			} else {
+				ScheduleReminders();
 			}
 		}
+
+		protected virtual void ScheduleReminders() { }
 
 		public void ToggleLocalNotifications() {
 			NotificationsEnabled = !NotificationsEnabled;

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Briletec;
 using Assets.SimpleAndroidNotifications;
 using Zenject;
@@ -9,6 +11,13 @@ namespace Briletec {
 	public class AndroidLocalNotificationService : AbstractLocalNotificationService, ILocalNotificationService, IInitializable {
 		
 		[Inject] private TrackingService trackingService;
+		[Inject] private CurrencyService currencyService;
+		[Inject] private ShipService shipService;
+		[Inject] private SpotService spotService;
+		[Inject] private TimerService timerService;
+
+		// Set from level 5 (InitGameSystemsStep, LevelUpHandler); until then a pause schedules nothing.
+		private bool registered;
 
 
 		public void Initialize () {
@@ -24,8 +33,33 @@ namespace Briletec {
 
         public void RegisterForNotifications()
         {
-
+            registered = true;
         }
+
+		/// <summary>
+		/// Each reminder whose case holds, with the delay the game's own timers give it; ScheduleLocalNotification
+		/// skips them all while notifications are switched off.
+		/// </summary>
+		protected override void ScheduleReminders() {
+			if (!registered) return;
+
+			Schedule(LocalNotificationType.OneDayReminder, TimeSpan.FromDays(1).TotalSeconds);
+			Schedule(LocalNotificationType.SevenDayReminder, TimeSpan.FromDays(7).TotalSeconds);
+
+			CurrencyVO energy = currencyService.GetCurrency(CurrencyType.ENERGY);
+			if (!energy.IsFull()) Schedule(LocalNotificationType.EnergyIsFull, energy.GetTimeSpanUntilCompleteRefill().TotalSeconds);
+
+			// Ships whose catch waits to be collected have no fishing timer left.
+			List<TimerVO> fishingTimers = shipService.GetBusyShips().Select(ship => timerService.GetTimer(shipService.GetFishgroundForShip(ship).TimerId)).Where(timer => timer != null).ToList();
+			if (fishingTimers.Count > 0) Schedule(LocalNotificationType.ShipsReady, fishingTimers.Max(timer => timer.GetTimeLeft().TotalSeconds));
+
+			// A ship sent now would be back after SHIP_SEND_TIME_IN_SECONDS.
+			if (shipService.GetFreeShips().Count > 0 && spotService.GetFreeFishgrounds().Count > 0) Schedule(LocalNotificationType.ShipsLeftToSend, BalancingValues.SHIP_SEND_TIME_IN_SECONDS);
+		}
+
+		private void Schedule(LocalNotificationType type, double seconds) {
+			ScheduleLocalNotification((int)type, L10N.GetTextId("LocalNotification_" + type + "_Title"), L10N.GetTextId("LocalNotification_" + type + "_Message"), (int)seconds);
+		}
 
 		/*--- ILocalNotificationService Interface ------------------------------*/
 

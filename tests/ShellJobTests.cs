@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Assets.SimpleAndroidNotifications;
 using Briletec;
@@ -117,25 +119,40 @@ namespace Game.Tests
             Assert.True(bar.AquariumButton.gameObject.activeSelf);
         }
 
-        // J57: notifications pending from before are cancelled on start and on resume; the
-        // settings switch turns them off, stored, and nothing is scheduled while off.
+        // J57: notifications pending from before are cancelled on start and on resume; from level 5 a
+        // pause schedules the reminders that apply (energy 2 of 5 full in 3 * 1800 s, the idle ship
+        // and free fishground, then the ship out for 4 h); the settings switch turns them off, stored.
         [Fact]
-        public void NotificationsAreClearedOnStartAndResumeAndTheSettingsSwitchTurnsThemOff()
+        public void FromLevel5APauseSchedulesTheRemindersThatApplyAndTheSettingsSwitchTurnsThemOff()
         {
             GameRunner.Start(GameRunner.SaveData(titleName: true));
             NotificationManager.SendCustom(new NotificationParams { Id = 100 });
             GameRunner.RunUntil(GameRunner.IsMapOpen, 3000, "the map");
             Assert.Empty(NotificationManager.Scheduled);
-            var notifications = GameRunner.Resolve<ILocalNotificationService>();
-            notifications.ScheduleLocalNotification(101, "Energy", "Full", 600);
             Engine.SendApplicationPause(true);
+            Assert.Empty(NotificationManager.Scheduled);
+            Engine.SendApplicationPause(false);
+
+            GameRunner.Resolve<PlayerService>().AddXp(500);
+            GameRunner.Resolve<CurrencyService>().RemoveCurrency(CurrencyType.ENERGY, 3);
+            Engine.SendApplicationPause(true);
+            var delays = NotificationManager.Scheduled.ToDictionary(n => n.Id, n => Math.Round(n.Delay.TotalHours, 1));
+            Assert.Equal(new Dictionary<int, double> { [100] = 24, [104] = 168, [101] = 1.5, [103] = 4 }, delays);
+            Assert.All(NotificationManager.Scheduled, n => Assert.DoesNotContain("LocalNotification_", n.Title + n.Message));
             Engine.SendApplicationPause(false);
             Assert.Empty(NotificationManager.Scheduled);
+
+            var fishground = GameRunner.Resolve<SpotService>().GetSpot(100).GetFishground(0);
+            GameRunner.Resolve<FishgroundSendShipSignal>().Fire(new FishgroundSendShipSignal.Parameter(fishground, GameRunner.Resolve<ShipService>().GetShip(500), 14400));
+            Engine.SendApplicationPause(true);
+            Assert.Equal(new[] { 100, 104, 101, 102 }, NotificationManager.Scheduled.Select(n => n.Id));
+            Assert.Equal(4, Math.Round(NotificationManager.Scheduled.Last().Delay.TotalHours, 1));
+            Engine.SendApplicationPause(false);
 
             Click(Open<TopBarView>().SettingsButton);
             var settings = Open<SettingsPopupView>();
             Click(settings.NotificationsButton);
-            notifications.ScheduleLocalNotification(101, "Energy", "Full", 600);
+            Engine.SendApplicationPause(true);
 
             Assert.Equal(0, PlayerPrefs.GetInt("PP_LocalNotificationEnabled"));
             Assert.True(settings.NotificationsOffIcon.activeSelf);
