@@ -59,11 +59,11 @@ namespace Host
                 return root;
             }
 
-            var mainCamera = Root("Main Camera", "MainCamera").AddComponent<Camera>();
+            // The main camera is the map's or the grid's, from their prefabs; taps ray through it.
             Root("UI Camera", "UiCamera").AddComponent<Camera>();
             var input = Root("Input");
             input.AddComponent<LeanTouch>();
-            input.AddComponent<TouchHandler>().Camera = mainCamera;
+            input.AddComponent<TouchHandler>();
 
             var canvas = Root("Canvas");
             canvas.AddComponent<Canvas>();

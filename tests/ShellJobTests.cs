@@ -49,6 +49,22 @@ namespace Game.Tests
             var timers = GameRunner.Resolve<TimerService>();
             Assert.True(timers.HasTimer("CollectablesType_SEAGULL"));
             Assert.True(timers.HasTimer("CollectablesType_VIDEO_BOTTLE"));
+
+            // The map is centred on the current spot and, after leaving a spot, on that spot; a
+            // finger dragged right scrolls it to its first island and stops there, and a tap in
+            // the middle of the screen opens that island.
+            var camera = Camera.main.transform;
+            Assert.Equal(islands[102].transform.position.x, camera.position.x);
+            SpotPlay.EnterSpot(101);
+            GameRunner.Resolve<BackButtonSignal>().Fire();
+            GameRunner.RunFrames(1);
+            Assert.Equal(islands[101].transform.position.x, camera.position.x);
+            Lean.Touch.LeanTouch.SimulateDrag(new Vector2(0, Screen.height / 2f), new Vector2(Screen.width, Screen.height / 2f));
+            GameRunner.RunFrames(2);
+            Assert.Equal(islands[100].transform.position.x, camera.position.x);
+            Lean.Touch.LeanTouch.SimulateTap(new Vector2(Screen.width / 2f, Screen.height / 2f));
+            SpotPlay.RunUntilOpen("SpotDetailsPopup");
+            Assert.Equal(100, Open<SpotDetailsPopupView>().SpotQuestNotificationBadgeWidget.SpotId);
         }
 
         // J08 rule: a collected seagull comes back only when its timer has run out, and its

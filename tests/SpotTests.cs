@@ -44,10 +44,8 @@ namespace Game.Tests
 
             Ui.Open<SpotBoxView>().OnTouchTap();
             GameRunner.RunFrames(5);
-            // The prefabs hold no positions: the island is put before the others, in the middle
-            // of the screen, and tapped there through the TouchHandler's raycast.
-            Camera.main.transform.position = new Vector3(0, 0, -10);
-            islands.First(i => i.SpotId == 100).transform.position = new Vector3(0, 0, -5);
+            // The map is centred on spot 100's island: a tap in the middle of the screen reaches
+            // it through the TouchHandler's raycast.
             Lean.Touch.LeanTouch.SimulateTap(new Vector2(Screen.width / 2f, Screen.height / 2f));
             SpotPlay.RunUntilOpen("SpotDetailsPopup");
             var popup = Ui.Open<SpotDetailsPopupView>();

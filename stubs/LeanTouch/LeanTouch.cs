@@ -37,11 +37,15 @@ namespace Lean.Touch
 
         public static readonly List<LeanFinger> Fingers = new List<LeanFinger>();
 
+        // Where each dragged finger moves in the next frame.
+        private static readonly Dictionary<LeanFinger, Vector2> Moves = new Dictionary<LeanFinger, Vector2>();
+
         static LeanTouch()
         {
             Engine.Resetting += () =>
             {
                 Fingers.Clear();
+                Moves.Clear();
                 OnFingerDown = OnFingerUp = OnFingerTap = OnFingerSwipe = null;
             };
         }
@@ -64,6 +68,29 @@ namespace Lean.Touch
             var finger = Touch(screenPosition);
             finger.Tap = true;
             Lift(finger, OnFingerTap);
+        }
+
+        // A finger touches from, moves to to over the next frame, and lifts in the frame after: down, then up.
+        public static void SimulateDrag(Vector2 from, Vector2 to)
+        {
+            Moves[Touch(from)] = to;
+        }
+
+        // Each frame a finger's last position is the one it had, and it moves or, with no move left, lifts.
+        protected virtual void Update()
+        {
+            foreach (var finger in Fingers.ToArray())
+            {
+                finger.LastScreenPosition = finger.ScreenPosition;
+                if (Moves.Remove(finger, out var to))
+                {
+                    finger.ScreenPosition = to;
+                }
+                else
+                {
+                    Lift(finger, null);
+                }
+            }
         }
 
         private static LeanFinger Touch(Vector2 screenPosition)

@@ -11,7 +11,8 @@ namespace UnityEngine
         static Dictionary<string, List<Type>> componentTypes;
         static readonly Dictionary<Type, List<FieldInfo>> serialized = new Dictionary<Type, List<FieldInfo>>();
 
-        // Builds a template from the text format: "path: Type, Type", "#tag X", "#inactive", "#field Name"
+        // Builds a template from the text format: "path: Type, Type", "#tag X", "#inactive", "#position X Y Z"
+        // (the local position of the object above), "#field Name"
         // (the object above is what the serialized fields of that name in its hierarchy refer to),
         // "#set Name Value" (a serialized number, bool, string or enum field of the object above; "null" leaves
         // a reference field unassigned).
@@ -25,6 +26,7 @@ namespace UnityEngine
                 if (line.Length == 0) continue;
                 if (line.StartsWith("#tag ")) { if (last != null) last.tag = line.Substring(5).Trim(); continue; }
                 if (line == "#inactive") { if (last != null) last.activeSelfField = false; continue; }
+                if (line.StartsWith("#position ") && last != null) { var p = Array.ConvertAll(line.Substring(10).Trim().Split(' '), v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)); last.transform.localPosition = new Vector3(p[0], p[1], p[2]); continue; }
                 if (line.StartsWith("#set ") && last != null)
                 {
                     var parts = line.Substring(5).Trim().Split(new[] { ' ' }, 2);
