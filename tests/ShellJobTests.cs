@@ -89,7 +89,7 @@ namespace Game.Tests
         }
 
         // J09: each bottom-bar tab opens its screen and back returns to the map; the top bar
-        // opens the profile on its tabs, and the settings.
+        // shows the balances as they change and opens the profile on its tabs, and the settings.
         [Fact]
         public void TheBarsOpenEachScreenAndBackReturnsToTheMap()
         {
@@ -107,6 +107,10 @@ namespace Game.Tests
             }
 
             var top = Open<TopBarView>();
+            var balance = top.GetComponentInChildren<CurrencyWidget>();
+            Assert.Equal((L10N.FormatNumber(Ui.Currency(CurrencyType.HC)), L10N.FormatNumber(Ui.Currency(CurrencyType.SC))), (balance.TextHC.text, balance.TextSC.text));
+            GameRunner.Resolve<CurrencyService>().AddCurrency(CurrencyType.SC, 1234);
+            Assert.Equal(L10N.FormatNumber(Ui.Currency(CurrencyType.SC)), balance.TextSC.text);
             top.OnPointerClick(new PointerEventData(null) { rawPointerPress = top.OwnAvatarImage.gameObject });
             GameRunner.RunFrames(3);
             Assert.True(Open<PlayerProfilePopupView>().ProfileTab.activeSelf);

@@ -11,6 +11,8 @@ namespace Game.Tests
 {
     public class ShopTests
     {
+        // J40: the shop tab opens the shop screen with its lists; a currency widget's button
+        // opens the shop popup.
         [Fact]
         public void TheShopTabOpensTheShopPopupWithTheShopsLists()
         {
@@ -27,6 +29,13 @@ namespace Game.Tests
             Assert.Equal(6, Items<ShopListItemView>(shop.HcList).Length);
             Assert.Equal(3, Items<ShopListItemView>(shop.ScList).Length);
             Assert.Single(Items<ShopListItemView>(shop.OfferList));
+
+            // The currency widget's buttons open the shop as a popup, each with its own source.
+            Click(Open<BottomBarPanelView>().BackButton);
+            Click(Open<TopBarView>().GetComponentInChildren<CurrencyWidget>().ShopButtonSc, 2);
+            Assert.Equal("MapScreen", GameRunner.Resolve<UIModel>().ActiveScreen.ViewName);
+            Assert.True(Open<ShopPopupView>().IsFullscreenPopup);
+            Assert.Contains("CustomEvent OpenShop {Target=WIDGET_SC}", UnityEngine.Analytics.Analytics.Calls);
         }
 
         [Fact]
