@@ -34,7 +34,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "FishCardHave_1110" }, forest.Select(c => c.name));
 
             Click(forest[0]);
-            Assert.Equal("FISH_NAME_1110", Open<FishInfoPopupView>().NameText.text);
+            Assert.Equal(L10N.GetTextId("FISH_NAME_1110"), Open<FishInfoPopupView>().NameText.text);
         }
 
         // Fish 1098 is COMMON: level 2 costs 2 cards and 20 SC, level 3 4 cards and 50 SC.

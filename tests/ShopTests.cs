@@ -112,7 +112,7 @@ namespace Game.Tests
             var shop = Open<ShopPopupView>();
 
             Click(Items<ShopListItemView>(shop.HcList)[0].BuyButton, 2);
-            Assert.Contains("PaymentDeclined", Open<AlertPopupView>().CopyText.text);
+            Assert.Equal(L10N.GetTextId("Error_PurchaseFailureReason_PaymentDeclined"), Open<AlertPopupView>().CopyText.text);
             Assert.Equal(0, currencies.GetCurrency(CurrencyType.HC).Amount);
             Assert.False(shopService.IsPayUser);
             Click(Open<AlertPopupView>().OkButton, 2);

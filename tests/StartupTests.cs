@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Briletec;
 using Briletec.Persistence;
@@ -25,6 +27,39 @@ namespace Game.Tests
             Assert.Equal(5, GameRunner.Resolve<CurrencyService>().GetCurrency(CurrencyType.ENERGY).Amount);
             Assert.True(GameRunner.Resolve<SpotService>().GetSpot(100).IsUnlocked);
             Assert.NotNull(GameRunner.Resolve<PaymentService>().GetProductById(ProductIds.REAL_MONEY_PACKAGE_HCPACKAGE_1));
+        }
+
+        // Every key the game composes from its definitions' ids and its enums (StringFactory's and
+        // the views' "Prefix_" + value) has a text in each language of Loca.xml.
+        [Theory]
+        [InlineData("English")]
+        [InlineData("German")]
+        public void EveryKeyComposedFromTheDefinitionsAndEnumsHasAText(string language)
+        {
+            GameRunner.Start();
+            PlayerPrefs.SetString(L10N.PP_LANGUAGE, language);
+            GameRunner.RunUntil(GameRunner.IsMapOpen, 3000, "the map");
+            var shop = GameRunner.Resolve<ShopService>();
+            var products = GameRunner.Resolve<ProductService>();
+            var equipment = GameRunner.Resolve<EquipmentService>();
+            IEnumerable<string> Names<T>(params string[] prefixes) where T : struct, Enum =>
+                prefixes.SelectMany(p => Enum.GetNames<T>().Select(n => p + n));
+            var keys = GameRunner.Resolve<SpotService>().Spots.Keys.SelectMany(id => new[] { "SPOT_NAME_" + id, "Leaderboard_" + SpotLeaderboard.GetSpotLeaderboardId(id) })
+                .Concat(GameRunner.Resolve<FishService>().GetFishList(EnvironmentCategoryEnum.ALL).Select(f => "FISH_NAME_" + f.ItemId))
+                .Concat(equipment.EquipmentCollection.Keys.Select(id => "EQUIPMENT_NAME_" + id))
+                .Concat(equipment.GetEquipmentList(EquipmentTypeEnum.BAIT).Select(e => "EQUIPMENT_DESCRIPTION_" + e.ItemId))
+                .Concat(GameRunner.Resolve<AchievementService>().AchievementList.Keys.SelectMany(a => new[] { a + "_TITLE", a + "_DESC" }))
+                .Concat(shop.ShopPackageFreeList.Concat(shop.ShopPackageTackleBoxList).Concat(shop.ShopPackageScList).Concat(products.RealMoneyPackageList)
+                    .Concat(products.VideoPackageList.Where(id => products.GetProductDefinitionById(id).MetaData?.ShowSuccessPopup == true)).Select(id => id + "_Name"))
+                .Concat(Names<BoosterType>("BOOSTER_NAME_", "BOOSTER_DESC_", "ActivateBooster_")).Concat(Names<CurrencyType>("CurrencyType_"))
+                .Concat(Names<RarityEnum>("RARITY_")).Concat(Names<QuestTypeEnum>("QuestType_")).Concat(Names<CatchFightResult>("CatchFightResult_"))
+                .Concat(Names<EquipmentStatEnum>("EquipmentStatDescription_", "EquipmentStatLongText_")).Concat(Names<LeaderboardId>("Leaderboard_"))
+                .Concat(Names<FishgroundStateEnum>("FishgroundState_"));
+
+            var missing = keys.Where(key => !L10N.HasTextId(key)).ToList();
+
+            Assert.Equal(language, L10N.CurrentLanguage);
+            Assert.Empty(missing);
         }
 
         // On a device with Play Games the startup signs in to Google and logs in to the PlayFab
