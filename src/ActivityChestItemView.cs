@@ -79,7 +79,7 @@ namespace Briletec
                 // while the chest waits to be collected.
                 tween = RewardImage.transform.DOShakeRotation(1, new Vector3(0f, 0f, 25f), 10, 45, false).SetLoops(-1);                
             }
-            else
+            else if (!activityChestService.ActivityChestIsReadyToCollect())
             {
                 KillTween();
             }
