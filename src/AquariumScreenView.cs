@@ -58,20 +58,17 @@ namespace Briletec
 
 		public override void EnableView()
 		{
-			// Swipe stays off while a lesson is active, so the tutorial's tab choice cannot be
-			// swiped away.
-			if (!lessonService.IsLessonActive ()) {
-				TabNavigation.EnableSwipe ();
-			}
-
 			uiModel.FullscreenDialogHeader = L10N.GetTextId ("AquariumScreen_Header");
 			backButtonSignal.Listen(OnBackButton);
 			// Lessons are checked before the tab is chosen, so a lesson started here forces the
 			// tropical tab.
 			lessonService.CheckLessons ();
+			// Swipe stays off while a lesson is active, so the tutorial's tab choice cannot be
+			// swiped away.
 			if (lessonService.IsLessonActive ()) {
 				SelectEnvironment (EnvironmentCategoryEnum.TROPICAL);
 			} else {
+				TabNavigation.EnableSwipe ();
 				// The habitat of the active spot is used if there is one; otherwise the current
 				// spot's habitat is used.
 				SelectEnvironment (gameplayModel.ActiveSpotVO != null ? gameplayModel.ActiveSpotVO.Definition.EnvironmentCategory : spotService.GetCurrentSpot ().Definition.EnvironmentCategory);
