@@ -144,6 +144,7 @@ namespace Briletec
 
         private void FadeInSprite()
         {
+            sprite.material.DOKill();
             sprite.enabled = true;
             // Starts from alpha 0 on every call, so showing the layer again restarts the fade.
             Color c = sprite.material.color;
@@ -155,12 +156,13 @@ namespace Briletec
 
         private void FadeOutSprite()
         {
+            sprite.material.DOKill();
             Color c = sprite.material.color;
             c.a = 1.0f;
             sprite.material.color = c;
             c.a = 0.0f;
-            // The renderer is turned off only after the fade ends, so a quick show after a hide
-            // can be undone by this callback.
+            // The renderer is turned off only after the fade ends; showing the layer again kills
+            // this tween before its callback runs.
             sprite.material.DOColor(c, GridConstants.TURNLENGTH).OnComplete(delegate()
             {
                 sprite.enabled = false;
