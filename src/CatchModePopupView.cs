@@ -92,6 +92,7 @@ namespace Briletec
         private readonly ShowVignetteSignal.VignetteProperties vignetteProperties = new ShowVignetteSignal.VignetteProperties();
 
         private ReelHitResult lastHitState = ReelHitResult.Miss;
+        private bool isFightStarting;
 
         private void Awake()
         {
@@ -236,6 +237,7 @@ namespace Briletec
         {
             soundService.PlayMusic(SoundId.MU_Gameplay_CatchMode);
 
+            isFightStarting = true;
             gameplayModel.CatchFight = catchFight;
             gameplayModel.CatchCounter++;
             // Ending slow motion here also resets a slow motion left over from the previous
@@ -253,6 +255,7 @@ namespace Briletec
             DOVirtual.DelayedCall(0.4f, () =>
             {
                 catchFight.StartFight();
+                isFightStarting = false;
                 catchModeView.Fish.Move = true;
                 ShowFishInfoText();
                 catchFightStartedSignal.Fire();
@@ -327,7 +330,7 @@ namespace Briletec
         {
             // While a fight is running, a click anywhere on the popup does nothing here. Before
             // the fight starts, any click starts it.
-            if (!catchFight.IsRunning)
+            if (!catchFight.IsRunning && !isFightStarting)
             {
                 StartFight();
             }

@@ -75,8 +75,8 @@ namespace Game.Tests
             Assert.True(SpotPlay.IsOpen("CatchSuccessfulPopup"));
         }
     
-        // J22: a lost fight offers a retry for 49 HC from level 9; the fight restarts with the
-        // fish at 75% stamina; after the second fight only "continue" is left, which loses the fish.
+        // J22: a lost fight offers a retry for 49 HC from level 9, also when the fight was
+        // started with a double tap; the fight restarts with the fish at 75% stamina; after the second fight only "continue" is left, which loses the fish.
         [Fact]
         public void ALostFishCanBeFoughtOnceMoreForHardCurrencyThenIsLost()
         {
@@ -86,8 +86,11 @@ namespace Game.Tests
             GameRunner.Resolve<CurrencyService>().AddCurrency(CurrencyType.HC, 50);
             SpotPlay.EnterSpot();
             SpotPlay.Cast();
-            var fight = SpotPlay.OpenFish().GetComponent<CatchFight>();
+            var popup = SpotPlay.OpenFish();
+            var fight = popup.GetComponent<CatchFight>();
 
+            // A second tap before the fight starts counts no second catch, so the retry stays.
+            Ui.Click(popup, 0);
             SpotPlay.Fight(false);
             var failed = Ui.Open<CatchFailedPopupView>();
             Assert.True(SpotPlay.IsOpen("CatchFailedPopup") && failed.RetryCostLabelButton.gameObject.activeSelf);
