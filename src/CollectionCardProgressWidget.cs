@@ -80,7 +80,7 @@ namespace Briletec
 
 		    // Colour uses the collected count before preview cards are subtracted, so the upgrade
 		    // look shows from the start.
-		    SetProgressbarColor(collectionCardVO, addForPreview);
+		    SetProgressbarColor(collectionCardVO, 0);
 
 		    if (addForPreview > 0)
 		    {
