@@ -68,7 +68,7 @@ namespace Briletec
         public int CardCostForLastLevel
         {
             // At level 1, no earlier card cost counts.
-            get { return Level.CurrentLevel == 1 ? 0 : CardUpgradeDefinition.CardCost.IdList[Level.CurrentLevel - 1]; }
+            get { return Level.CurrentLevel == 1 ? 0 : CardUpgradeDefinition.CardCost.IdList[Level.CurrentLevel]; }
         }
 
         public int ScCostForNextLevel
