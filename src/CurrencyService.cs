@@ -91,7 +91,8 @@ namespace Briletec
         }
 
         /// <summary>
-        /// Not clamped to MaxAmount, and refill timestamps are left unchanged.
+        /// Not clamped to MaxAmount. Refill timestamps change only when a full regenerating
+        /// currency drops below its cap.
         /// </summary>
         public void SetCurrency(CurrencyType currencyType, int amount)
         {
@@ -202,7 +203,14 @@ namespace Briletec
 
         private void InternalSetCurrency(CurrencyType currencyType, int amount)
         {
-            currencyDict[currencyType].Amount = amount;
+            CurrencyVO currency = currencyDict[currencyType];
+            if (currency.IsRegeneratingCurrency() && currency.IsFull() && amount < currency.MaxAmount)
+            {
+                // Leaving full starts the refill clock now.
+                currency.TimestampLastRefill = DateTime.Now;
+                currency.TimeStampWhenEnergyIsFull = DateTime.Now.AddSeconds(currency.RefillRateInSeconds * (currency.MaxAmount - amount));
+            }
+            currency.Amount = amount;
         }
 
         private void InternalRemoveCurrency(CurrencyType currencyType, int amount)
