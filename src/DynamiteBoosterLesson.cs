@@ -57,8 +57,8 @@ namespace Briletec
             // puts the regular LevelGenerator back, so the two calls must stay paired.
             diContainer.Rebind<ILevelGenerator>().To<DynamiteLessonLevelGenerator>().AsSingle();
 
-            // Any opened cell advances the lesson, whatever step it is in, so a cell opened after
-            // the booster step also moves it on.
+            // Opened cells advance the lesson in every step except the booster step, which only a
+            // dynamite use moves on.
             cellOpenedSignal.Listen(SonarOnCellOpened);
             useBoosterSignal.Listen(OnUseBooster);
 
@@ -101,6 +101,11 @@ namespace Briletec
         //-----------------------------------------------------------------------------------------------
         private void SonarOnCellOpened(CellOpenedSignal.Parameter parameter)
         {
+            if (CurrentLessonStep == LessonStep.DYNAMITE_ACTIVATE_BOOSTER)
+            {
+                return;
+            }
+
             NextLessonStep();
         }
 
