@@ -55,6 +55,7 @@ namespace Briletec
             specialEvent.ValuesUpdated += this.OnValuesUpdated;
 
             RankText.text = string.Empty;
+            eventRank = 0;
 
             // The main button stays hidden until the leaderboard load reports this event's board,
             // so the rank passed to the reward popup has been set.
@@ -74,10 +75,10 @@ namespace Briletec
         {
             playFabLeaderboardService.LeaderbardLoaded -= this.OnLeaderbardLoaded;
             // OwnRank is zero-based, so adding 1 gives the displayed rank: OwnRank 0 becomes rank
-            // 1. It is assigned even when the load fails.
-            eventRank = playFabLeaderboardVO.OwnRank + 1;
-            if (success && playFabLeaderboardVO.LeaderboardId == this.specialEvent.LeaderboardId)
+            // 1. It is assigned only when this event's board loads.
+            if (success && playFabLeaderboardVO != null && playFabLeaderboardVO.LeaderboardId == this.specialEvent.LeaderboardId)
             {
+                eventRank = playFabLeaderboardVO.OwnRank + 1;
                 RankText.text = L10N.FormatNumber(eventRank);
                 MainButton.gameObject.SetActive(true);
             }
@@ -155,7 +156,10 @@ namespace Briletec
             switch (specialEvent.State)
             {
                 case SpecialEventState.RewardPending:
-                    this.openPopupSignal.Fire(new OpenPopupSignal.Parameter(PopupNameEnum.EventBossfishHuntRewardPopup, new EventBossfishHuntRewardPopupProperties(specialEvent, eventRank)));
+                    if (eventRank > 0)
+                    {
+                        this.openPopupSignal.Fire(new OpenPopupSignal.Parameter(PopupNameEnum.EventBossfishHuntRewardPopup, new EventBossfishHuntRewardPopupProperties(specialEvent, eventRank)));
+                    }
                     break;
                 default:
                     break;

@@ -139,8 +139,21 @@ namespace Game.Tests
             Assert.Equal(13, ranking.Length);
             Assert.Equal("Fisher12", ranking[0].NameText.text);
 
+            Click(popup.CloseButton, 2);
             EndNow(hunt);
             Assert.Equal(SpecialEventState.RewardPending, hunt.State);
+            // While the board cannot load the rank is unknown, so closing gives no reward yet.
+            var account = PlayFabServer.Session;
+            PlayFabServer.State.Accounts.Remove(account);
+            Click(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer).Single(), 2);
+            Assert.Equal("", Open<EventBossfishHuntPopupView>().RankText.text);
+            Click(Open<EventBossfishHuntPopupView>().CloseButton, 2);
+            Assert.Null(Open<EventBossfishHuntRewardPopupView>());
+            Assert.Equal(SpecialEventState.RewardPending, hunt.State);
+            PlayFabServer.State.Accounts.Add(account);
+            Click(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer).Single(), 2);
+            popup = Open<EventBossfishHuntPopupView>();
+            Assert.Equal("13", popup.RankText.text);
             Click(popup.MainButton, 2);
             Click(Open<EventBossfishHuntRewardPopupView>().OkButton, 2);
 
