@@ -103,8 +103,12 @@ namespace Briletec
 				RarityEnum rarity = (RarityEnum) RandomHelper.WeightedRandom(rand, rarityList);
 
 				List<EquipmentVO> possibleEquipments = equipmentVOList.FindAll(f => f.Definition.Rarity == rarity);
-				// If no droppable equipment matches the rolled rarity, the list is empty and
-				// indexing it throws.
+				// If no droppable equipment matches the rolled rarity, this roll adds no
+				// equipment.
+				if (possibleEquipments.Count == 0)
+				{
+					continue;
+				}
 				EquipmentVO resultEquipmentVO = possibleEquipments[rand.Next(0, possibleEquipments.Count)];
 				
 				shipRewardVO.AddItem(resultEquipmentVO);
