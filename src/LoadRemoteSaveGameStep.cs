@@ -39,9 +39,13 @@ namespace Briletec
                     if (v != null)
                     {
                         // Each user-data key must match a field name on BriletecSaveGame. An
-                        // unknown key makes GetField return null, and reading FieldType then
-                        // throws.
-                        Type t = remoteSavegame.GetType().GetField(k).FieldType;
+                        // unknown key makes GetField return null, and that record is skipped.
+                        var field = remoteSavegame.GetType().GetField(k);
+                        if (field == null)
+                        {
+                            continue;
+                        }
+                        Type t = field.FieldType;
 
                         PersistentObject o = null;
                         try

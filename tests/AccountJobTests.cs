@@ -36,7 +36,7 @@ namespace Game.Tests
         }
 
         // J02 rule: the local save is kept unless the remote one is newer or belongs to another
-        // PlayFab account or title.
+        // PlayFab account or title; a remote key the save game doesn't know is skipped.
         [Theory]
         [InlineData(-1, true, true, 500)]
         [InlineData(0, true, true, 7)]
@@ -47,7 +47,8 @@ namespace Game.Tests
             GameRunner.StartWithSave(titleName: true);
             PlayFabClientAPI.UpdateUserData(new UpdateUserDataRequest
             {
-                Data = new Dictionary<string, string> { { "CurrencyServicePO", "{\"Currency\":{\"100\":{\"Amount\":500}}}" } }
+                // A key that no save game field holds (an obsolete one) is skipped.
+                Data = new Dictionary<string, string> { { "CurrencyServicePO", "{\"Currency\":{\"100\":{\"Amount\":500}}}" }, { "ObsoleteServicePO", "{}" } }
             }, null, null);
             var save = GameRunner.SaveFile();
             save["CurrencyServicePO"] = JObject.Parse("{\"Currency\":{\"100\":{\"Amount\":7}}}");
