@@ -173,14 +173,14 @@ namespace Briletec
                 MaxResultsCount = 3,
                 ProfileConstraints = profileConstraints
             };
-            PlayFabClientAPI.GetLeaderboard(request, OnGetLeaderboardSuccess, OnGetLeaderboardError);
+            PlayFabClientAPI.GetLeaderboard(request, OnGetLeaderboardSuccess, OnGetLeaderboardError, leaderboardToLoad);
         }
 
         private void OnGetLeaderboardSuccess(GetLeaderboardResult leaderboardResult)
         {
             // A response that arrives after the load has already succeeded or failed finds
-            // leaderboardToLoad null and is ignored.
-            if (leaderboardToLoad != null)
+            // leaderboardToLoad null and is ignored, as is one that belongs to an earlier load.
+            if (leaderboardToLoad != null && leaderboardResult.CustomData == leaderboardToLoad)
             {
                 leaderboardToLoad.Top3Entries = leaderboardResult.Leaderboard;
                 CheckComplete();
@@ -202,12 +202,12 @@ namespace Briletec
                 ProfileConstraints = profileConstraints
             };
             PlayFabClientAPI.GetLeaderboardAroundPlayer(request, OnGetLeaderboardAroundPlayerSuccess,
-                OnGetLeaderboardAroundPlayerError);
+                OnGetLeaderboardAroundPlayerError, leaderboardToLoad);
         }
 
         private void OnGetLeaderboardAroundPlayerSuccess(GetLeaderboardAroundPlayerResult leaderboardResult)
         {
-            if (leaderboardToLoad != null)
+            if (leaderboardToLoad != null && leaderboardResult.CustomData == leaderboardToLoad)
             {
                 leaderboardToLoad.MainEntries = new List<PlayerLeaderboardEntry>();
                 foreach (var playerLeaderboardEntry in leaderboardResult.Leaderboard)
@@ -270,7 +270,11 @@ namespace Briletec
                     isRefreshAfterScoreUpdate = true;
                     SubmitScore(
                         leaderboardToLoad.LeaderboardId, currentLocalScore,
-                        result => { LoadLeaderboard(leaderboardToLoad.LeaderboardId, currentLocalScore); },
+                        result =>
+                        {
+                            LoadLeaderboard(leaderboardToLoad.LeaderboardId, currentLocalScore);
+                            isRefreshAfterScoreUpdate = true;
+                        },
                         result => { LoadLeaderboardFailed(); }
                     );
                     return;

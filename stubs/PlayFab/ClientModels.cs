@@ -205,6 +205,7 @@ namespace PlayFab.ClientModels
 
     public class GetLeaderboardResult
     {
+        public object CustomData;
         public List<PlayerLeaderboardEntry> Leaderboard;
     }
 
@@ -217,6 +218,7 @@ namespace PlayFab.ClientModels
 
     public class GetLeaderboardAroundPlayerResult
     {
+        public object CustomData;
         public List<PlayerLeaderboardEntry> Leaderboard;
     }
 

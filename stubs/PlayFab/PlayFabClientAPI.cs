@@ -123,7 +123,7 @@ namespace PlayFab
             resultCallback?.Invoke(new UpdatePlayerStatisticsResult());
         }
 
-        public static void GetLeaderboard(GetLeaderboardRequest request, Action<GetLeaderboardResult> resultCallback, Action<PlayFabError> errorCallback)
+        public static void GetLeaderboard(GetLeaderboardRequest request, Action<GetLeaderboardResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
         {
             if (Me(errorCallback) == null)
             {
@@ -132,12 +132,13 @@ namespace PlayFab
             var ranked = Ranked(request.StatisticName);
             resultCallback?.Invoke(new GetLeaderboardResult
             {
+                CustomData = customData,
                 Leaderboard = Entries(ranked, request.StatisticName, request.StartPosition, request.MaxResultsCount ?? 10, request.ProfileConstraints)
             });
         }
 
         // A window of MaxResultsCount entries with the player near its middle (at the end when the player has no value yet).
-        public static void GetLeaderboardAroundPlayer(GetLeaderboardAroundPlayerRequest request, Action<GetLeaderboardAroundPlayerResult> resultCallback, Action<PlayFabError> errorCallback)
+        public static void GetLeaderboardAroundPlayer(GetLeaderboardAroundPlayerRequest request, Action<GetLeaderboardAroundPlayerResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
         {
             var me = Me(errorCallback);
             if (me == null)
@@ -150,6 +151,7 @@ namespace PlayFab
             int start = Math.Max(0, Math.Min(index - count / 2, ranked.Count - count));
             resultCallback?.Invoke(new GetLeaderboardAroundPlayerResult
             {
+                CustomData = customData,
                 Leaderboard = Entries(ranked, request.StatisticName, start, count, request.ProfileConstraints)
             });
         }
