@@ -202,6 +202,9 @@ namespace Briletec {
 				var questPOList = pair.Value;
 
 				QuestListVO questLisVO = GetQuestListForSpot(spotId);
+				if (questLisVO == null) {
+					continue;
+				}
 
 				foreach(var questPO in questPOList) {
 					// Saved quests whose id no longer exists in the definitions are dropped
