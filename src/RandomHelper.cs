@@ -148,14 +148,14 @@ namespace Briletec {
             var provider = new System.Security.Cryptography.RNGCryptoServiceProvider();
             int n = list.Count;
             while ( n > 1 ) {
-                byte[] box = new byte[1];
-                // Only bytes below n * (255 / n) are kept, so byte % n is uniform. Example: with n
-                // = 10, bytes 0 to 249 are kept.
+                byte[] box = new byte[4];
+                // Only values below n * (uint.MaxValue / n) are kept, so value % n is uniform. Example:
+                // with n = 10, values 0 to 4294967289 are kept.
                 do provider.GetBytes(box);
-                while ( !(box[0] < n * (Byte.MaxValue / n)) );
+                while ( !(BitConverter.ToUInt32(box, 0) < (uint)n * (uint.MaxValue / (uint)n)) );
                 // k is taken before n is decremented, so it ranges over the whole unshuffled part,
                 // including the slot it swaps into.
-                int k = (box[0] % n);
+                int k = (int)(BitConverter.ToUInt32(box, 0) % (uint)n);
                 n--;
                 T value = list[k];
                 list[k] = list[n];
