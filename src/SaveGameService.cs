@@ -172,9 +172,11 @@ namespace Briletec {
         {
             string savePath = GetSavePath(name);
 
-            // FileMode.Create truncates an existing file before writing, so a failed serialize
-            // leaves a partial or empty save.
-            using (FileStream fs = File.Open(savePath, FileMode.Create))
+            string tempPath = savePath + ".tmp";
+
+            // Data is written to a temporary file first and swapped in only after a successful
+            // serialize, so a failed write leaves the existing save intact.
+            using (FileStream fs = File.Open(tempPath, FileMode.Create))
             {
                 try
                 {
@@ -188,6 +190,11 @@ namespace Briletec {
                     return false;
                 }
             }
+
+            if (File.Exists(savePath))
+                File.Replace(tempPath, savePath, null);
+            else
+                File.Move(tempPath, savePath);
 
             return true;
         }
