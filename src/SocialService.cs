@@ -99,10 +99,11 @@ namespace Briletec
 		}
 
 		/// <summary>
-		/// This path does not clear NextPauseIsExit, unlike the other outgoing links.
+		/// Like the other outgoing links, this path clears NextPauseIsExit.
 		/// </summary>
 		public void ContactMailSupport(string customId)
 		{
+			applicationService.NextPauseIsExit = false;
 			var subject = "Briletec support: " + UnityEngine.Application.version + " - " + customId + " - " + UnityEngine.SystemInfo.operatingSystem + " - " + UnityEngine.SystemInfo.deviceModel;
 			// The subject is not URL-encoded, so spaces and symbols from the device name go in
 			// raw.
