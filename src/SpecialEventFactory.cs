@@ -63,10 +63,12 @@ namespace Briletec
 
         public SpecialEvent CreateFromEventProgress(EventProgressPO eventProgressPO)
         {
-            // Create returns null for an unknown id, and FillFromPO is then called on it without a
-            // check.
+            // Create returns null for an unknown id, and null is then returned without filling.
             var specialEvent = Create((SpecialEventType)eventProgressPO.Id);
-            specialEvent.FillFromPO(eventProgressPO);
+            if (specialEvent != null)
+            {
+                specialEvent.FillFromPO(eventProgressPO);
+            }
 
             return specialEvent;
         }

@@ -341,8 +341,11 @@ namespace Briletec
             {
                 var specialEvent = specialEventFactory.CreateFromEventProgress(eventProgressPO);
                 // Client events are restored and started at once, without checking their
-                // requirements.
-                StartEvent(specialEvent);
+                // requirements; an unknown id is skipped.
+                if (specialEvent != null)
+                {
+                    StartEvent(specialEvent);
+                }
             }
         }
     }
