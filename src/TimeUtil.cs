@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace Briletec {
@@ -6,11 +7,11 @@ namespace Briletec {
         public static string GetServerTimeString( DateTime dateTime ) {
             // T and Z are written literally. The DateTime is not converted to UTC before
             // formatting.
-            return dateTime.ToString("yyyy-MM-ddTHH:mm:ssZ");
+            return dateTime.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture);
         }
 
         public static DateTime GetServerDateTime( string serverTimeString ) {
-            return DateTime.Parse(serverTimeString);
+            return DateTime.Parse(serverTimeString, CultureInfo.InvariantCulture);
         }
     }
 }
