@@ -655,10 +655,9 @@ namespace Briletec
             var anPos = SpeechBubbleBig.anchoredPosition;
             // The bubble starts 50 units above its rest height and slides down to it; for pos 1135
             // it starts at 1185, both then scaled by canvasFactor.
-            anPos.y = pos + 50;
-            // The whole anchored position is scaled, so x is multiplied by canvasFactor as well as
-            // y each time the bubble is shown.
-            SpeechBubbleBig.anchoredPosition = anPos * canvasFactor;
+            anPos.y = (pos + 50) * canvasFactor;
+            // Only y is scaled by canvasFactor; x keeps the bubble's current position.
+            SpeechBubbleBig.anchoredPosition = anPos;
             SpeechBubbleBigText.text = text;
             // A big bubble always makes the overlay tap-to-close, whatever the step set before.
             tapForNextStep = true;
@@ -670,8 +669,8 @@ namespace Briletec
             {
                 TapToContinueText.gameObject.SetActive(true);
             });
-            anPos.y = pos;
-            SpeechBubbleBig.DOAnchorPos(anPos * canvasFactor, 0.5f)
+            anPos.y = pos * canvasFactor;
+            SpeechBubbleBig.DOAnchorPos(anPos, 0.5f)
                 .SetEase(SpeechBubbleAniEase)
                 .SetDelay(CharAniDelay);
         }
@@ -679,14 +678,14 @@ namespace Briletec
         private void ShowSpeechBubbleSmall(int pos = 1040)
         {
             var anPos = SpeechBubbleSmall.anchoredPosition;
-            anPos.y = pos + 50;
-            SpeechBubbleSmall.anchoredPosition = anPos * canvasFactor;
+            anPos.y = (pos + 50) * canvasFactor;
+            SpeechBubbleSmall.anchoredPosition = anPos;
             // The small bubble always shows the current step's text; unlike the big bubble it does
             // not set tapForNextStep.
             SpeechBubbleSmallText.text = GetCurrentLessonText();
             SpeechBubbleSmall.gameObject.SetActive(true);
-            anPos.y = pos;
-            SpeechBubbleSmall.DOAnchorPos(anPos * canvasFactor, 0.5f)
+            anPos.y = pos * canvasFactor;
+            SpeechBubbleSmall.DOAnchorPos(anPos, 0.5f)
                 .SetEase(SpeechBubbleAniEase)
                 .SetDelay(CharAniDelay);
         }
