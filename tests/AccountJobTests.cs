@@ -16,7 +16,7 @@ namespace Game.Tests
     {
         private static CurrencyService Currencies => GameRunner.Resolve<CurrencyService>();
 
-        // J02: a currency change reaches the local file on pause; the next start loads it and
+        // A currency change reaches the local file on pause; the next start loads it and
         // pushes the whole save to the player's PlayFab user data.
         [Fact]
         public void AChangeIsSavedLocallyAndToPlayFabAndTheNextStartLoadsIt()
@@ -35,7 +35,7 @@ namespace Game.Tests
             Assert.Equal(123, (int)remote["Currency"]["100"]["Amount"]);
         }
 
-        // J02 rule: the local save is kept unless the remote one is newer or belongs to another
+        // The local save is kept unless the remote one is newer or belongs to another
         // PlayFab account or title; a remote key the save game doesn't know is skipped.
         [Theory]
         [InlineData(-1, true, true, 500)]
@@ -62,7 +62,7 @@ namespace Game.Tests
             Assert.Equal(expectedSc, Currencies.GetCurrency(CurrencyType.SC).Amount);
         }
 
-        // J03: the connect button in the settings signs in to Google Play, links the Google
+        // The connect button in the settings signs in to Google Play, links the Google
         // account to the player's PlayFab account and stores auto-connect; pressing again
         // disconnects.
         [Fact]
@@ -86,7 +86,7 @@ namespace Game.Tests
             Assert.Equal(0, PlayerPrefs.GetInt("PP_GOOGLE_AUTOCONNECT"));
         }
 
-        // J03 rule: a Google account that another player's PlayFab account holds is not linked;
+        // A Google account that another player's PlayFab account holds is not linked;
         // the player is asked: yes restarts into that account, no signs out of Google.
         [Theory]
         [InlineData(true)]
@@ -121,7 +121,7 @@ namespace Game.Tests
             }
         }
 
-        // J04: the ranking tab asks a player with no name to choose one; a name of 3 to 25
+        // The ranking tab asks a player with no name to choose one; a name of 3 to 25
         // characters goes to PlayFab and into the local save, a shorter one gets an alert.
         [Fact]
         public void ANewNameIsSetOnPlayFabAndInTheLocalSave()
@@ -147,7 +147,7 @@ namespace Game.Tests
             Assert.Null(Open<ChangeNamePopupView>());
         }
 
-        // J04 rule: a name another player holds is refused with an alert; the name stays unset.
+        // A name another player holds is refused with an alert; the name stays unset.
         [Fact]
         public void ANameAnotherPlayerHoldsIsRefusedWithAnAlert()
         {
@@ -168,7 +168,7 @@ namespace Game.Tests
             Assert.NotEqual("Skipper", input.text);
         }
 
-        // J05: an app below the title data's MinVersion shows only the update overlay, whose
+        // An app below the title data's MinVersion shows only the update overlay, whose
         // buttons open the store page and the support mail.
         [Fact]
         public void AnOutdatedAppShowsTheUpdateOverlayInsteadOfTheMap()
@@ -187,7 +187,7 @@ namespace Game.Tests
             Assert.Contains("OpenURL: mailto:contact@studio.example", GameRunner.Log);
         }
 
-        // J05 rule: a version code listed in InvalidVersions must update too, at or above
+        // A version code listed in InvalidVersions must update too, at or above
         // MinVersion.
         [Theory]
         [InlineData("{\"MinVersion\":1000000,\"InvalidVersions\":[1000000]}", true)]
@@ -202,7 +202,7 @@ namespace Game.Tests
             Assert.Equal(!updateRequired, GameRunner.IsMapOpen());
         }
 
-        // J06: the back key on the map asks before quitting, unless a popup is open; yes quits.
+        // The back key on the map asks before quitting, unless a popup is open; yes quits.
         [Fact]
         public void TheBackKeyOnTheMapAsksThenQuits()
         {
@@ -221,7 +221,7 @@ namespace Game.Tests
             Assert.True(Engine.QuitRequested);
         }
 
-        // J07: a language chosen in the settings is stored, and after the restart the texts
+        // A language chosen in the settings is stored, and after the restart the texts
         // come in that language.
         [Fact]
         public void AChosenLanguageIsStoredAndUsedAfterTheRestart()

@@ -8,7 +8,7 @@ namespace Game.Tests
 {
     public class CatchTests
     {
-        // J20: hitting the reel's small area wins the fight; the catch is counted for the fish and
+        // Hitting the reel's small area wins the fight; the catch is counted for the fish and
         // the spot, its SC gained and its XP kept for the summary, and the spot's boss fish (made
         // easy as the first lesson's fish) unlocks the next spot, shown after the run's summary; the
         // grid comes back without the fish.
@@ -41,7 +41,7 @@ namespace Game.Tests
             Assert.DoesNotContain(Object.FindObjectsOfType<ItemComponentFish>(), f => f.LevelItem == fish);
         }
     
-        // J21: SlowMo slows the fight's time, a second use in the fight is refused; SuperPull with
+        // SlowMo slows the fight's time, a second use in the fight is refused; SuperPull with
         // none left pauses the fight for the booster shop, and the bought one pulls at once.
         [Fact]
         public void FightBoostersSlowTheFightAndPullTheFishIn()
@@ -75,7 +75,7 @@ namespace Game.Tests
             Assert.True(SpotPlay.IsOpen("CatchSuccessfulPopup"));
         }
     
-        // J22: a lost fight offers a retry for 49 HC from level 9, also when the fight was
+        // A lost fight offers a retry for 49 HC from level 9, also when the fight was
         // started with a double tap; the fight restarts with the fish at 75% stamina; after the second fight only "continue" is left, which loses the fish.
         [Fact]
         public void ALostFishCanBeFoughtOnceMoreForHardCurrencyThenIsLost()

@@ -116,7 +116,7 @@ namespace Game.Tests
             Assert.NotNull(Open<BuyBoosterPopupView>());
         }
     
-        // J36: level 4 (300 XP) shows the bait choice, saved at once; once the chosen bait has run
+        // Level 4 (300 XP) shows the bait choice, saved at once; once the chosen bait has run
         // out the panel shows the default bait 3300 (unlimited), which the next run takes.
         [Fact]
         public void TheBaitChosenOnTheSpotPanelIsTheOneTheNextRunPays()

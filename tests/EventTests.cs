@@ -23,7 +23,7 @@ namespace Game.Tests
             GameRunner.RunFrames(2);
         }
 
-        // J49: at level 2 the post-tutorial event starts with its popup and panel tile; spot 106
+        // At level 2 the post-tutorial event starts with its popup and panel tile; spot 106
         // unlocked in time wins its box.
         [Fact]
         public void ThePostTutorialEventWinsItsBoxWhenSpot106IsUnlockedInTime()
@@ -83,7 +83,7 @@ namespace Game.Tests
             return JsonConvert.SerializeObject(new TitleDataSpecialEvents { Events = new List<TitleDataEventInfo> { info } });
         }
 
-        // J50: the prime-time event from title data opens its popup at start; "show me" opens the
+        // The prime-time event from title data opens its popup at start; "show me" opens the
         // shop with the bonus HC packs, and a paid one grants the doubled amount.
         [Fact]
         public void PrimeTimeShowsItsPopupAndTheShopsBonusHcPacks()
@@ -108,7 +108,7 @@ namespace Game.Tests
             GameRunner.Resolve<CatchFishResultSignal>().Fire(new CatchFishResultSignal.CatchFishResultVO(fish, success, false));
         }
 
-        // J51: the bossfish hunt from title data counts successful boss catches onto its
+        // The bossfish hunt from title data counts successful boss catches onto its
         // leaderboard, shows the ranking in its popup, and at time up gives the box of the rank.
         [Fact]
         public void TheBossfishHuntCountsBossCatchesRanksThePlayerAndRewardsByRank()

@@ -117,7 +117,7 @@ namespace Game.Tests
     {
         private static LessonService Lessons => GameRunner.Resolve<LessonService>();
 
-        // J56: a new game starts with the first spot lesson; the four tutorial lessons run one
+        // A new game starts with the first spot lesson; the four tutorial lessons run one
         // after the other, each with its own level generator, and end marked complete and saved.
         [Fact]
         public void TheTutorialLessonsRunFromTheFirstStartToTheirEndAndAreSaved()

@@ -33,7 +33,7 @@ namespace Game.Tests
             return island.GetComponentsInChildren<Transform>().Any(t => t.name.StartsWith(prefab));
         }
 
-        // J08: an island per spot, locked or done as its spot is, the current spot's box, and the
+        // An island per spot, locked or done as its spot is, the current spot's box, and the
         // seagull and the bottle with their timers running.
         [Fact]
         public void TheMapShowsEachSpotsStateTheBoxAndTheCollectables()
@@ -69,7 +69,7 @@ namespace Game.Tests
             Assert.Equal(100, Open<SpotDetailsPopupView>().SpotQuestNotificationBadgeWidget.SpotId);
         }
 
-        // J08 rule: a collected seagull comes back only when its timer has run out, and its
+        // A collected seagull comes back only when its timer has run out, and its
         // timer starts again.
         [Fact]
         public void ACollectedSeagullReturnsWhenItsTimerRunsOut()
@@ -88,7 +88,7 @@ namespace Game.Tests
             Assert.True(timers.GetTimer("CollectablesType_SEAGULL").GetTimeLeft().TotalSeconds > 170);
         }
 
-        // J09: each bottom-bar tab opens its screen and back returns to the map; the top bar
+        // Each bottom-bar tab opens its screen and back returns to the map; the top bar
         // shows the balances as they change and opens the profile on its tabs, and the settings.
         [Fact]
         public void TheBarsOpenEachScreenAndBackReturnsToTheMap()
@@ -126,7 +126,7 @@ namespace Game.Tests
             Assert.NotNull(Open<SettingsPopupView>());
         }
 
-        // J09 rule: below level 8 and with fewer than four open fishgrounds the timed quest and
+        // Below level 8 and with fewer than four open fishgrounds the timed quest and
         // shipyard tabs are hidden.
         [Fact]
         public void TheTimedQuestAndShipyardTabsWaitForLevelAndFishgrounds()
@@ -139,7 +139,7 @@ namespace Game.Tests
             Assert.True(bar.AquariumButton.gameObject.activeSelf);
         }
 
-        // J57: notifications pending from before are cancelled on start and on resume; from level 5 a
+        // Notifications pending from before are cancelled on start and on resume; from level 5 a
         // pause schedules the reminders that apply (energy 2 of 5 full in 3 * 1800 s, the idle ship
         // and free fishground, then the ship out for 4 h); the settings switch turns them off, stored.
         [Fact]
@@ -179,7 +179,7 @@ namespace Game.Tests
             Assert.Empty(NotificationManager.Scheduled);
         }
 
-        // J58: the settings' music and effects buttons mute their mixer groups; the choice is
+        // The settings' music and effects buttons mute their mixer groups; the choice is
         // stored and holds after a restart.
         [Fact]
         public void MutedMusicAndEffectsStayMutedAfterARestart()
@@ -201,7 +201,7 @@ namespace Game.Tests
             }
         }
 
-        // J59: the credits open from the settings and close.
+        // The credits open from the settings and close.
         [Fact]
         public void TheCreditsOpenFromTheSettingsAndClose()
         {
@@ -215,7 +215,7 @@ namespace Game.Tests
             Assert.NotNull(Open<SettingsPopupView>());
         }
 
-        // J60: finished timers fire TimerFinishedSignal and their owners react: the fishing
+        // Finished timers fire TimerFinishedSignal and their owners react: the fishing
         // fishground has its reward ready, the shop offer makes way for another, the daily quests
         // are renewed; UpdateEverySecondSignal ticks.
         [Fact]
@@ -245,7 +245,7 @@ namespace Game.Tests
             Assert.True(timers.GetTimer(dailyQuests.TimerId).GetTimeLeft().TotalSeconds > 0);
         }
 
-        // J61: what these jobs track reaches Unity Analytics, GameAnalytics, Crashlytics and the
+        // What these jobs track reaches Unity Analytics, GameAnalytics, Crashlytics and the
         // player's events on PlayFab.
         [Fact]
         public void TrackedEventsReachTheAnalyticsStandInsAndPlayFab()

@@ -11,7 +11,7 @@ namespace Game.Tests
 {
     public class ShopTests
     {
-        // J40: the shop tab opens the shop screen with its lists; a currency widget's button
+        // The shop tab opens the shop screen with its lists; a currency widget's button
         // opens the shop popup.
         [Fact]
         public void TheShopTabOpensTheShopPopupWithTheShopsLists()
@@ -101,7 +101,7 @@ namespace Game.Tests
             Assert.Null(Open<PaymentSuccessPopupView>());
         }
     
-        // J43: the store answers unpaid unless the test sets it to pay.
+        // The store answers unpaid unless the test sets it to pay.
         [Fact]
         public void AnHcPackForRealMoneyIsGrantedOnlyWhenTheStorePays()
         {
@@ -134,7 +134,7 @@ namespace Game.Tests
             Assert.Contains("\"IsPayUser\":true", File.ReadAllText(Directory.GetFiles(GameRunner.DataPath, "*.sav*", SearchOption.AllDirectories).Single()));
         }
     
-        // J44: level 6 shows the offer panel; a new account gets the starter pack for 48 hours.
+        // Level 6 shows the offer panel; a new account gets the starter pack for 48 hours.
         [Fact]
         public void TheStarterPackIsOfferedOnTheOfferPanelInTheAccountsFirstHours()
         {
@@ -178,7 +178,7 @@ namespace Game.Tests
             }
         }
     
-        // J45: the shop's free HC video plays its ad and pays out when the ad finishes.
+        // The shop's free HC video plays its ad and pays out when the ad finishes.
         [Fact]
         public void ARewardedAdForHcPaysOutWhenItFinishes()
         {
@@ -193,7 +193,7 @@ namespace Game.Tests
             Assert.NotNull(Open<PaymentSuccessPopupView>());
         }
 
-        // J46: the small box after its ad, the big one for free, each then waits on its cooldown
+        // The small box after its ad, the big one for free, each then waits on its cooldown
         // and is offered again when the cooldown ends.
         [Fact]
         public void FreeBoxesOpenAndWaitForTheirCooldowns()
@@ -226,7 +226,7 @@ namespace Game.Tests
             Assert.True(Items<ShopListItemView>(Open<ShopPopupView>().FreeList)[1].BuyButton.interactable);
         }
     
-        // J47: without energy the start of a run opens the refill popup; 90 HC fill the energy
+        // Without energy the start of a run opens the refill popup; 90 HC fill the energy
         // and the run starts.
         [Fact]
         public void OutOfEnergyTheRefillProductFillsItForHcAndTheRunStarts()
@@ -268,7 +268,7 @@ namespace Game.Tests
             Assert.Equal(BalancingValues.MAX_ENERGY, energy.Amount);
         }
     
-        // J48: an unaffordable price opens the out-of-currency popup, whose button opens the shop
+        // An unaffordable price opens the out-of-currency popup, whose button opens the shop
         // over it.
         [Fact]
         public void OutOfHcLeadsToTheShop()
@@ -284,7 +284,7 @@ namespace Game.Tests
             Assert.Contains("OpenShop {Target=OUT_OF_HC}", GameRunner.Log);
         }
     
-        // J63: each sale of a fish card takes one card and pays its price, up to the item's limit.
+        // Each sale of a fish card takes one card and pays its price, up to the item's limit.
         [Fact]
         public void FishCardsSoldOnTheMarketUpToTheLimit()
         {

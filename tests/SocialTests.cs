@@ -12,7 +12,7 @@ namespace Game.Tests
 {
     public class SocialTests
     {
-        // J52: XP goes to the PlayFab statistic and the Google Play board; the ranking tab shows
+        // XP goes to the PlayFab statistic and the Google Play board; the ranking tab shows
         // the top three and the players around the player.
         [Fact]
         public void ScoresAreSubmittedAndTheRankingTabShowsTheTopAndThePlayersAround()
@@ -56,7 +56,7 @@ namespace Game.Tests
             Assert.Equal("250", Items<RankingListItemView>(Open<PlayerProfilePopupView>().LeaderBoardListWidget.RankingList).Single().ScoreText.text);
         }
 
-        // J53: from level 2 the catch popup's share button hands the fish's picture to the share
+        // From level 2 the catch popup's share button hands the fish's picture to the share
         // plugin.
         [Fact]
         public void ACaughtFishIsSharedAsAPicture()
@@ -76,7 +76,7 @@ namespace Game.Tests
             Assert.Contains("ShareFish", GameRunner.Log);
         }
     
-        // J54: at level 10 the rating prompt shows once in the session; "later" closes it,
+        // At level 10 the rating prompt shows once in the session; "later" closes it,
         // "feedback" leads to the survey, "rate" opens the store and ends the prompts.
         [Fact]
         public void TheRatingPromptLeadsToLaterFeedbackOrTheStore()
@@ -131,7 +131,7 @@ namespace Game.Tests
             Assert.Equal(shows, Open<RatingPopupView>() != null);
         }
     
-        // J55: another player's profile comes from the server with that player's public fish
+        // Another player's profile comes from the server with that player's public fish
         // collection only; an unknown player answers with a failure.
         [Fact]
         public void AnotherPlayersProfileCarriesOnlyTheirPublicFishCollection()

@@ -11,7 +11,7 @@ namespace Game.Tests
 {
     public class SpotTests
     {
-        // J11: the gift box of the current spot opens its gacha box and is saved as collected;
+        // The gift box of the current spot opens its gacha box and is saved as collected;
         // the next spot's box stays locked.
         [Fact]
         public void TappingTheSpotsGiftBoxOpensItAndSavesItCollected()
@@ -31,7 +31,7 @@ namespace Game.Tests
             Assert.Equal(L10N.GetTextId("OverlayText_CatchBossfishToOpen"), SpotPlay.OverlayText);
         }
 
-        // J10: a locked island says so; an unlocked one (its gift opened) shows its quests, fish
+        // A locked island says so; an unlocked one (its gift opened) shows its quests, fish
         // and ranking tabs, and "go fishing" enters the spot.
         [Fact]
         public void TappingAnIslandOpensItsDetailsAndGoFishingEntersTheSpot()
@@ -61,7 +61,7 @@ namespace Game.Tests
             Assert.Same(SpotPlay.Spot(100), SpotPlay.Model.ActiveSpotVO);
         }
 
-        // J12: the seagull gives 1-2 SC; the video bottle plays an ad and grants one of its prizes.
+        // The seagull gives 1-2 SC; the video bottle plays an ad and grants one of its prizes.
         [Fact]
         public void TheSeagullGivesSoftCurrencyAndTheBottleAPrizeAfterAnAd()
         {
@@ -79,7 +79,7 @@ namespace Game.Tests
             Assert.Contains(prize, new[] { (1, 0, 0), (0, 25, 0), (0, 0, 3) });
         }
 
-        // J13: entering a spot shows its grid with its theme and the hidden catch mode; back
+        // Entering a spot shows its grid with its theme and the hidden catch mode; back
         // returns to the map centred on the spot.
         [Fact]
         public void EnteringASpotShowsItsGridAndBackReturnsToTheMap()
@@ -104,7 +104,7 @@ namespace Game.Tests
             Assert.Null(Ui.Open<GridView>());
         }
     
-        // J14: Start pays one energy and one of the chosen bait and counts the play; the cast bar
+        // Start pays one energy and one of the chosen bait and counts the play; the cast bar
         // gives a result from the player's table (level 9: the easy one); without energy the refill
         // popup opens instead.
         [Fact]
@@ -135,7 +135,7 @@ namespace Game.Tests
             Assert.Equal(L10N.GetTextId("CastResult_GOOD"), popup.ResultText.text);
         }
 
-        // J15: the cast generates the level (spot 100's boss fish is due on its first run), rolls
+        // The cast generates the level (spot 100's boss fish is due on its first run), rolls
         // the bonus bait, previews the level's fish and starts it on the grid.
         [Fact]
         public void TheCastGeneratesAPreviewedLevelWithTheDueBossFishAndStartsIt()
@@ -164,7 +164,7 @@ namespace Game.Tests
             Assert.Equal(BalancingValues.TURNS_PER_LEVEL, SpotPlay.Model.TurnsLeft.Value);
         }
 
-        // J16: each tapped tile spends a turn and reveals its item, which is collected: currencies,
+        // Each tapped tile spends a turn and reveals its item, which is collected: currencies,
         // an equipment card, extra turns; a revealed fish, tapped, starts its catch.
         [Fact]
         public void TappingTilesSpendsTurnsAndCollectsTheItemsFound()
@@ -198,7 +198,7 @@ namespace Game.Tests
             Assert.True(Object.FindObjectsOfType<CatchModeView>().Single().gameObject.activeInHierarchy);
         }
     
-        // J18: out of turns (level 8 and up) the level end popup offers 5 turns for 9 HC; without
+        // Out of turns (level 8 and up) the level end popup offers 5 turns for 9 HC; without
         // the HC the out-of-currency popup opens; giving up reveals the hidden items and goes to
         // the summary.
         [Fact]
@@ -286,7 +286,7 @@ namespace Game.Tests
             }
         }
     
-        // J19: after a perfect run the summary lists the fish; the double-reward video doubles the
+        // After a perfect run the summary lists the fish; the double-reward video doubles the
         // run's SC and bonus bait; XP is granted and the scores submitted; the spot starts again
         // and the rating is asked for (from level 10).
         [Fact]
@@ -324,7 +324,7 @@ namespace Game.Tests
             Assert.True(SpotPlay.IsOpen("GameplayStartSpotBottomPanel"));
         }
     
-        // J17: Sonar teases every hidden item; a booster is used once a match; with none left the
+        // Sonar teases every hidden item; a booster is used once a match; with none left the
         // booster shop opens, and a bought Dynamite opens every hidden fish's cell, costing no turn.
         [Fact]
         public void GridBoostersTeaseOrOpenTheHiddenFishOnceAMatch()
