@@ -92,7 +92,7 @@ namespace Briletec
 		
 		private void OnPhoneBackButtonPressed()
 		{
-			if (this.uiModel.ArePopupsOpen())
+			if (this.uiModel.AreNoPopupsOpen())
 			{
 				this.openPopupSignal.Fire(new OpenPopupSignal.Parameter(PopupNameEnum.AlertQuestionPopup, new AlertQuestionPopupProperties(L10N.GetTextId("Common_Attention"), L10N.GetTextId("QuitApplocationPopup_Copy"), this.applicationService.QuitApplication)));
 			}

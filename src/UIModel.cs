@@ -14,10 +14,9 @@ namespace Briletec
 
         private int activeFullscreenPopups;
 
-        public bool ArePopupsOpen()
+        public bool AreNoPopupsOpen()
         {
-            // This is true when the count is zero, that is when no popup is open, despite the
-            // name.
+            // This is true when the count is zero, that is when no popup is open.
             return ActivePopups == 0;
         }
 
