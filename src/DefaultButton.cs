@@ -1,45 +1,44 @@
+using DG.Tweening;
+
+using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
 using Zenject;
 
 namespace Briletec
 {
     /// <summary>
-    /// These buttons always hide themselves on Awake.
+    /// Base button that scales to 107% on press and back on release, with an optional press sound.
     /// </summary>
-    public class GameCenterAchievementButton : DefaultButton
+    public class DefaultButton : Button
     {
-        protected override void Awake()
-        {
-            base.Awake();
-            gameObject.SetActive(false);
-        }
-    }
+	    [Inject]
+	    private SoundService soundService;
+	    
+	    public string ButtonSoundId = SoundId.UI_Generic;
 
-    public class GameCenterLeaderboardButton : DefaultButton
-    {
-        private LeaderboardId leaderboardId;
-        public LeaderboardId LeaderboardId
-        {
-            get
-            {
-                return leaderboardId;
-            }
+	    public override void OnPointerDown(PointerEventData eventData)
+	    {
+		    base.OnPointerDown(eventData);
 
-            // Setting the id hides the button, so any assignment leaves it inactive.
-            set
-            {
-                leaderboardId = value;
-                gameObject.SetActive(false);
-            }
-        }
-    }
+		    // Non-interactable buttons neither scale nor play a sound on press.
+		    if (interactable)
+		    {
+			    transform.DOScale(Vector3.one * 1.07f, 0.2f);			    
 
-    public class GameCenterScoresButton : DefaultButton
-    {
-        protected override void Awake()
-        {
-            base.Awake();
-            gameObject.SetActive(false);
-        }
+			    if (!string.IsNullOrEmpty(ButtonSoundId))
+			    {
+				    soundService.PlaySfx(ButtonSoundId);						    
+			    }
+		    }
+	    }
+
+	    public override void OnPointerUp(PointerEventData eventData)
+	    {
+		    base.OnPointerUp(eventData);
+		    // Always scales back, even if disabled while held.
+		    transform.DOScale(Vector3.one, 0.2f);
+	    }
     }
 }
