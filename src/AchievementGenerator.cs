@@ -70,7 +70,7 @@ namespace Briletec {
 				TargetId = targetId, 
 				CounterTarget = counterTarget, 
 				PreConditionId = preConditionId, 
-				Reward = new ProductItem{ItemType = ItemTypeEnum.CURRENCY, ItemId = 101, Amount = reward},
+				Reward = new ProductItem{ItemType = ItemTypeEnum.CURRENCY, ItemId = (int) CurrencyType.HC, Amount = reward},
 				Status = AchievementStatusEnum.OPEN, 
 				Counter = 0									
 			}; 
