@@ -44,8 +44,7 @@ namespace Briletec
         {
             if (currencyVO.IsFull()) return;
 
-            DateTime now = DateTime.Now;
-            TimeSpan timeDiff = now.Subtract(currencyVO.TimestampLastRefill);
+            TimeSpan timeDiff = DateTime.Now.Subtract(currencyVO.TimestampLastRefill);
             // Counts whole intervals only. With a 300 s rate and 750 s elapsed, 2 units are
             // refilled.
             int refillAmount = (int)(timeDiff.TotalSeconds / currencyVO.RefillRateInSeconds);

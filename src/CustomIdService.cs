@@ -31,8 +31,7 @@ namespace Briletec
         {
             // Reads the title key first and falls back to the legacy key. With neither key set,
             // the result is null.
-            var id = PlayerPrefs.GetString(GetTitlePlayerPrefsKey(), PlayerPrefs.GetString(GetLegacyPlayerPrefsKey(), null));
-            return id;
+            return PlayerPrefs.GetString(GetTitlePlayerPrefsKey(), PlayerPrefs.GetString(GetLegacyPlayerPrefsKey(), null));
         }
 
         public void SaveCustomId(string id)

@@ -196,9 +196,8 @@ namespace Briletec
 				return;
 			}
 
-			float num = Random.Range(-0.3f, 0.3f);
 			Sequence s = DOTween.Sequence();
-			s.Append(base.transform.DOMoveX(num, 1.5f));
+			s.Append(base.transform.DOMoveX(Random.Range(-0.3f, 0.3f), 1.5f));
 			s.OnComplete(MoveRandom);
 		}
 	}

@@ -18,8 +18,7 @@ namespace Briletec
 
         private void Update()
         {
-            Vector3[] pos = new Vector3[] {StartPoint.position, EndPoint.position};
-            LineRenderer.SetPositions(pos);
+            LineRenderer.SetPositions(new Vector3[] {StartPoint.position, EndPoint.position});
 
             // Calc line ripple on water plane
             Ray ray = new Ray(EndPoint.position, StartPoint.position - EndPoint.position);

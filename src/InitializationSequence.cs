@@ -118,9 +118,7 @@ namespace Briletec
 
 			// The map, lessons and loaded signal are skipped when an update is required, so the
 			// player only sees the update overlay.
-			bool updateRequired = IsUpdateRequired();
-
-			if (updateRequired)
+			if (IsUpdateRequired())
 			{
 				openOverlaySignal.Fire(new OpenOverlaySignal.Parameter(OverlayNameEnum.UpdateClientOverlay));
 				trackingService.TrackOldVersion();

@@ -65,8 +65,7 @@ namespace Briletec
             // A small y offset keeps the effect just above the tile plane.
             fx.transform.position = new Vector3(pos.x, 0.01f, -pos.y);
 
-            ParticleSystem ps = fx.GetComponent<ParticleSystem>();
-            ps.Play();
+            fx.GetComponent<ParticleSystem>().Play();
         }
         #endregion
 

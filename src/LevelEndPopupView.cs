@@ -30,9 +30,9 @@ namespace Briletec
 
             this.GiveUpRunButton.onClick.AddListener(this.OnGiveUpRun);
 
-            // The cast to UnityEngine.Object makes the check use Unity's null test, so a missing
-            // or destroyed button counts as null; this decides which popup this is.
-            if ((UnityEngine.Object)this.BuyMoreMovesCostLabelButton != null)
+            // The check uses Unity's null test, so a missing or destroyed button counts as null;
+            // this decides which popup this is.
+            if (this.BuyMoreMovesCostLabelButton != null)
             {
                 this.viewName = PopupNameEnum.LevelEndPopup.ToString();
                 this.BuyMoreMovesCostLabelButton.onClick.AddListener(this.OnBuyMoreMoves);
@@ -51,7 +51,7 @@ namespace Briletec
             // "LevelEndReason_" entry.
             ReasonText.text = L10N.GetTextId("LevelEndReason_" + popupProperties.LevelEndReason);
 
-            if ((UnityEngine.Object)this.BuyMoreMovesCostLabelButton != null)
+            if (this.BuyMoreMovesCostLabelButton != null)
             {
                 this.openOverlaySignal.Fire(new OpenOverlaySignal.Parameter(OverlayNameEnum.CurrencyOverlay));
                 // Buying moves is offered only when the run ended because turns ran out.

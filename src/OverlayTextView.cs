@@ -42,8 +42,6 @@ namespace Briletec
 			rectTransform.anchoredPosition = new Vector3(0, 300);
 			TextField.text = parameter.Text;
 			TextField.color = parameter.Color;
-			var textFinalColor = parameter.Color;
-			textFinalColor.a = 0.2f;
 			sequence = DOTween.Sequence();
 
 			sequence.Insert(0, rectTransform.DOAnchorPosY(400, 1.2f).SetEase(Ease.OutCubic).OnComplete(() => Container.gameObject.SetActive(false)));

@@ -42,8 +42,7 @@ namespace Briletec
 			fx.transform.SetParent(Container.transform, false);
 			fx.transform.localScale = scale;
 			fx.transform.position = Camera.ScreenToWorldPoint(pos);
-			var particle = fx.GetComponent<ParticleSystem>();
-			particle.Play();
+			fx.GetComponent<ParticleSystem>().Play();
 		}
 
 		public bool IsEmpty()

@@ -50,9 +50,7 @@ namespace Briletec
 
 			// Corner 0 is bottom-left and corner 2 top-right, so width and height come out
 			// positive.
-			var result = new Rect(worldCorners[0].x, worldCorners[0].y, worldCorners[2].x - worldCorners[0].x, worldCorners[2].y - worldCorners[0].y);
-
-			return result;
+			return new Rect(worldCorners[0].x, worldCorners[0].y, worldCorners[2].x - worldCorners[0].x, worldCorners[2].y - worldCorners[0].y);
 		}
 
 		private void Update()

@@ -37,8 +37,7 @@ namespace Briletec
           uiElement.GetWorldCorners(worldCorners);
           // Corner 0 is bottom-left and corner 2 is top-right, so the width and height are the
           // differences between them.
-          var result = new Rect(worldCorners[0].x, worldCorners[0].y, worldCorners[2].x - worldCorners[0].x, worldCorners[2].y - worldCorners[0].y);
-          return result;
+          return new Rect(worldCorners[0].x, worldCorners[0].y, worldCorners[2].x - worldCorners[0].x, worldCorners[2].y - worldCorners[0].y);
       }
   }
 }

@@ -70,8 +70,7 @@ namespace Briletec
         private static string GetPlatformSpecificStreamingAssetsPath(string assetbundleName)
         {
             // Bundles are built per platform, e.g. ".../AssetBundles/Android/sound".
-            var path = Application.streamingAssetsPath + "/AssetBundles/" + Application.platform + "/" + assetbundleName;
-            return path;
+            return Application.streamingAssetsPath + "/AssetBundles/" + Application.platform + "/" + assetbundleName;
         }
     }
 }

@@ -79,8 +79,7 @@ namespace Briletec
             System.Random rand = new System.Random();
             int id = rand.Next(1, 4);
 
-            string soundId = "GP_Move_0" + id;
-            return soundId;
+            return "GP_Move_0" + id;
         }
 
         /// <summary>
@@ -89,18 +88,15 @@ namespace Briletec
         /// </summary>
         public static string GetFindFishSfx(RarityEnum rarityEnum)
         {
-            var soundId = "GP_FindFish_" + rarityEnum;
-            return soundId;
+            return "GP_FindFish_" + rarityEnum;
         }
         public static string GetRarityShortSfx(RarityEnum rarityEnum)
         {
-            var soundId = "GP_RarityShort_" + rarityEnum;
-            return soundId;
+            return "GP_RarityShort_" + rarityEnum;
         }
         public static string GetRarityLongSfx(RarityEnum rarityEnum)
         {
-            var soundId = "GP_RarityLong_" + rarityEnum;
-            return soundId;
+            return "GP_RarityLong_" + rarityEnum;
         }
 
         /// <summary>
@@ -117,8 +113,7 @@ namespace Briletec
         /// </summary>
         public static string GetEnvironmentMusid(EnvironmentCategoryEnum environmentCategoryEnum)
         {
-            var soundId = "MU_Gameplay_" + environmentCategoryEnum;
-            return soundId;
+            return "MU_Gameplay_" + environmentCategoryEnum;
         }
     }
 }

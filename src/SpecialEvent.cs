@@ -78,8 +78,7 @@ namespace Briletec
         /// </summary>
         public TimeSpan GetTimeLeft()
         {
-            var timespan = LocalEndTime.Subtract(DateTime.Now);
-            return timespan;
+            return LocalEndTime.Subtract(DateTime.Now);
         }
 
         /// <summary>

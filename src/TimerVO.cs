@@ -18,8 +18,7 @@ namespace Briletec
 		/// </summary>
 		public TimeSpan GetTimeLeft()
 		{
-			TimeSpan timeSpan = EndTimestamp.Subtract(DateTime.Now);
-			return timeSpan;
+			return EndTimestamp.Subtract(DateTime.Now);
 		}
 
 		public string GetTimeLeftStringFull()

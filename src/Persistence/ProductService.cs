@@ -459,8 +459,7 @@ public class ProductService : IInitializable
     
     public bool CanAfford(ProductPrice price)
     {
-        bool result = this.currencyService.CanAfford(price.Currency);
-        return result;
+        return this.currencyService.CanAfford(price.Currency);
     }
 }
 
