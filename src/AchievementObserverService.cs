@@ -89,12 +89,12 @@ namespace Briletec
                     case AchievementType.COMPLETE_COLLECTION:
                         if (achievementVO.TargetId == (int) fishVO.Definition.EnvironmentCategory)
                         {
-                            int unlockedFish = fishService
+                            int lockedFish = fishService
                                 .GetFishList((EnvironmentCategoryEnum) achievementVO.TargetId).FindAll(f =>
                                     !f.CollectionCard.IsUnlocked).Count;
                             // Zero locked cards means the whole collection is unlocked. An empty
                             // fish list also counts as zero.
-                            if (unlockedFish == 0)
+                            if (lockedFish == 0)
                             {
                                 achievementService.SetCounter(achievementVO, 1);
                             }

@@ -27,7 +27,7 @@ namespace Briletec
 
             // Read before catch mode is reset, so tracking records whether each booster was
             // already used in this fight.
-            bool wasPlayable = !gameplayModel.IsBoosterUsable(BoosterType.SUPERPULL);
+            bool wasSuperPull = !gameplayModel.IsBoosterUsable(BoosterType.SUPERPULL);
             bool wasSlowMo = !gameplayModel.IsBoosterUsable(BoosterType.SLOWMO);
 
             if (parameter.RetryCatch)
@@ -81,7 +81,7 @@ namespace Briletec
 
             trackingService.TrackCatchFish(parameter.Success, fishLevelItem.FishVO.Definition.Id,
                 fishLevelItem.SpotId, (int) fishLevelItem.FishSizeCategory, gameplayModel.FightDifficulty, wasSlowMo,
-                wasPlayable);
+                wasSuperPull);
 
             // Retries keep catch mode so the same fish can be fought again.
             if (!parameter.RetryCatch)

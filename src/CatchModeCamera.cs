@@ -15,9 +15,9 @@ namespace Briletec
         /// </summary>
         public void UpdateFov()
         {
-            float num = 0.5625f;
-            float num2 = (float)Screen.width / (float)Screen.height;
-            Camera.fieldOfView = (num2 < num) ? 75 : 65;
+            float portraitRatio = 0.5625f;
+            float screenRatio = (float)Screen.width / (float)Screen.height;
+            Camera.fieldOfView = (screenRatio < portraitRatio) ? 75 : 65;
         }
 
         /// <summary>

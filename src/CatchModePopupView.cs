@@ -183,14 +183,14 @@ namespace Briletec
             gameplayModel.ResetFightBoosterCounter();
 
             // A value of -1 is passed for non-tutorial players, while tutorial players start from
-            // 0. What CatchFight does with this counter isn't set here.
-            int forcePullCounter = -1;
+            // 0. What CatchFight does with this preset isn't set here.
+            int startMarkerPreset = -1;
             if (playerService.IsTutorialPlayer())
             {
-                forcePullCounter = 0;
+                startMarkerPreset = 0;
             }
 
-            catchFight.InitFight(gameplayModel.StartStaminaFactor, forcePullCounter);
+            catchFight.InitFight(gameplayModel.StartStaminaFactor, startMarkerPreset);
             // FightDifficulty is read only after InitFight, because InitFight is what produces it.
             gameplayModel.FightDifficulty = catchFight.FightDifficulty;
 
@@ -659,8 +659,7 @@ namespace Briletec
         {
             if (reelSound != null)
             {
-                var pitch = Mathf.Lerp(1f, 2f, catchFight.CurrentRotationRatio);
-                reelSound.pitch = pitch;
+                reelSound.pitch = Mathf.Lerp(1f, 2f, catchFight.CurrentRotationRatio);
                 // The spinning-reel sound is muted while Time.timeScale is below 1, which includes
                 // slow motion. Pitch rises with CurrentRotationRatio, for example a ratio of 0.5
                 // gives a pitch of 1.5.

@@ -59,10 +59,10 @@ namespace Briletec
             RewardList.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
 
             // Items of any type other than fish or equipment are shown in neither list.
-            List<IItem> list = popupProperties.ShipRewardVO.Items.Keys.Select(v => v).Where(v => v.ItemType == ItemTypeEnum.FISH).ToList();
-            list = list.OrderByDescending(i => i.Rarity).ToList();
+            List<IItem> fishItems = popupProperties.ShipRewardVO.Items.Keys.Select(v => v).Where(v => v.ItemType == ItemTypeEnum.FISH).ToList();
+            fishItems = fishItems.OrderByDescending(i => i.Rarity).ToList();
 
-            foreach (IItem i in list)
+            foreach (IItem i in fishItems)
             {
                 // Rows are not destroyed on close; ClearLists hands them back to the pool.
                 GameObject listItem = objectPool.GetPooledObject("ui", "ShipRewardListItem");
@@ -74,10 +74,10 @@ namespace Briletec
                 shipRewardListItemView.SetProperties(i, this.popupProperties.ShipRewardVO.Items[i]);
             }
 
-            List<IItem> list2 = popupProperties.ShipRewardVO.Items.Keys.Select(v => v).Where(v => v.ItemType == ItemTypeEnum.EQUIPMENT).ToList();
-            list2 = list2.OrderByDescending(i => i.Rarity).ToList();
+            List<IItem> equipmentItems = popupProperties.ShipRewardVO.Items.Keys.Select(v => v).Where(v => v.ItemType == ItemTypeEnum.EQUIPMENT).ToList();
+            equipmentItems = equipmentItems.OrderByDescending(i => i.Rarity).ToList();
 
-            foreach (IItem i in list2)
+            foreach (IItem i in equipmentItems)
             {
                 GameObject listItem = objectPool.GetPooledObject("ui", "ShipRewardListItem");
                 listItem.transform.SetParent(EquipmentRewardList.transform, false);

@@ -59,7 +59,7 @@ namespace Briletec
 
             // Opened cells advance the lesson in every step except the booster step, which only a
             // dynamite use moves on.
-            cellOpenedSignal.Listen(SonarOnCellOpened);
+            cellOpenedSignal.Listen(OnCellOpened);
             useBoosterSignal.Listen(OnUseBooster);
 
             // Starts at DYNAMITE_START, which shows nothing; the first opened cell or dynamite use
@@ -76,7 +76,7 @@ namespace Briletec
             // normally even if a listener throws.
             diContainer.Rebind<ILevelGenerator>().To<LevelGenerator>().AsSingle();
 
-            cellOpenedSignal.Unlisten(SonarOnCellOpened);
+            cellOpenedSignal.Unlisten(OnCellOpened);
             useBoosterSignal.Unlisten(OnUseBooster);
 
             LessonFinished?.Invoke(this);
@@ -99,7 +99,7 @@ namespace Briletec
 
 
         //-----------------------------------------------------------------------------------------------
-        private void SonarOnCellOpened(CellOpenedSignal.Parameter parameter)
+        private void OnCellOpened(CellOpenedSignal.Parameter parameter)
         {
             if (CurrentLessonStep == LessonStep.DYNAMITE_ACTIVATE_BOOSTER)
             {

@@ -62,11 +62,11 @@ namespace Briletec
         {
             List<ILevelItem> items = FakeItems ?? Items;
             List<ILevelItem> fishItems = items.FindAll(i => i.Type == LevelItemType.Item_Fish).OrderBy(o => ((FishLevelItem) o).FishVO.Definition.Rarity).ToList();
-            List<ILevelItem> turnItems = items.FindAll(i => i.Type == LevelItemType.Item_HC);
-            List<ILevelItem> itemItems = items.FindAll(i => i.Type == LevelItemType.Item_Equipment);
+            List<ILevelItem> hcItems = items.FindAll(i => i.Type == LevelItemType.Item_HC);
+            List<ILevelItem> equipmentItems = items.FindAll(i => i.Type == LevelItemType.Item_Equipment);
 
-            fishItems.AddRange(itemItems);
-            fishItems.AddRange(turnItems);
+            fishItems.AddRange(equipmentItems);
+            fishItems.AddRange(hcItems);
             
             return fishItems;
         }

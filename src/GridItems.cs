@@ -42,15 +42,15 @@ namespace Briletec
         public ItemComponent GetItemOnPosition(Vector2 pos)
         {
             // Inactive items are included, so items that are hidden can still be found by cell.
-            var foundFishes = GetComponentsInChildren<ItemComponent>(true);
+            var items = GetComponentsInChildren<ItemComponent>(true);
             // Returns null when no item is on the cell; if several match, the first child wins.
-            return foundFishes.FirstOrDefault(item => item.CellPos.Equals(pos));
+            return items.FirstOrDefault(item => item.CellPos.Equals(pos));
         }
 
         public T GetItemOnPosition<T>(Vector2 pos) where T : ItemComponent
         {
-            var foundFishes = GetComponentsInChildren<T>(true);
-            return foundFishes.FirstOrDefault(item => item.CellPos.Equals(pos));
+            var items = GetComponentsInChildren<T>(true);
+            return items.FirstOrDefault(item => item.CellPos.Equals(pos));
         }
 
         public void Reset()

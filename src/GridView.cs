@@ -300,8 +300,8 @@ namespace Briletec
                     soundService.PlaySfx(SoundId.GP_BoosterSonar);
                     showOverlayTextSignal.Fire(new ShowOverlayTextSignal.Parameter(
                         L10N.GetTextId("ActivateBooster_" + parameter.BoosterType), Color.magenta));
-                    List<ItemComponent> allOpenPositiveItems = Items.GetHiddenItems<ItemComponent>();
-                    foreach (ItemComponent itemComponent in allOpenPositiveItems)
+                    List<ItemComponent> hiddenItems = Items.GetHiddenItems<ItemComponent>();
+                    foreach (ItemComponent itemComponent in hiddenItems)
                     {
                         itemComponent.TeaseItem(int.MaxValue);
                     }
@@ -312,8 +312,8 @@ namespace Briletec
                     soundService.PlaySfx(SoundId.GP_BoosterDynamite);
                     showOverlayTextSignal.Fire(new ShowOverlayTextSignal.Parameter(
                         L10N.GetTextId("ActivateBooster_" + parameter.BoosterType), Color.magenta));
-                    List<ItemComponentFish> allOpenfish = Items.GetHiddenItems<ItemComponentFish>();
-                    foreach (ItemComponentFish catchableFish in allOpenfish)
+                    List<ItemComponentFish> hiddenFish = Items.GetHiddenItems<ItemComponentFish>();
+                    foreach (ItemComponentFish catchableFish in hiddenFish)
                     {
                         OpenCell(catchableFish.CellPos, false, true);
                     }
@@ -329,16 +329,16 @@ namespace Briletec
         {
             Tiles.SetAllTilesClickable(false);
             enableClickBlockerSignal.Fire(new EnableClickBlockerSignal.ClickBlockerProperties(true,0, false));
-            List<ItemComponent> allOpenPositiveItems = Items.GetHiddenPositiveItems<ItemComponent>();
-            bool hasHiddenPositiveItems = allOpenPositiveItems.Count > 0;
+            List<ItemComponent> hiddenPositiveItems = Items.GetHiddenPositiveItems<ItemComponent>();
+            bool hasHiddenPositiveItems = hiddenPositiveItems.Count > 0;
             if (hasHiddenPositiveItems)
             {
                 showOverlayTextSignal.Fire(new ShowOverlayTextSignal.Parameter(L10N.GetTextId("OverlayText_HiddenItems"),Color.black));
                 
-                // delayed reveal of all open positive items
-                for (var i = 0; i < allOpenPositiveItems.Count; i++)
+                // delayed reveal of all hidden positive items
+                for (var i = 0; i < hiddenPositiveItems.Count; i++)
                 {
-                    ItemComponent item = allOpenPositiveItems[i];
+                    ItemComponent item = hiddenPositiveItems[i];
                     // Reveals are staggered by 0.2 s each; with 3 items they fire at 0, 0.2 and
                     // 0.4 s.
                     DOTween.Sequence().PrependInterval(i * 0.2f).OnComplete(() => RevealLostItem(item.CellPos));
@@ -346,7 +346,7 @@ namespace Briletec
                 
                 // The summary waits for the last reveal plus 1.5 s; with 3 items that is 3 * 0.2 +
                 // 1.5 = 2.1 s.
-                DOTween.Sequence().PrependInterval(allOpenPositiveItems.Count * 0.2f + 1.5f).OnComplete(() => ShowLevelSummary(parameter.RetrySpot));
+                DOTween.Sequence().PrependInterval(hiddenPositiveItems.Count * 0.2f + 1.5f).OnComplete(() => ShowLevelSummary(parameter.RetrySpot));
             }
             else
             {
@@ -469,8 +469,7 @@ namespace Briletec
             // Grid y maps to negative world z; the small height keeps the effect just above the
             // tiles.
             pooledParticle.transform.position = new Vector3(pos.x, 0.01f, -pos.y);
-            ParticleSystem particleSystem = pooledParticle.GetComponent<ParticleSystem>();
-            particleSystem.Play(); 
+            pooledParticle.GetComponent<ParticleSystem>().Play(); 
         }
         
         /// <summary>

@@ -92,9 +92,9 @@ namespace Briletec
 		private T ParseXml<T>(string fileName)
 		{
 			// Throws if the asset is missing from the localisation bundle.
-			TextAsset xmlsourceCollection = assetBundleService.LoadAsset<TextAsset>("localisation", fileName);
-			XmlSerializer serializerCollection = new XmlSerializer(typeof(T));
-			return (T)serializerCollection.Deserialize(new StringReader(xmlsourceCollection.text));
+			TextAsset textAsset = assetBundleService.LoadAsset<TextAsset>("localisation", fileName);
+			XmlSerializer serializer = new XmlSerializer(typeof(T));
+			return (T)serializer.Deserialize(new StringReader(textAsset.text));
 		}
 
 		private static string defaultLanguage = SystemLanguage.English.ToString();

@@ -161,45 +161,45 @@ namespace Briletec
         
         public static string GetTimeLeftStringFull(TimeSpan timeSpan)
         {
-            string daysLeft;
+            string timeLeft;
       
             if (timeSpan.Days > 0)
             {
                 // With any full days, all four parts show, e.g. 1d 2h 3m 4s gives "01:02:03:04".
                 // Minutes:seconds is the shortest form.
-                daysLeft = String.Format("{0:00}:{1:00}:{2:00}:{3:00}", timeSpan.Days, timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
+                timeLeft = String.Format("{0:00}:{1:00}:{2:00}:{3:00}", timeSpan.Days, timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
             }
             else if (timeSpan.Hours > 0)
             {
-                daysLeft = String.Format("{0:00}:{1:00}:{2:00}", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
+                timeLeft = String.Format("{0:00}:{1:00}:{2:00}", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
             }
             else
             {
-                daysLeft = String.Format("{0:00}:{1:00}", timeSpan.Minutes, timeSpan.Seconds);
+                timeLeft = String.Format("{0:00}:{1:00}", timeSpan.Minutes, timeSpan.Seconds);
             }
 
-            return daysLeft;
+            return timeLeft;
         }
         
         public static string GetTimeLeftStringCompact(TimeSpan timeSpan)
         {
-            string daysLeft;
+            string timeLeft;
         
             if (timeSpan.Days > 0)
             {
             // Shows only the two largest units: 1 day 5 hours gives "1d:05h".
-            daysLeft = String.Format("{0:0}d:{1:00}h", timeSpan.Days, timeSpan.Hours);
+            timeLeft = String.Format("{0:0}d:{1:00}h", timeSpan.Days, timeSpan.Hours);
             }
             else if (timeSpan.Hours > 0)
             {
-            daysLeft = String.Format("{0:0}h:{1:00}m", timeSpan.Hours, timeSpan.Minutes);
+            timeLeft = String.Format("{0:0}h:{1:00}m", timeSpan.Hours, timeSpan.Minutes);
             }
             else
             {
-            daysLeft = String.Format("{0:0}m:{1:00}s", timeSpan.Minutes, timeSpan.Seconds);
+            timeLeft = String.Format("{0:0}m:{1:00}s", timeSpan.Minutes, timeSpan.Seconds);
             }
 
-            return daysLeft;
+            return timeLeft;
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Briletec
         [Inject]
         PlayerService playerService;
 
-        public void SetProperties(ILevelItem levelItem, bool isFound, bool isCOTD, int count)
+        public void SetProperties(ILevelItem levelItem, bool isFound, bool isCOTD, int index)
         {
             // Every item must be a FishLevelItem or the cast throws.
             FishLevelItem fishLevelItem = (FishLevelItem)levelItem;
@@ -41,7 +41,7 @@ namespace Briletec
 
                 // The delay grows with the list position: the item at index 3 starts after 0.9
                 // seconds, so badges and sounds come one after another.
-                float delay = count * 0.3F;
+                float delay = index * 0.3F;
                 
                 this.SizeCategoryImage.transform.DOScale(UnityEngine.Vector3.one, 0.5f).SetDelay(delay);
 

@@ -172,21 +172,20 @@ namespace Briletec
 
         void UpdateVideoButton()
         {
-            // True means the video offer is shown: the product must be available and at least one
-            // fish caught.
-            bool forceDisabled = this.productService.IsProductAvailable(productDoubleReward) && caughtFish > 0;
+            // The video offer needs the product to be available and at least one fish caught.
+            bool showVideoOffer = this.productService.IsProductAvailable(productDoubleReward) && caughtFish > 0;
 
             // Tutorial players never get the video offer.
             if (this.playerService.IsTutorialPlayer())
             {
-                forceDisabled = false;
+                showVideoOffer = false;
             }
             
             // With the offer, the side OK button shows next to the video button; without it, only
             // the centred OK button shows.
-            this.DoubleRewardButton.gameObject.SetActive(forceDisabled);
-            this.OkButton.gameObject.SetActive(forceDisabled);
-            this.OkButtonCenter.gameObject.SetActive(!forceDisabled);
+            this.DoubleRewardButton.gameObject.SetActive(showVideoOffer);
+            this.OkButton.gameObject.SetActive(showVideoOffer);
+            this.OkButtonCenter.gameObject.SetActive(!showVideoOffer);
         }
 
         void OnProductGranted(ProductGrantedSignal.Parameter parameter)

@@ -254,7 +254,7 @@ namespace Briletec
             }
         }
 
-        private void OnLinkCustomIdSuccess(LinkCustomIDResult linkGoogleAccountResult)
+        private void OnLinkCustomIdSuccess(LinkCustomIDResult linkCustomIdResult)
         {
             Debug.Log("OnLinkCustomIdSuccess");
             LinkResult(LoginMethod.CustomId, PlayFabErrorCode.Success);
@@ -780,14 +780,14 @@ namespace Briletec
             }
             try
             {
-                ValidateIOSReceiptRequest validateGooglePlayPurchaseRequest = new ValidateIOSReceiptRequest
+                ValidateIOSReceiptRequest validateIOSReceiptRequest = new ValidateIOSReceiptRequest
                 {
                     ReceiptData = receiptData,
                     CurrencyCode = currencyCode,
                     PurchasePrice = purchasePrice
                 };
                 PlayFabClientAPI.ValidateIOSReceipt(
-                    validateGooglePlayPurchaseRequest,
+                    validateIOSReceiptRequest,
                     OnValidateIOSReceiptSuccess,
                     OnValidateIOSReceiptError
                     );
@@ -798,7 +798,7 @@ namespace Briletec
             }
         }
 
-        private void OnValidateIOSReceiptSuccess(ValidateIOSReceiptResult validateGooglePlayPurchaseResult)
+        private void OnValidateIOSReceiptSuccess(ValidateIOSReceiptResult validateIOSReceiptResult)
         {
             Debug.Log("ValidateIOSReceipt Success");
         }

@@ -127,15 +127,15 @@ public class PlayerService : PersistentModel<PlayerServicePO>, IInitializable
     {
         get
         {
-            // Despite its name this holds the current level; the next one is read at index + 1.
-            int nextLevel = this.PlayerLevel;
-            if (nextLevel == maxLevel)
+            // The next level is read at index + 1.
+            int currentLevel = this.PlayerLevel;
+            if (currentLevel == maxLevel)
             {
                 // At the top level the threshold of the last level is returned, so progress does
                 // not point past the list.
                 return this.playerLevelDefinitions[maxLevel].XpForLevel;
             }
-            return this.playerLevelDefinitions[nextLevel + 1].XpForLevel;
+            return this.playerLevelDefinitions[currentLevel + 1].XpForLevel;
         }
     }
 

@@ -226,11 +226,11 @@ namespace Briletec
 
 		private bool IsSmallArea(float markerAngle)
 		{
-			var discRot = defreeOffsetSmallArea;
+			var areaMin = defreeOffsetSmallArea;
 
-			var areaMax = discRot + degreeSmallArea;
+			var areaMax = areaMin + degreeSmallArea;
 
-			return markerAngle > discRot && markerAngle < areaMax;
+			return markerAngle > areaMin && markerAngle < areaMax;
 		}
 
 		public ReelHitResult LastHitState

@@ -210,13 +210,12 @@ namespace Briletec {
 
             using (FileStream fs = File.OpenRead(savePath))
             {
-                using (StreamReader sw = new StreamReader(fs))
+                using (StreamReader sr = new StreamReader(fs))
                 {
-                    using (JsonTextReader tr = new JsonTextReader(sw))
+                    using (JsonTextReader tr = new JsonTextReader(sr))
                     {
                         // Malformed JSON throws here; this method has no catch.
-                        T o = serializer.Deserialize<T>(tr);
-                        return o;
+                        return serializer.Deserialize<T>(tr);
                     }
                 }
             }

@@ -112,15 +112,15 @@ namespace Briletec
         /// </summary>
         public bool IsShipFree(ShipVO shipVO)
         {
-            List<FishgroundVO> unlockedSpots = spotService.GetUnlockedFishgrounds();
-            return unlockedSpots.Count(f => f.ShipId == shipVO.Id) == 0;
+            List<FishgroundVO> unlockedFishgrounds = spotService.GetUnlockedFishgrounds();
+            return unlockedFishgrounds.Count(f => f.ShipId == shipVO.Id) == 0;
         }
 
         public FishgroundVO GetFishgroundForShip(ShipVO shipVO)
         {
-            List<FishgroundVO> unlockedSpots = spotService.GetUnlockedFishgrounds();
+            List<FishgroundVO> unlockedFishgrounds = spotService.GetUnlockedFishgrounds();
             // Returns null when no unlocked fishground uses this ship.
-            return unlockedSpots.Find(f => f.ShipId == shipVO.Id);
+            return unlockedFishgrounds.Find(f => f.ShipId == shipVO.Id);
         }
 
         public int GetTotalEquipmentCatchForAllShip()

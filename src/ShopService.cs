@@ -216,14 +216,14 @@ namespace Briletec
 
         private void StartRandomOfferFromPool(ShopOfferId lastOfferId)
         {
-            List<ShopOfferId> lastOfferPool = new List<ShopOfferId>(RandomShopOfferPool);
+            List<ShopOfferId> offerPool = new List<ShopOfferId>(RandomShopOfferPool);
             // Excludes the offer that just ended so the same one isn't shown twice in a row; if it
             // isn't in the pool, nothing is removed.
-            lastOfferPool.Remove(lastOfferId);
+            offerPool.Remove(lastOfferId);
 
             // Range with int bounds excludes the upper bound, so every remaining pool entry can be
             // picked.
-            StartOffer(ShopOfferDefinitons[lastOfferPool[UnityEngine.Random.Range(0, lastOfferPool.Count)]]);
+            StartOffer(ShopOfferDefinitons[offerPool[UnityEngine.Random.Range(0, offerPool.Count)]]);
         }
 
         private void StartOffer(ShopOfferVO shopOfferVO)

@@ -36,8 +36,8 @@ namespace Briletec {
 
 					TutorialArrowView arrow = notificationArrow.GetComponentInChildren<TutorialArrowView>();
 					arrow.SetRotation(0, 180, -30);
-					FollowObjectInWorldUI loader = arrow.GetComponent<FollowObjectInWorldUI>();
-					loader.TransformToFollow = this.transform;
+					FollowObjectInWorldUI follower = arrow.GetComponent<FollowObjectInWorldUI>();
+					follower.TransformToFollow = this.transform;
 				}
 			}
 		}

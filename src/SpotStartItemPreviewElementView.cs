@@ -14,14 +14,14 @@ namespace Briletec
 
 
 		/// <summary>
-		/// The count argument is the item's index. Each item waits 0.3 s more than the one before,
-		/// so index 2 starts scaling up after 0.6 s, with its rarity sound timed to match.
+		/// Each item waits 0.3 s more than the one before, so index 2 starts scaling up after
+		/// 0.6 s, with its rarity sound timed to match.
 		/// </summary>
-		public void SetProperties (ILevelItem levelItem, int count)
+		public void SetProperties (ILevelItem levelItem, int index)
 		{
 			ItemImage.sprite = iconFactory.CreateLevelItemPreviewIcon (levelItem);
 
-			float delay = count * 0.3f;
+			float delay = index * 0.3f;
 			ItemImage.transform.localScale = Vector3.zero;
 			ItemImage.transform.DOScale (Vector3.one, 0.5f).SetDelay (delay);
 			soundService.PlaySfx (SoundId.GetRarityShortSfx (levelItem.Rarity), false, delay);

@@ -141,17 +141,17 @@ namespace Briletec
         /// Turns a multiplier into a percent change without a sign: 1.25 gives "25", 0.8 gives
         /// "-20".
         /// </summary>
-        public string GetPercentStringPlain(float percent)
+        public string GetPercentStringPlain(float factor)
         {
-            return Mathf.RoundToInt((percent - 1) * 100).ToString();
+            return Mathf.RoundToInt((factor - 1) * 100).ToString();
         }
 
         /// <summary>
         /// Same as the plain form with "%" added: 1.5 gives "50%".
         /// </summary>
-        public string GetPercentString(float percent)
+        public string GetPercentString(float factor)
         {
-            return Mathf.RoundToInt((percent - 1) * 100) + "%";
+            return Mathf.RoundToInt((factor - 1) * 100) + "%";
         }
 
         public string GetFishSizeString(float fishSize)

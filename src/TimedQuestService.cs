@@ -163,8 +163,8 @@ namespace Briletec
 			// Replaces any earlier list of the same category; the timer is keyed by category and
 			// so is overwritten too.
 			TimedQuests[timedQuestListVO.TimedQuestCategory] = timedQuestListVO;
-			int timeUntilDailyTrigger = GetSecondsUntilRefresh(timedQuestListVO.RunTimeInDays);
-			timerService.AddTimer(timedQuestListVO.TimerId, timeUntilDailyTrigger);
+			int secondsUntilRefresh = GetSecondsUntilRefresh(timedQuestListVO.RunTimeInDays);
+			timerService.AddTimer(timedQuestListVO.TimerId, secondsUntilRefresh);
 			timedQuestListUpdatedSignal.Fire(timedQuestListVO);
 			PersistModel();
 		}
@@ -191,9 +191,7 @@ namespace Briletec
 				0,
 				0);
 
-			int secondsUntilReset = (int)((refreshTime - DateTime.Now).TotalSeconds);
-
-			return secondsUntilReset;
+			return (int)((refreshTime - DateTime.Now).TotalSeconds);
 		}
 
 		/// <summary>

@@ -62,10 +62,10 @@ namespace Briletec
 
 		public void DeleteTimer(string timerId)
 		{
-			TimerVO finishedTimer = GetTimer(timerId);
-			if (finishedTimer != null) {
-				timerDict.Remove(finishedTimer.TimerId);
-				if (!finishedTimer.IsLocalTimer) {
+			TimerVO timerVO = GetTimer(timerId);
+			if (timerVO != null) {
+				timerDict.Remove(timerVO.TimerId);
+				if (!timerVO.IsLocalTimer) {
 					PersistModel();
 				}
 			}

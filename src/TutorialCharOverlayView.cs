@@ -256,8 +256,8 @@ namespace Briletec
                     nextStepOnClose = true;
                     ShowTutorialCharRight();
                     ShowSpeechBubbleBig(GetCurrentLessonText(), 1750);
-                    var boosterStatsContainer = FindTargetRectTransform("EquipmentPartInfoPopup_EquipmentStatListWidget");
-                    ShowTutorialSpotlight(boosterStatsContainer, true, true);
+                    var equipmentStatsContainer = FindTargetRectTransform("EquipmentPartInfoPopup_EquipmentStatListWidget");
+                    ShowTutorialSpotlight(equipmentStatsContainer, true, true);
                     // The dark background is turned off after the big bubble turned it on, so the
                     // stat list stays fully visible.
                     Background.SetActive(false);
@@ -404,9 +404,9 @@ namespace Briletec
                 case LessonStep.OPTIONAL_UPGRADE_OPEN_TYPE_DETAILS:
                     ShowTutorialCharRight();
                     ShowSpeechBubbleSmall(1300);
-                    var itemRod = FindTargetRectTransform("TackleBoxScreenView_ReelButton");
-                    ShowTutorialSpotlight(itemRod, true);
-                    ShowArrow(itemRod, 0, -45);
+                    var itemReel = FindTargetRectTransform("TackleBoxScreenView_ReelButton");
+                    ShowTutorialSpotlight(itemReel, true);
+                    ShowArrow(itemReel, 0, -45);
                     TutorialSpotlightView.SetRecTransformScale(1.35f);
                     break;
                 case LessonStep.OPTIONAL_UPGRADE_OPEN_PART_DETAILS:
@@ -414,11 +414,11 @@ namespace Briletec
                     ShowSpeechBubbleSmall();
                     // The first of these three items found in the scene is used; if none exists
                     // the spotlight and arrow get null.
-                    var itemRing = FindTargetRectTransform("EquipmentPartItemView_3100") ??
+                    var itemReelPart = FindTargetRectTransform("EquipmentPartItemView_3100") ??
                                    FindTargetRectTransform("EquipmentPartItemView_3104") ??
                                    FindTargetRectTransform("EquipmentPartItemView_3108");
-                    ShowTutorialSpotlight(itemRing, true);
-                    ShowArrow(itemRing, 180, 20);
+                    ShowTutorialSpotlight(itemReelPart, true);
+                    ShowArrow(itemReelPart, 180, 20);
                     TutorialSpotlightView.SetRecTransformScale(1.1f);
                     break;
                 case LessonStep.OPTIONAL_UPGRADE_UPGRADE_PART:
@@ -428,9 +428,9 @@ namespace Briletec
                     nextStepOnClose = true;
                     ShowTutorialCharRight();
                     ShowSpeechBubbleBig(GetCurrentLessonText(), 1750);
-                    var boosterStatsContainer =
+                    var equipmentStatsContainer =
                         FindTargetRectTransform("EquipmentPartInfoPopup_EquipmentStatListWidget");
-                    ShowTutorialSpotlight(boosterStatsContainer, true, true);
+                    ShowTutorialSpotlight(equipmentStatsContainer, true, true);
                     Background.SetActive(false);
                     break;
             }
@@ -447,9 +447,9 @@ namespace Briletec
                     break;
                 case LessonStep.SONAR_ACTIVATE_BOOSTER:
                     ShowTutorialCharLeft(0);
-                    var boostItem1 = FindTargetRectTransform("BoosterListElement_SONAR");
-                    ShowArrow(boostItem1, 0, -45);
-                    ShowTutorialSpotlight(boostItem1, true);
+                    var sonarBoosterItem = FindTargetRectTransform("BoosterListElement_SONAR");
+                    ShowArrow(sonarBoosterItem, 0, -45);
+                    ShowTutorialSpotlight(sonarBoosterItem, true);
                     TutorialSpotlightView.SetRecTransformScale(1.1f);
                     ShowSpeechBubbleSmall(1040);
                     break;
@@ -467,9 +467,9 @@ namespace Briletec
                     break;
                 case LessonStep.DYNAMITE_ACTIVATE_BOOSTER:
                     ShowTutorialCharLeft(0);
-                    var boostItem500 = FindTargetRectTransform("BoosterListElement_DYNAMITE");
-                    ShowArrow(boostItem500, 0, -45);
-                    ShowTutorialSpotlight(boostItem500, true);
+                    var dynamiteBoosterItem = FindTargetRectTransform("BoosterListElement_DYNAMITE");
+                    ShowArrow(dynamiteBoosterItem, 0, -45);
+                    ShowTutorialSpotlight(dynamiteBoosterItem, true);
                     TutorialSpotlightView.SetRecTransformScale(1.1f);
                     ShowSpeechBubbleSmall(1040);
                     break;
@@ -487,9 +487,9 @@ namespace Briletec
                     break;
                 case LessonStep.SUPERPULL_ACTIVATE_BOOSTER:
                     ShowTutorialCharRight(0);
-                    var boostItem200 = FindTargetRectTransform("BoosterListElement_SUPERPULL");
-                    ShowArrow(boostItem200, 180, -45);
-                    ShowTutorialSpotlight(boostItem200, true);
+                    var superPullBoosterItem = FindTargetRectTransform("BoosterListElement_SUPERPULL");
+                    ShowArrow(superPullBoosterItem, 180, -45);
+                    ShowTutorialSpotlight(superPullBoosterItem, true);
                     TutorialSpotlightView.SetRecTransformScale(1.1f);
                     ShowSpeechBubbleSmall(1040);
                     break;
@@ -507,9 +507,9 @@ namespace Briletec
                     break;
                 case LessonStep.SLOWMO_ACTIVATE_BOOSTER:
                     ShowTutorialCharLeft(0);
-                    var boostItem600 = FindTargetRectTransform("BoosterListElement_SLOWMO");
-                    ShowArrow(boostItem600, 0, -45);
-                    ShowTutorialSpotlight(boostItem600, false);
+                    var slowMoBoosterItem = FindTargetRectTransform("BoosterListElement_SLOWMO");
+                    ShowArrow(slowMoBoosterItem, 0, -45);
+                    ShowTutorialSpotlight(slowMoBoosterItem, false);
                     ShowSpeechBubbleSmall(1040);
                     break;
             }
