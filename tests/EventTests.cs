@@ -15,6 +15,11 @@ namespace Game.Tests
     {
         private static SpecialEvent Running(SpecialEventType type) => GameRunner.Resolve<SpecialEventsService>().GetRunningEvent(type);
 
+        private static void ClickTheEventTile()
+        {
+            Click(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer).Single(), 2);
+        }
+
         // Moves the event's end and its timer to now, as if its time had run out.
         private static void EndNow(SpecialEvent specialEvent)
         {
@@ -36,7 +41,7 @@ namespace Game.Tests
 
             GameRunner.Resolve<UnlockSpotSignal>().Fire(new UnlockSpotSignal.Parameter(106));
             Assert.Equal(SpecialEventState.RewardPending, postTutorial.State);
-            Click(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer).Single(), 2);
+            ClickTheEventTile();
             Click(Open<EventPostTutorialPopupView>().MainButton, 2);
 
             Assert.Equal("GachaBox_9715", Open<OpenBoxPopupView>().BoxImage.sprite.name);
@@ -67,7 +72,7 @@ namespace Game.Tests
 
             EndNow(postTutorial);
             Assert.Equal(SpecialEventState.EventFailed, postTutorial.State);
-            Click(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer).Single(), 2);
+            ClickTheEventTile();
             Click(Open<EventPostTutorialPopupView>().MainButton, 2);
             Assert.Null(Running(SpecialEventType.PostTutotialEvent));
             Assert.Null(Open<OpenBoxPopupView>());
@@ -132,7 +137,7 @@ namespace Game.Tests
             Assert.Equal(1, hunt.EventProgress.Count);
             Assert.Equal(1, PlayFabServer.Session.Statistics["EventLeaderboard_0"]);
 
-            Click(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer).Single(), 2);
+            ClickTheEventTile();
             var popup = Open<EventBossfishHuntPopupView>();
             Assert.Equal("13", popup.RankText.text);
             var ranking = Items<RankingListItemView>(popup.LeaderBoardListWidget.RankingList);
@@ -145,13 +150,13 @@ namespace Game.Tests
             // While the board cannot load the rank is unknown, so closing gives no reward yet.
             var account = PlayFabServer.Session;
             PlayFabServer.State.Accounts.Remove(account);
-            Click(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer).Single(), 2);
+            ClickTheEventTile();
             Assert.Equal("", Open<EventBossfishHuntPopupView>().RankText.text);
             Click(Open<EventBossfishHuntPopupView>().CloseButton, 2);
             Assert.Null(Open<EventBossfishHuntRewardPopupView>());
             Assert.Equal(SpecialEventState.RewardPending, hunt.State);
             PlayFabServer.State.Accounts.Add(account);
-            Click(Items<EventPanelItemView>(Open<EventPanelView>().EventItemContainer).Single(), 2);
+            ClickTheEventTile();
             popup = Open<EventBossfishHuntPopupView>();
             Assert.Equal("13", popup.RankText.text);
             Click(popup.MainButton, 2);
