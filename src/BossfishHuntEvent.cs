@@ -12,9 +12,7 @@ namespace Briletec
     {
         public BossfishHuntEvent()
         {
-            // Uses the PrimeTime type, so the id saved by GetPO and the event-completion tracking
-            // both share PrimeTimeEvent's value.
-            SpecialEventType = SpecialEventType.PrimeTime;
+            SpecialEventType = SpecialEventType.BossfishHunt;
             IsClientEvent = false;
             StartupPopup = PopupNameEnum.None;
             PanelPopup = PopupNameEnum.EventBossfishHuntPopup;

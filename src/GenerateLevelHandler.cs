@@ -46,8 +46,9 @@ namespace Briletec
 			bool forceBossFishToSpawn = false;
 			if (canSpawnBossFish)
 			{
-				// At zero tries the boss is forced; the counter refills only while the boss is
-				// uncaught, so after a catch it stays at zero.
+				// At zero tries the boss is forced; the counter refills here only while the boss is
+				// uncaught. Once caught, only the next catch refills it (CatchFishHandler), so a boss
+				// that got away is forced again.
 				if (spotVO.TriesLeftBeforeBossFishSpawn == 0)
 				{
 					forceBossFishToSpawn = true;

@@ -82,10 +82,14 @@ namespace Game.Tests
             Assert.Null(Running(SpecialEventType.PostTutotialEvent));
         }
     
+        private static TitleDataEventInfo EventInfo(SpecialEventType type, DateTime start, DateTime end, string eventInfo)
+        {
+            return new TitleDataEventInfo { Id = (int)type, Inst = 1, Start = start.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ"), End = end.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ"), EventInfo = eventInfo };
+        }
+
         private static string ServerEvent(SpecialEventType type, DateTime start, DateTime end, string eventInfo)
         {
-            var info = new TitleDataEventInfo { Id = (int)type, Inst = 1, Start = start.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ"), End = end.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ"), EventInfo = eventInfo };
-            return JsonConvert.SerializeObject(new TitleDataSpecialEvents { Events = new List<TitleDataEventInfo> { info } });
+            return JsonConvert.SerializeObject(new TitleDataSpecialEvents { Events = new List<TitleDataEventInfo> { EventInfo(type, start, end, eventInfo) } });
         }
 
         // The prime-time event from title data opens its popup at start; "show me" opens the
@@ -195,6 +199,25 @@ namespace Game.Tests
                 ServerEvent(SpecialEventType.PrimeTime, DateTime.Now.AddHours(startHours), DateTime.Now.AddHours(endHours), "{\"Bonus\":100}")));
             Assert.Equal(runs, Running(SpecialEventType.PrimeTime) != null);
             Assert.Equal(runs, Open<EventPrimeTimePopupView>() != null);
+        }
+
+        // The bossfish hunt runs beside prime time under its own type: the shop keeps the bonus packs
+        // and the hunt's end leaves prime time running.
+        [Fact]
+        public void PrimeTimeAndTheBossfishHuntRunSideBySide()
+        {
+            GameRunner.StartAfterTutorial(300, save => PlayFabServer.SetTitleData("SpecialEvents",
+                JsonConvert.SerializeObject(new TitleDataSpecialEvents { Events = new List<TitleDataEventInfo> {
+                    EventInfo(SpecialEventType.BossfishHunt, DateTime.Now.AddHours(-1), DateTime.Now.AddDays(2), "{\"LeaderboardId\":\"EventLeaderboard_0\"}"),
+                    EventInfo(SpecialEventType.PrimeTime, DateTime.Now.AddHours(-1), DateTime.Now.AddHours(5), "{\"Bonus\":100}") } })));
+            var hunt = GameRunner.Resolve<SpecialEventsService>().ActiveEvents.OfType<BossfishHuntEvent>().Single();
+            Assert.Same(hunt, Running(SpecialEventType.BossfishHunt));
+            Assert.Equal(ProductIds.REAL_MONEY_PACKAGE_HCPACKAGE_1_PT_100, GameRunner.Resolve<ShopService>().GetShopPackageHcList()[0]);
+
+            EndNow(hunt);
+            Assert.Equal(SpecialEventState.RewardPending, hunt.State);
+            Assert.IsType<PrimeTimeEvent>(Running(SpecialEventType.PrimeTime));
+            Assert.NotNull(GameRunner.Resolve<TimerService>().GetTimer(Running(SpecialEventType.PrimeTime).GetTimerId()));
         }
 
         // At its end the prime-time event stops and the shop's HC packs are the normal ones again.
