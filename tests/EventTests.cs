@@ -216,8 +216,8 @@ namespace Game.Tests
 
             EndNow(hunt);
             Assert.Equal(SpecialEventState.RewardPending, hunt.State);
-            Assert.IsType<PrimeTimeEvent>(Running(SpecialEventType.PrimeTime));
-            Assert.NotNull(GameRunner.Resolve<TimerService>().GetTimer(Running(SpecialEventType.PrimeTime).GetTimerId()));
+            var primeTime = Assert.IsType<PrimeTimeEvent>(Running(SpecialEventType.PrimeTime));
+            Assert.NotNull(GameRunner.Resolve<TimerService>().GetTimer(primeTime.GetTimerId()));
         }
 
         // At its end the prime-time event stops and the shop's HC packs are the normal ones again.
